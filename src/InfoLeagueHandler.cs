@@ -1,0 +1,33 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InfoLeagueHandler : MonoBehaviour {
+    public GameObject prb_item;
+    public PvPHandler pvpHandler;
+    public Transform grid;
+    void Start () {
+		transform.GetChild(0).DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
+        InitItem();
+    }
+
+    private void InitItem()
+    {
+        for (int i=pvpHandler.list_league.Length-1; i>-1; i--)
+        {
+            GameObject _obj = Instantiate(prb_item, grid);
+            _obj.GetComponent<Text>().text = pvpHandler.list_league[i];
+            if (NetWorkManager.Instance.league == i)
+            {
+                _obj.GetComponent<Text>().color=new Color32(255,255,255,255);
+                _obj.transform.GetChild(0).gameObject.SetActive(true);
+                Image _img = _obj.transform.GetChild(0).GetComponent<Image>();
+                _img = Resources.Load<Image>("PvP/" + i);
+            }
+        }
+    }
+    public void Btn_Exit_Click()
+    {
+        Destroy(this.gameObject);
+    }
+}
