@@ -16,7 +16,7 @@ public partial class GameManager : MonoBehaviour
     {
         isBack = true;
         SoundManager.Instance.audioSourceMusic.mute = false;
-        for (int i = 0; i < SoundManager.Instance.audioSourceSounds.Length; i++)
+        for (int i = 0; i < SoundManager.Instance.audioSourceSounds.Count; i++)
         {
             SoundManager.Instance.audioSourceSounds[i].audio.mute = false;
         }

@@ -2,18 +2,20 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 
+public enum STATE
+{
+	NONE,
+	WIN,
+	LOSE,
+	INBATTLE,
+	PLAYING,
+	GAMEOVER
+}
+
 public class GameState : MonoBehaviour
 {
 
 	public static GameState Instance;
-
-	public enum STATE
-	{
-		NONE,
-		WIN,
-		LOSE,
-		INBATTLE
-	}
 
 	public STATE gamestate;
 

@@ -1,0 +1,93 @@
+// The scenes and prefabs that the game's scripts expect from the editor: the objects that carry
+// game scripts, their references to each other, and the data fields a scene would hold. Everything
+// else (panels, texts, images, art) is left to the engine's blank placeholders.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void Register()
+        {
+            Engine.RegisterScene("SceneLoading", BuildLoading);
+            Engine.RegisterScene("MainGame", BuildMainGame);
+            RegisterPrefabs();
+        }
+
+        /// <summary>A new object in the scene being built, under parent, with the components given.</summary>
+        static GameObject Obj(string name, Transform parent, params Type[] components)
+        {
+            var g = new GameObject(name, components);
+            if (parent != null) g.transform.SetParent(parent, false);
+            return g;
+        }
+
+        static T Add<T>(string name, Transform parent = null) where T : Component => Obj(name, parent, typeof(T)).GetComponent<T>();
+
+        /// <summary>A prefab: it belongs to no scene until it is instantiated.</summary>
+        static GameObject Prefab(string name, params Type[] components)
+        {
+            var g = Engine.NewPrefab(name);
+            foreach (var t in components) g.AddComponent(t);
+            return g;
+        }
+
+        static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            var g = Engine.NewPrefab(name);
+            foreach (var t in components) g.AddComponent(t);
+            g.transform.SetParent(parent.transform, false);
+            return g;
+        }
+
+        /// <summary>Fills the fields a prefab's scripts leave null with placeholders, as the serializer would.</summary>
+        static GameObject Done(GameObject prefab)
+        {
+            foreach (var c in prefab.GetComponentsInChildren<MonoBehaviour>(true)) Engine.FillFields(c, null);
+            return prefab;
+        }
+
+        static Image Filled(GameObject g, float fill)
+        {
+            var i = g.GetComponent<Image>() ?? g.AddComponent<Image>();
+            i.type = Image.Type.Filled;
+            i.fillAmount = fill;
+            return i;
+        }
+
+        // ----- SceneLoading: ScenesManager, LoadingManager, NetWorkManager -----
+        static void BuildLoading()
+        {
+            var camera = Prefab("Main Camera", typeof(Camera), typeof(ScaleCameraAuto));
+            camera.tag = "MainCamera";
+            var net = Add<NetWorkManager>("NetWorkManager");
+            // ScenesManager's panels are still used after this scene unloads: it lives under the
+            // NetWorkManager, which keeps itself with DontDestroyOnLoad.
+            var scenes = Add<ScenesManager>("ScenesManager", net.transform);
+            scenes.gameObject.AddComponent<Canvas>();
+            scenes.PanelReytry = Obj("PanelReytry", scenes.transform);
+            Obj("Text", Obj("Message", scenes.PanelReytry.transform).transform, typeof(Text));
+            Obj("Retry", scenes.PanelReytry.transform, typeof(Image), typeof(Button));
+            Obj("Quit", scenes.PanelReytry.transform, typeof(Image), typeof(Button));
+            scenes.PanelReytry.SetActive(false);
+            scenes.ObjLoading = Done(LoadingPanel());
+            var loading = Add<LoadingManager>("LoadingManager");
+            loading.MainCamerafb = camera;
+        }
+
+        static GameObject LoadingPanel()
+        {
+            var panel = Prefab("ObjLoading", typeof(Canvas));
+            Child(panel, "Background", typeof(Image));
+            var bar = Child(panel, "Bar");
+            var fill = Child(bar, "Fill");
+            Filled(fill, 0);
+            Child(fill, "Percent", typeof(TextMesh));
+            Child(bar, "Marker");
+            Child(panel, "Tip");
+            return panel;
+        }
+    }
+}

@@ -1,0 +1,139 @@
+// Stand-in for the Unity engine's 2D physics: bodies move by their velocity and gravity, colliders
+// overlap by their bounds, and trigger messages go to both objects of a pair.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1, mass = 1, angularVelocity, drag;
+        public RigidbodyType2D bodyType;
+        public RigidbodyConstraints2D constraints;
+        public bool simulated = true;
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public Vector2 position { get => transform.position; set => transform.position = value; }
+        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
+        public void AddForce(Vector2 f, ForceMode2D mode) => velocity += mode == ForceMode2D.Impulse ? f / mass : f * Time.fixedDeltaTime / mass;
+        public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
+        internal void Step(float dt)
+        {
+            if (!simulated || bodyType == RigidbodyType2D.Static) return;
+            if (bodyType == RigidbodyType2D.Dynamic) velocity += Physics2D.gravity * gravityScale * dt;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
+            var p = transform.position;
+            transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
+        }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 c, Vector3 s) { center = c; size = s; }
+        public Vector3 extents => size / 2;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        public Vector2 center => transform.position + Vector3.Scale(transform.lossyScale, offset);
+        internal virtual Vector2 half => Vector2.zero;
+        internal virtual float circle => -1;
+        public Bounds bounds => new Bounds(center, new Vector3(half.x * 2, half.y * 2, 0));
+        internal bool Overlaps(Collider2D o)
+        {
+            if (circle >= 0 && o.circle >= 0) return Vector2.Distance(center, o.center) <= circle + o.circle;
+            if (circle >= 0) return o.Overlaps(center, circle);
+            if (o.circle >= 0) return Overlaps(o.center, o.circle);
+            Vector2 d = center - o.center, h = half + o.half;
+            return Math.Abs(d.x) <= h.x && Math.Abs(d.y) <= h.y;
+        }
+        internal bool Overlaps(Vector2 p, float r)
+        {
+            if (float.IsInfinity(r)) return true;
+            if (circle >= 0) return Vector2.Distance(center, p) <= circle + r;
+            Vector2 c = center, h = half;
+            float cx = Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), cy = Mathf.Clamp(p.y, c.y - h.y, c.y + h.y);
+            return Vector2.Distance(new Vector2(cx, cy), p) <= r;
+        }
+    }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Vector2 half { get { var s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
+    }
+    public class CapsuleCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Vector2 half { get { var s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
+    }
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override float circle { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+        internal override Vector2 half => new Vector2(circle, circle);
+    }
+    public class PolygonCollider2D : BoxCollider2D { }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        static IEnumerable<Collider2D> Live() =>
+            Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.isEnabled && !c.destroyed);
+
+        internal static void Step(float dt)
+        {
+            foreach (var g in Engine.AllObjects().Where(g => g.activeInHierarchy).ToList())
+                foreach (var rb in g.components.OfType<Rigidbody2D>().ToList()) rb.Step(dt);
+            var cols = Live().ToList();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    var a = cols[i]; var b = cols[j];
+                    if (a.gameObject == b.gameObject) continue;
+                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    if (a.Overlaps(b)) now.Add((a, b));
+                }
+            foreach (var p in now.Where(p => !touching.Contains(p)).ToList())
+            {
+                touching.Add(p);
+                Message(p.Item1, p.Item2, "OnTriggerEnter2D");
+            }
+            foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
+            {
+                touching.Remove(p);
+                Message(p.Item1, p.Item2, "OnTriggerExit2D");
+            }
+        }
+        static void Message(Collider2D a, Collider2D b, string name)
+        {
+            if (a.gameObject.activeInHierarchy && !b.destroyed) a.gameObject.SendMessage(name, b);
+            if (b.gameObject.activeInHierarchy && !a.destroyed) b.gameObject.SendMessage(name, a);
+        }
+        /// <summary>An object that is disabled or destroyed leaves its contacts with no exit message.</summary>
+        internal static void Forget(GameObject g) { }
+        internal static void Reset() { touching.Clear(); gravity = new Vector2(0, -9.81f); }
+
+        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircleAll(point, radius).FirstOrDefault();
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, -5);
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
+            Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Overlaps(point, radius)).ToArray();
+    }
+}
