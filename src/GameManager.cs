@@ -11,6 +11,12 @@ public partial class GameManager : MonoBehaviour
 {
     public static GameManager Instance;
 
+    // Values compared with check_tutorial: TOWER_TURORIAL is the tutorial that begins at wave 20.
+    public class TUTORIAL
+    {
+        public const int TOWER_TURORIAL = 1;
+    }
+
     public TYPE_REPLAY type_replay;
 
     public int sum_default;

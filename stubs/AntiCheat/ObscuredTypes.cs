@@ -12,8 +12,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredInt(int value) { this.value = value; }
         public static implicit operator ObscuredInt(int v) => new ObscuredInt(v);
         public static implicit operator int(ObscuredInt v) => v.value;
-        public static ObscuredInt operator ++(ObscuredInt v) => new ObscuredInt(v.value + 1);
-        public static ObscuredInt operator --(ObscuredInt v) => new ObscuredInt(v.value - 1);
         public bool Equals(ObscuredInt o) => value == o.value;
         public override bool Equals(object o) => o is ObscuredInt x && Equals(x);
         public override int GetHashCode() => value.GetHashCode();
@@ -29,8 +27,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredFloat(float value) { this.value = value; }
         public static implicit operator ObscuredFloat(float v) => new ObscuredFloat(v);
         public static implicit operator float(ObscuredFloat v) => v.value;
-        public static ObscuredFloat operator ++(ObscuredFloat v) => new ObscuredFloat(v.value + 1);
-        public static ObscuredFloat operator --(ObscuredFloat v) => new ObscuredFloat(v.value - 1);
         public bool Equals(ObscuredFloat o) => value.Equals(o.value);
         public override bool Equals(object o) => o is ObscuredFloat x && Equals(x);
         public override int GetHashCode() => value.GetHashCode();
@@ -46,8 +42,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredLong(long value) { this.value = value; }
         public static implicit operator ObscuredLong(long v) => new ObscuredLong(v);
         public static implicit operator long(ObscuredLong v) => v.value;
-        public static ObscuredLong operator ++(ObscuredLong v) => new ObscuredLong(v.value + 1);
-        public static ObscuredLong operator --(ObscuredLong v) => new ObscuredLong(v.value - 1);
         public bool Equals(ObscuredLong o) => value == o.value;
         public override bool Equals(object o) => o is ObscuredLong x && Equals(x);
         public override int GetHashCode() => value.GetHashCode();

@@ -39,6 +39,7 @@ namespace GameSparks.Core
             ["UPGRADE_SKILL"] = UpgradeSkill,
             // kingdom and menus
             ["BUY_MINE"] = BuyMine,
+            ["BUY_SLOT_MINE"] = BuySlotMine,
             ["MINING"] = Mining,
             ["COLLECT_MINE"] = CollectMine,
             ["AddMaterial"] = AddMaterial,
@@ -275,7 +276,7 @@ namespace GameSparks.Core
                 }
             }
             JArray daily = (JArray)Player["list_reward_iap"];
-            if (daily.IndexOf(new JValue(1)) == -1)
+            if (!Has(daily, 1))
             {
                 for (int i = 0; i < daily.Count; i++)
                 {
@@ -300,11 +301,11 @@ namespace GameSparks.Core
             }
         }
 
-        static bool HasCheck(string name)
+        static bool Has(JToken array, object value)
         {
-            foreach (JToken item in (JArray)Record["listcheck"])
+            foreach (JToken item in (JArray)array)
             {
-                if ((string)item == name)
+                if (JToken.DeepEquals(item, new JValue(value)))
                 {
                     return true;
                 }
@@ -466,7 +467,7 @@ namespace GameSparks.Core
         {
             long id = Num(a, "ID");
             JArray taken = (JArray)Record["gifts_taken"];
-            Require(taken.IndexOf(new JValue("hyper" + id)) == -1, "ID", "ALREADY_COLLECTED");
+            Require(!Has(taken, "hyper" + id), "ID", "ALREADY_COLLECTED");
             Add("hyperloop", (long)Record["gifts"]["hyper"]);
             taken.Add("hyper" + id);
             return new JObject { ["hyper"] = Get("hyperloop") };
@@ -476,7 +477,7 @@ namespace GameSparks.Core
         {
             JArray taken = (JArray)Record["gifts_taken"];
             Require(Get("data_wave") >= 20, "wave", "TOO_EARLY");
-            Require(taken.IndexOf(new JValue("wave20")) == -1, "wave20", "ALREADY_COLLECTED");
+            Require(!Has(taken, "wave20"), "wave20", "ALREADY_COLLECTED");
             JObject gift = (JObject)Record["gifts"]["wave20"];
             AddMaterialCount(MaterialIndex("control"), (long)gift["control"]);
             Add("gem", (long)gift["gem"]);
@@ -652,6 +653,18 @@ namespace GameSparks.Core
             return new JObject { [max] = Get(max) };
         }
 
+        // One more slot in a built mine, up to the five of the mining popup.
+        static JObject BuySlotMine(JObject a)
+        {
+            long id = Num(a, "ID_MINE");
+            Require(id == 0 || id == 1, "ID_MINE", "INVALID");
+            Require((int)Player["list_state_mine"][(int)id]["state"] >= 0, "ID_MINE", "NOT_BUILT");
+            string max = id == 0 ? "maxBook" : "maxOre";
+            Require(Get(max) < 5, "ID_MINE", "MAX_SLOTS");
+            Add(max, 1);
+            return new JObject { [max] = Get(max) };
+        }
+
         // An hour of mining is over: one more random material waits in the mine, up to its size.
         static JObject Mining(JObject a)
         {
@@ -709,7 +722,7 @@ namespace GameSparks.Core
         static JObject SetBackground(JObject a)
         {
             string name = Str(a, "NAME_BG");
-            Require(((JArray)Player["listMyBG"]).IndexOf(new JValue(name)) != -1, "NAME_BG", "NOT_OWNED");
+            Require(Has(Player["listMyBG"], name), "NAME_BG", "NOT_OWNED");
             Player["nameCurrentBG"] = name;
             return new JObject();
         }
@@ -744,7 +757,7 @@ namespace GameSparks.Core
                     item = news;
                 }
             }
-            Require(item != null && HasCheck(target), target, "NOTHING_TO_COLLECT");
+            Require(item != null && Has(Record["listcheck"], target), target, "NOTHING_TO_COLLECT");
             Add("money", (long)item["addGold"]);
             Add("gem", (long)item["addGem"]);
             Add("auto", (long)item["addAuto"]);
@@ -839,7 +852,7 @@ namespace GameSparks.Core
                 && (receipt["purchaseState"] == null || (int)receipt["purchaseState"] == 0)
                 && Player["list_iap"][productId] != null, "receipt", "INVALID_RECEIPT");
             JArray orders = (JArray)Record["orders"];
-            Require(orders.IndexOf(new JValue((string)receipt["orderId"])) == -1, "receipt", "ALREADY_USED");
+            Require(!Has(orders, (string)receipt["orderId"]), "receipt", "ALREADY_USED");
             orders.Add((string)receipt["orderId"]);
             return new JObject { ["orderId"] = receipt["orderId"].DeepClone(), ["sanbox"] = 0, ["status"] = 0 };
         }
@@ -865,7 +878,7 @@ namespace GameSparks.Core
             if (id == 21)
             {
                 string background = (string)Record["pack_background"];
-                if (((JArray)Player["listMyBG"]).IndexOf(new JValue(background)) == -1)
+                if (!Has(Player["listMyBG"], background))
                 {
                     ((JArray)Player["listMyBG"]).Add(background);
                     Add("numberbackground", 1);

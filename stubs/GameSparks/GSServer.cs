@@ -19,7 +19,8 @@ namespace GameSparks.Core
         // class name ("DeviceAuthenticationRequest", ...).
         public static readonly List<string> Events = new List<string>();
 
-        // The attributes of each LogEventRequest, in the order of Events' event keys.
+        // What each request carried, one entry for each entry of Events: a LogEventRequest's
+        // attributes, an authentication's script data, the other requests' fields.
         public static readonly List<JObject> Attributes = new List<JObject>();
 
         // Draws random books, ores and skill-up luck; tests may replace it.
@@ -51,8 +52,8 @@ namespace GameSparks.Core
         }
 
         // Makes the record a new player's: the "new_player" values replace the player's, every hero
-        // is unowned at level 1 but those "new_player_heroes" names (hero id: slot), and the next
-        // authentication says NewPlayer.
+        // is unowned at level 1 but those "new_player_heroes" names (hero id: slot), no gift is
+        // taken yet, and the next authentication says NewPlayer.
         public static void NewPlayer()
         {
             JObject player = Player;
@@ -69,6 +70,7 @@ namespace GameSparks.Core
                 states[i]["price_upgrade"] = 0;
                 states[i]["level_skill_1"] = 0;
             }
+            Record["gifts_taken"] = new JArray();
             isNewPlayer = true;
         }
 
@@ -83,13 +85,14 @@ namespace GameSparks.Core
             });
         }
 
-        static void Received(string name)
+        static void Received(string name, JObject fields)
         {
             if (Record == null)
             {
                 Load(DefaultPath);
             }
             Events.Add(name);
+            Attributes.Add((JObject)fields.DeepClone());
             UnityEngine.Debug.Log("GameSparks: " + name);
         }
 
@@ -120,7 +123,7 @@ namespace GameSparks.Core
 
         internal static AuthenticationResponse DeviceAuthentication(GSRequestData scriptData)
         {
-            Received("DeviceAuthenticationRequest");
+            Received("DeviceAuthenticationRequest", scriptData == null ? new JObject() : scriptData.data);
             AuthenticationResponse response = new AuthenticationResponse();
             try
             {
@@ -141,7 +144,7 @@ namespace GameSparks.Core
 
         internal static AuthenticationResponse FacebookConnect(string accessToken, GSRequestData scriptData)
         {
-            Received("FacebookConnectRequest");
+            Received("FacebookConnectRequest", new JObject { ["accessToken"] = accessToken, ["scriptData"] = scriptData == null ? null : scriptData.data.DeepClone() });
             AuthenticationResponse response = new AuthenticationResponse();
             try
             {
@@ -166,7 +169,7 @@ namespace GameSparks.Core
 
         internal static AccountDetailsResponse AccountDetails()
         {
-            Received("AccountDetailsRequest");
+            Received("AccountDetailsRequest", new JObject());
             AccountDetailsResponse response = new AccountDetailsResponse();
             response.Currency1 = (long)Player["money"];
             response.Currency2 = (long)Player["gem"];
@@ -176,7 +179,7 @@ namespace GameSparks.Core
 
         internal static PushRegistrationResponse PushRegistration(string deviceOS, string pushId)
         {
-            Received("PushRegistrationRequest");
+            Received("PushRegistrationRequest", new JObject { ["deviceOS"] = deviceOS, ["pushId"] = pushId });
             PushRegistrationResponse response = new PushRegistrationResponse();
             if (string.IsNullOrEmpty(pushId))
             {
@@ -194,7 +197,7 @@ namespace GameSparks.Core
         // (currency 2).
         internal static BuyVirtualGoodResponse BuyVirtualGoods(string shortCode, long currencyType, long quantity)
         {
-            Received("BuyVirtualGoodsRequest");
+            Received("BuyVirtualGoodsRequest", new JObject { ["shortCode"] = shortCode, ["currencyType"] = currencyType, ["quantity"] = quantity });
             BuyVirtualGoodResponse response = new BuyVirtualGoodResponse();
             JObject item = null;
             foreach (JObject shopItem in (JArray)Record["shop"])
@@ -224,7 +227,7 @@ namespace GameSparks.Core
         // No store signature can be checked here, so no Google Play purchase is ever credited.
         internal static BuyVirtualGoodResponse GooglePlayBuyGoods(string signature, string signedData)
         {
-            Received("GooglePlayBuyGoodsRequest");
+            Received("GooglePlayBuyGoodsRequest", new JObject { ["signature"] = signature, ["signedData"] = signedData });
             BuyVirtualGoodResponse response = new BuyVirtualGoodResponse();
             response.Fill(null, new JObject { ["verificationError"] = "INVALID_SIGNATURE" });
             return response;
@@ -232,8 +235,7 @@ namespace GameSparks.Core
 
         internal static LogEventResponse LogEvent(string eventKey, JObject attributes)
         {
-            Received(eventKey);
-            Attributes.Add((JObject)attributes.DeepClone());
+            Received(eventKey, attributes);
             LogEventResponse response = new LogEventResponse();
             try
             {

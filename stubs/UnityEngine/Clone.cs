@@ -70,7 +70,7 @@ namespace UnityEngine
             for (var x = t; x != null && x != typeof(Object); x = x.BaseType)
                 foreach (var f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !IsStandIn(x)) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly && !IsStandIn(x)) continue;
                     if (IsStandIn(x) || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) yield return f;
                 }
         }
@@ -103,7 +103,7 @@ namespace UnityEngine
             {
                 var n = Activator.CreateInstance(t, true);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsNotSerialized) f.SetValue(n, CopyValue(f.GetValue(v), map, false));
+                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(n, CopyValue(f.GetValue(v), map, false));
                 return n;
             }
             return v;
@@ -120,15 +120,24 @@ namespace UnityEngine
         }
 
         /// <summary>Fills the null fields of one game script, as the serializer would (prefabs too).</summary>
+        static int depth;
         public static void FillFields(object c, Scene s)
         {
             foreach (var f in SerializedFields(c.GetType()))
             {
                 if (IsStandIn(f.DeclaringType) || f.GetValue(c) != null && !(f.GetValue(c) is Object o && o.destroyed)) continue;
                 var t = f.FieldType;
-                if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
                 else if (typeof(Object).IsAssignableFrom(t)) { var p = Placeholder(t, f.Name, s); if (p != null) f.SetValue(c, p); }
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !IsStandIn(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var v = Activator.CreateInstance(t);
+                    if (++depth < 8) FillFields(v, s);
+                    depth--;
+                    f.SetValue(c, v);
+                }
             }
         }
 

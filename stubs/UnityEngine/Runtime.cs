@@ -213,6 +213,7 @@ namespace UnityEngine
     public class Texture : Object { public int width, height; }
     public class Texture2D : Texture
     {
+        Texture2D() : this(2, 2) { }
         public Texture2D(int w, int h) { width = w; height = h; }
         public Texture2D(int w, int h, TextureFormat f, bool mip) : this(w, h) { }
         public bool LoadImage(byte[] data) => false;
