@@ -62,14 +62,28 @@ namespace Host
         // ----- MainGame -----
         static void BuildMainGame()
         {
+            var empty = Add<EmptyFields>("EmptyFields");
             MainCamera();
             var canvas = MainCanvas();
             var tower = Castle(canvas);
-            Managers();
+            Managers(empty);
             Slots(tower, HeroShop(tower, canvas));
-            Archers(tower);
+            Archers(tower, empty);
             StartPopups(tower);
+            empty.Add(tower, HeldByTowerMain);
         }
+
+        /// <summary>Fields the scene leaves empty: the scripts keep in them what they open at run time
+        /// (popups, panels, the tutorial, the loading icon, a target) and test them against null.</summary>
+        static readonly string[] HeldByTowerMain =
+        {
+            "obj_current_hero", "obj_slot_mine", "EffectBG", "obj_leaderboard", "icon_loading", "go", "obj_tutorial",
+            "obj_tabskill", "obj_nc", "obj_txt_hint", "obj_daily_reward", "obj_vip", "obj_shop_mine", "obj_inventory",
+            "obj_popup_advance", "obj_popup_blitzkrieg", "obj_popup_push", "obj_pvp",
+        };
+        static readonly string[] HeldByGameManager = { "obj_replay_mode", "obj_popup_replay", "obj_popup_pack", "obj_rate" };
+        static readonly string[] HeldByIAPManager = { "obj_panel_pack" };
+        static readonly string[] HeldByArcher = { "targetAttack" };
 
         static void MainCamera()
         {
@@ -102,9 +116,10 @@ namespace Host
             return tower;
         }
 
-        static void Managers()
+        static void Managers(EmptyFields empty)
         {
             var game = Add<GameManager>("GameManager");
+            empty.Add(game, HeldByGameManager);
             game.minions = Minions;
             game.majors = Majors;
             game.flys = Flys;
@@ -119,7 +134,7 @@ namespace Host
             {
                 new AudioClip { name = "Home" }, new AudioClip { name = "Battle" }, new AudioClip { name = "Kingdom" },
             };
-            Add<IAPManager>("IAPManager");
+            empty.Add(Add<IAPManager>("IAPManager"), HeldByIAPManager);
             Add<AdsManager>("AdsManager");
             Add<ObjectsPooling>("ObjectsPooling");
         }
@@ -146,12 +161,13 @@ namespace Host
 
         /// <summary>The archers' parent with the first archer (child 0, on the castle wall); the others
         /// are clones of the archer prefab.</summary>
-        static void Archers(TowerMain tower)
+        static void Archers(TowerMain tower, EmptyFields empty)
         {
             tower.parentArcher = Obj("Archers", null).transform;
             tower.archer = Done(ArcherPrefab());
-            EmptyTargets(tower.archer.GetComponent<ArCher>());
+            Empty(tower.archer.GetComponent<ArCher>(), HeldByArcher);
             var first = ArcherParts(Obj("ArCher", tower.parentArcher));
+            empty.Add(first, HeldByArcher);
             first.transform.position = FirstArcherPosition;
             first.transform.rotation = Quaternion.Euler(0, 180, 0);
             first.objectToPool = tower.archer.GetComponent<ArCher>().objectToPool;
@@ -354,7 +370,7 @@ namespace Host
             Child(start, "End").transform.localPosition = new Vector3(3, 0, 0);
             hero.startPoint = start.transform;
             Done(g);
-            EmptyTargets(hero);
+            Empty(hero, HeroTargets);
             return g;
         }
 
@@ -369,12 +385,32 @@ namespace Host
             return Done(mine.gameObject);
         }
 
-        /// <summary>A prefab holds no target until its script picks one: the fields named target…,
-        /// which Done filled, are emptied again.</summary>
-        static void EmptyTargets(MonoBehaviour script)
+        /// <summary>The targets a hero picks at run time (Hero.target…): its prefab holds none.</summary>
+        static readonly string[] HeroTargets = Array.ConvertAll(
+            Array.FindAll(typeof(Hero).GetFields(), f => f.Name.StartsWith("target") && f.FieldType == typeof(GameObject)), f => f.Name);
+
+        /// <summary>Empties fields of a prefab's script that Done filled with placeholders.</summary>
+        static void Empty(MonoBehaviour script, string[] fields)
         {
-            foreach (var f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                if (f.Name.StartsWith("target") && f.FieldType == typeof(GameObject)) f.SetValue(script, null);
+            foreach (var name in fields) script.GetType().GetField(name).SetValue(script, null);
+        }
+    }
+
+    /// <summary>Empties, as the scene wakes, the fields that the scene leaves empty (see HeldByTowerMain):
+    /// the engine fills every empty field with a placeholder once the builder returns, so this runs in
+    /// Awake, before the scene's other scripts (it is the scene's first object).</summary>
+    sealed class EmptyFields : MonoBehaviour
+    {
+        [NonSerialized] readonly List<(object script, FieldInfo field)> fields = new List<(object, FieldInfo)>();
+
+        public void Add(MonoBehaviour script, string[] names)
+        {
+            foreach (var name in names) fields.Add((script, script.GetType().GetField(name)));
+        }
+
+        void Awake()
+        {
+            foreach (var (script, field) in fields) field.SetValue(script, null);
         }
     }
 }

@@ -12,9 +12,33 @@ namespace Host
         public static void Register()
         {
             Engine.RegisterScene("SceneLoading", BuildLoading);
-            Engine.RegisterScene("MainGame", BuildMainGame);
+            Engine.RegisterScene("MainGame", () =>
+            {
+                BuildMainGame();
+                BuildBattle();
+                BuildCastle();
+                BuildKingdom();
+                BuildShops();
+                BuildTutorial();
+            });
             RegisterPrefabs();
+            RegisterBattle();
+            RegisterCastle();
+            RegisterKingdom();
+            RegisterShops();
         }
+
+        // Each area of the game adds its objects to the MainGame scene and registers its prefabs
+        // in a file of its own.
+        static partial void BuildBattle();
+        static partial void BuildCastle();
+        static partial void BuildKingdom();
+        static partial void BuildShops();
+        static partial void BuildTutorial();
+        static partial void RegisterBattle();
+        static partial void RegisterCastle();
+        static partial void RegisterKingdom();
+        static partial void RegisterShops();
 
         /// <summary>A new object in the scene being built, under parent, with the components given.</summary>
         static GameObject Obj(string name, Transform parent, params Type[] components)

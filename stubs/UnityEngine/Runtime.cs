@@ -399,6 +399,7 @@ namespace UnityEngine
             nextFrame.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Time.timeScale = 1;
             Physics2D.Reset();
+            DG.Tweening.DOTween.KillAll();
             PlayerPrefs.DeleteAll();
             Application.Reset();
         }
