@@ -59,20 +59,6 @@ namespace Host
         static readonly Vector3 CastlePosition = new Vector3(-7.2f, -0.5f, 0);
         static readonly Vector3 FirstArcherPosition = new Vector3(-8.2f, 2.6f, 0);
 
-        // ----- MainGame -----
-        static void BuildMainGame()
-        {
-            var empty = Add<EmptyFields>("EmptyFields");
-            MainCamera();
-            var canvas = MainCanvas();
-            var tower = Castle(canvas);
-            Managers(empty);
-            Slots(tower, HeroShop(tower, canvas));
-            Archers(tower, empty);
-            StartPopups(tower);
-            empty.Add(tower, HeldByTowerMain);
-        }
-
         /// <summary>Fields the scene leaves empty: the scripts keep in them what they open at run time
         /// (popups, panels, the tutorial, the loading icon, a target) and test them against null.</summary>
         static readonly string[] HeldByTowerMain =
@@ -85,6 +71,29 @@ namespace Host
         static readonly string[] HeldByIAPManager = { "obj_panel_pack" };
         static readonly string[] HeldByArcher = { "targetAttack" };
 
+        // ----- MainGame -----
+        // The objects that the other areas' builders wire to, set while the scene is built.
+        static TowerMain towerMain;
+        static GameManager gameManager;
+        static SoundManager soundManager;
+        static IAPManager iapManager;
+        static Canvas mainCanvas;
+
+        /// <summary>Fields of a scene or prefab script that are left empty: they get no placeholder.</summary>
+        static void LeaveEmpty(MonoBehaviour script, params string[] fields) => Engine.LeaveEmpty(script, fields);
+
+        static void BuildMainGame()
+        {
+            MainCamera();
+            MainCanvas();
+            Castle();
+            Managers();
+            HeroShop();
+            Slots();
+            Archers();
+            StartPopups();
+        }
+
         static void MainCamera()
         {
             var camera = Obj("Main Camera", null, typeof(Camera), typeof(ScaleCameraAuto));
@@ -92,57 +101,58 @@ namespace Host
             camera.transform.position = new Vector3(0, 0, -10);
         }
 
-        static Canvas MainCanvas()
+        static void MainCanvas()
         {
-            var canvas = Add<Canvas>("Canvas");
-            canvas.renderMode = RenderMode.ScreenSpaceCamera;
-            canvas.gameObject.AddComponent<CanvasScaler>();
-            canvas.gameObject.AddComponent<GraphicRaycaster>();
-            return canvas;
+            mainCanvas = Add<Canvas>("Canvas");
+            mainCanvas.renderMode = RenderMode.ScreenSpaceCamera;
+            mainCanvas.gameObject.AddComponent<CanvasScaler>();
+            mainCanvas.gameObject.AddComponent<GraphicRaycaster>();
         }
 
         /// <summary>The castle: TowerMain, its sprite and the collider that enemies' shots hit; two
         /// children (the body and the top, where the archers' upgrade effect shows).</summary>
-        static TowerMain Castle(Canvas canvas)
+        static void Castle()
         {
-            var tower = Add<TowerMain>("TowerMain");
-            tower.transform.position = CastlePosition;
-            tower.gameObject.AddComponent<SpriteRenderer>();
-            tower.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2, 6);
-            Obj("Body", tower.transform, typeof(SpriteRenderer));
-            Obj("Top", tower.transform).transform.localPosition = new Vector3(0, 3, 0);
-            tower.canvas = canvas;
-            tower.main_canvas = canvas.transform;
-            return tower;
+            towerMain = Add<TowerMain>("TowerMain");
+            towerMain.transform.position = CastlePosition;
+            towerMain.gameObject.AddComponent<SpriteRenderer>();
+            towerMain.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2, 6);
+            Obj("Body", towerMain.transform, typeof(SpriteRenderer));
+            Obj("Top", towerMain.transform).transform.localPosition = new Vector3(0, 3, 0);
+            towerMain.canvas = mainCanvas;
+            towerMain.main_canvas = mainCanvas.transform;
+            LeaveEmpty(towerMain, HeldByTowerMain);
         }
 
-        static void Managers(EmptyFields empty)
+        static void Managers()
         {
-            var game = Add<GameManager>("GameManager");
-            empty.Add(game, HeldByGameManager);
-            game.minions = Minions;
-            game.majors = Majors;
-            game.flys = Flys;
-            game.minibosss = Minibosss;
-            game.bosss = Bosss;
+            gameManager = Add<GameManager>("GameManager");
+            gameManager.minions = Minions;
+            gameManager.majors = Majors;
+            gameManager.flys = Flys;
+            gameManager.minibosss = Minibosss;
+            gameManager.bosss = Bosss;
+            LeaveEmpty(gameManager, HeldByGameManager);
             Add<GameState>("GameState");
-            var sound = Add<SoundManager>("SoundManager");
-            sound.audioSourceMusic = sound.gameObject.AddComponent<AudioSource>();
-            sound.audioSourceMusic.loop = true;
+            soundManager = Add<SoundManager>("SoundManager");
+            soundManager.audioSourceMusic = soundManager.gameObject.AddComponent<AudioSource>();
+            soundManager.audioSourceMusic.loop = true;
             // PlayMusic(0) at home, 1 in battle, 2 in the kingdom
-            sound.list_music = new List<AudioClip>
+            soundManager.list_music = new List<AudioClip>
             {
                 new AudioClip { name = "Home" }, new AudioClip { name = "Battle" }, new AudioClip { name = "Kingdom" },
             };
-            empty.Add(Add<IAPManager>("IAPManager"), HeldByIAPManager);
+            iapManager = Add<IAPManager>("IAPManager");
+            LeaveEmpty(iapManager, HeldByIAPManager);
             Add<AdsManager>("AdsManager");
             Add<ObjectsPooling>("ObjectsPooling");
         }
 
         /// <summary>Slot0…Slot20, in TowerMain.list_slot; an empty slot has no hero (id_hero -1).</summary>
-        static void Slots(TowerMain tower, ShopHeroHandler shop)
+        static void Slots()
         {
-            tower.list_slot = new Transform[SlotData.Length];
+            var shop = towerMain.ShopListHero.GetComponent<ShopHeroHandler>();
+            towerMain.list_slot = new Transform[SlotData.Length];
             for (int i = 0; i < SlotData.Length; i++)
             {
                 var d = SlotData[i];
@@ -155,23 +165,25 @@ namespace Host
                 slot.id_hero = -1;
                 slot.shophandler = shop;
                 slot.gameObject.SetActive(d.active);
-                tower.list_slot[i] = slot.transform;
+                towerMain.list_slot[i] = slot.transform;
             }
         }
 
         /// <summary>The archers' parent with the first archer (child 0, on the castle wall); the others
         /// are clones of the archer prefab.</summary>
-        static void Archers(TowerMain tower, EmptyFields empty)
+        static void Archers()
         {
-            tower.parentArcher = Obj("Archers", null).transform;
-            tower.archer = Done(ArcherPrefab());
-            Empty(tower.archer.GetComponent<ArCher>(), HeldByArcher);
-            var first = ArcherParts(Obj("ArCher", tower.parentArcher));
-            empty.Add(first, HeldByArcher);
+            towerMain.parentArcher = Obj("Archers", null).transform;
+            towerMain.archer = ArcherPrefab();
+            var prefab = towerMain.archer.GetComponent<ArCher>();
+            LeaveEmpty(prefab, HeldByArcher);
+            Done(towerMain.archer);
+            var first = ArcherParts(Obj("ArCher", towerMain.parentArcher));
             first.transform.position = FirstArcherPosition;
             first.transform.rotation = Quaternion.Euler(0, 180, 0);
-            first.objectToPool = tower.archer.GetComponent<ArCher>().objectToPool;
-            tower.archerFrist = first.gameObject;
+            first.objectToPool = prefab.objectToPool;
+            LeaveEmpty(first, HeldByArcher);
+            towerMain.archerFrist = first.gameObject;
         }
 
         static GameObject ArcherPrefab()
@@ -199,14 +211,16 @@ namespace Host
             var box = arrow.AddComponent<BoxCollider2D>();
             box.isTrigger = true;
             box.size = new Vector2(0.4f, 0.1f);
-            arrow.GetComponent<rotateArrow>().type_arrow = TYPE_ARROW.ARROW;
+            var script = arrow.GetComponent<rotateArrow>();
+            script.type_arrow = TYPE_ARROW.ARROW;
+            script.anim = arrow.GetComponent<Animator>();
             return Done(arrow);
         }
 
         // ----- the hero shop (TowerMain.ShopListHero) and the detail panel (obj_detail_item) -----
-        static ShopHeroHandler HeroShop(TowerMain tower, Canvas canvas)
+        static void HeroShop()
         {
-            var shop = Add<ShopHeroHandler>("ShopHeroHandler", canvas.transform);
+            var shop = Add<ShopHeroHandler>("ShopHeroHandler", mainCanvas.transform);
             var panel = Obj("Panel", shop.transform, typeof(Image));
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
             var scroll = Obj("Scroll", panel.transform, typeof(ScrollRect), typeof(Image)).GetComponent<ScrollRect>();
@@ -216,12 +230,11 @@ namespace Host
             shop.scroll = scroll;
             shop.scrollTransform = (RectTransform)scroll.transform;
             shop.grid_hero = grid;
-            shop.txt_title = Obj("Title", panel.transform, typeof(Text)).GetComponent<Text>();
+            shop.txt_title = Label("Title", panel.transform);
             shop.item_hero = Done(ShopItemPrefab());
             shop.gameObject.SetActive(false);
-            tower.ShopListHero = shop.gameObject;
-            tower.obj_detail_item = DetailPanel(canvas).gameObject;
-            return shop;
+            towerMain.ShopListHero = shop.gameObject;
+            towerMain.obj_detail_item = DetailPanel().gameObject;
         }
 
         static GameObject ShopItemPrefab()
@@ -235,15 +248,16 @@ namespace Host
             item.obj_price = Child(g, "Price", typeof(Image));
             item.txt_price = Child(item.obj_price, "Text", typeof(Text)).GetComponent<Text>();
             item.obj_check = Child(g, "Check", typeof(Image));
+            item.obj_check.SetActive(false);
             item.obj_highlight_item = Child(g, "Highlight", typeof(Image));
             item.obj_highlight_item.SetActive(false);
             return g;
         }
 
         /// <summary>The detail panel; child 4 is the buy button, which the tutorial points at.</summary>
-        static DetailHeroHandler DetailPanel(Canvas canvas)
+        static DetailHeroHandler DetailPanel()
         {
-            var detail = Add<DetailHeroHandler>("DetailHeroHandler", canvas.transform);
+            var detail = Add<DetailHeroHandler>("DetailHeroHandler", mainCanvas.transform);
             var t = detail.transform;
             t.localScale = new Vector3(0.7f, 0.7f, 1);
             detail.txt_name_hero = Label("Name", t);
@@ -275,10 +289,10 @@ namespace Host
         static GameObject ButtonObj(string name, Transform parent) => Obj(name, parent, typeof(Image), typeof(Button));
 
         // ----- popups the start opens: the daily reward and the news center -----
-        static void StartPopups(TowerMain tower)
+        static void StartPopups()
         {
-            tower.prb_daily_reward = Done(DailyRewardPrefab());
-            tower.prb_nc = Done(NewsCenterPrefab());
+            towerMain.prb_daily_reward = Done(DailyRewardPrefab());
+            towerMain.prb_nc = Done(NewsCenterPrefab());
         }
 
         static GameObject DailyRewardPrefab()
@@ -369,8 +383,8 @@ namespace Host
             Child(start, "Flame");
             Child(start, "End").transform.localPosition = new Vector3(3, 0, 0);
             hero.startPoint = start.transform;
+            LeaveEmpty(hero, HeroTargets);
             Done(g);
-            Empty(hero, HeroTargets);
             return g;
         }
 
@@ -389,28 +403,5 @@ namespace Host
         static readonly string[] HeroTargets = Array.ConvertAll(
             Array.FindAll(typeof(Hero).GetFields(), f => f.Name.StartsWith("target") && f.FieldType == typeof(GameObject)), f => f.Name);
 
-        /// <summary>Empties fields of a prefab's script that Done filled with placeholders.</summary>
-        static void Empty(MonoBehaviour script, string[] fields)
-        {
-            foreach (var name in fields) script.GetType().GetField(name).SetValue(script, null);
-        }
-    }
-
-    /// <summary>Empties, as the scene wakes, the fields that the scene leaves empty (see HeldByTowerMain):
-    /// the engine fills every empty field with a placeholder once the builder returns, so this runs in
-    /// Awake, before the scene's other scripts (it is the scene's first object).</summary>
-    sealed class EmptyFields : MonoBehaviour
-    {
-        [NonSerialized] readonly List<(object script, FieldInfo field)> fields = new List<(object, FieldInfo)>();
-
-        public void Add(MonoBehaviour script, string[] names)
-        {
-            foreach (var name in names) fields.Add((script, script.GetType().GetField(name)));
-        }
-
-        void Awake()
-        {
-            foreach (var (script, field) in fields) field.SetValue(script, null);
-        }
     }
 }

@@ -120,11 +120,19 @@ namespace UnityEngine
         }
 
         /// <summary>Fills the null fields of one game script, as the serializer would (prefabs too).</summary>
+        static HashSet<(object, string)> leftEmpty = new HashSet<(object, string)>();
+        /// <summary>Fields that a scene or prefab leaves empty in the inspector: they get no placeholder.</summary>
+        public static void LeaveEmpty(object component, params string[] fields)
+        {
+            foreach (var f in fields) leftEmpty.Add((component, f));
+        }
+
         static int depth;
         public static void FillFields(object c, Scene s)
         {
             foreach (var f in SerializedFields(c.GetType()))
             {
+                if (leftEmpty.Contains((c, f.Name))) continue;
                 if (IsStandIn(f.DeclaringType) || f.GetValue(c) != null && !(f.GetValue(c) is Object o && o.destroyed)) continue;
                 var t = f.FieldType;
                 if (t == typeof(string)) f.SetValue(c, "");

@@ -136,11 +136,11 @@ namespace UnityEngine
             Send(mb, "OnEnable");
             if (!mb.started && !pendingStart.Contains(mb)) pendingStart.Add(mb);
         }
-        internal static void ComponentDeactivated(MonoBehaviour mb)
+        internal static void ComponentDeactivated(MonoBehaviour mb, bool objectInactive = true)
         {
             if (!mb.enabledCalled) return;
             mb.enabledCalled = false;
-            coroutines.RemoveAll(co => co.owner == mb);
+            if (objectInactive) coroutines.RemoveAll(co => co.owner == mb);
             Send(mb, "OnDisable");
         }
 

@@ -184,7 +184,7 @@ namespace UnityEngine
                 isEnabled = value;
                 if (gameObject != null && gameObject.activeInHierarchy && this is MonoBehaviour mb)
                 {
-                    if (value) Engine.ComponentActivated(mb); else Engine.ComponentDeactivated(mb);
+                    if (value) Engine.ComponentActivated(mb); else Engine.ComponentDeactivated(mb, false);
                 }
             }
         }

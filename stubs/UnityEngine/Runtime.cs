@@ -396,7 +396,7 @@ namespace UnityEngine
             SceneManager.dontDestroy = new Scene { name = "DontDestroyOnLoad", isLoaded = true };
             SceneManager.loaded.Add(SceneManager.dontDestroy);
             SceneManager.activeScene = null;
-            nextFrame.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+            nextFrame.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); leftEmpty.Clear();
             Time.timeScale = 1;
             Physics2D.Reset();
             DG.Tweening.DOTween.KillAll();
