@@ -21,7 +21,7 @@ public class ItemRewardController : MonoBehaviour
     public void LoadData(ModelItemReward model)
     {
         img_icon.sprite = Resources.Load<Sprite>("Icon_Reward/" + model.type);
-        if (model.type == "Auto")
+        if (model.type == "auto")
         {
             txt_value.text = model.value_reward + " Auto Waves";
             txt_value.fontSize = 9;

@@ -299,7 +299,7 @@ public class PopupMiningHandler : MonoBehaviour
                     TowerMain.Instance.isFullBook = false;
                     if (grid.childCount == (int)NetWorkManager.Instance.maxBook)
                     {
-                        NetWorkManager.Instance.timeBook = 3600 - data.GetInt("total_time_book").Value;
+                        NetWorkManager.Instance.timeBook = 3600 - data.GetInt("total_time_book").Value / 1000f;
                     }
                     for (int i = grid.childCount - 1; i > -1; i--)
                     {
@@ -327,7 +327,7 @@ public class PopupMiningHandler : MonoBehaviour
                     TowerMain.Instance.isFullOre = false;
                     if (grid.childCount == (int)NetWorkManager.Instance.maxOre)
                     {
-                        NetWorkManager.Instance.timeOre = 3600 - data.GetInt("total_time_ore").Value;
+                        NetWorkManager.Instance.timeOre = 3600 - data.GetInt("total_time_ore").Value / 1000f;
                     }
                     for (int i = grid.childCount - 1; i > -1; i--)
                     {

@@ -119,7 +119,7 @@ public class PvPHandler : MonoBehaviour
                     txt_medal.text = towerMain.SubstringNumber(network.pvp_medal);
                     txt_streaks.text = towerMain.SubstringNumber(network.pvp_streaks);
                     txt_league.text = list_league[network.league];
-                    txt_remainTime.text = "Current league end in " + ((int)(network.pvp_remainTime/60) % 60) + " days" + (int)(network.pvp_remainTime % 60) + " hrs";
+                    txt_remainTime.text = "Current league end in " + (network.pvp_remainTime / 86400) + " days " + (network.pvp_remainTime / 3600 % 24) + " hrs";
                     img_rank = Resources.Load<Image>("PvP/" + network.league);
                     txt_count.text = network.pvp_count.ToString();
 
