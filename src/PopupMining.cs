@@ -182,6 +182,7 @@ public class PopupMiningHandler : MonoBehaviour
     {
         isReset = true;
         index_book = 0;
+        index_ore = 0;
         Destroy(TowerMain.Instance.icon_loading);
         isfull = false;
         if (id == 20)

@@ -1649,7 +1649,6 @@ public class TowerMain : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    OnUpdateBook();
                     Destroy(icon_loading);
                     isFullBook = false;
                     var gsdata = response.ScriptData;
@@ -1673,6 +1672,7 @@ public class TowerMain : MonoBehaviour
                     }
 
                     NetWorkManager.Instance.arr_rand_book = gsdata.GetIntList("list_rand_book");
+                    OnUpdateBook();
                     isResetBook = false;
                     gameObject.SetActive(true);
                     transform.GetChild(0).DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
@@ -1691,7 +1691,6 @@ public class TowerMain : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    OnUpdateBook();
                     Destroy(icon_loading);
                     isFullOre = false;
                     var gsdata = response.ScriptData;
@@ -1714,6 +1713,7 @@ public class TowerMain : MonoBehaviour
                     }
 
                     NetWorkManager.Instance.arr_rand_ore = gsdata.GetIntList("list_rand_ore");
+                    OnUpdateBook();
                     isResetOre = false;
                     gameObject.SetActive(true);
                     transform.GetChild(0).DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);

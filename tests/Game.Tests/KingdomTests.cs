@@ -105,6 +105,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOpenOreMinePopupKeepsItsTimerWhenAMaterialIsFound()
+        {
+            Home(p => { p["list_state_mine"][1]["state"] = 1; p["maxOre"] = 3; p["count_mat_ore"] = 1; p["list_rand_ore"] = new JArray(5); p["total_time_ore"] = 3580000; });
+            Play.Do("send Slot20 OnMouseDown", "run 1");
+            Assert.Equal(1, (int)Net.countOre);
+            Play.Do("run 12");
+            Assert.Equal(2, (int)Net.countOre);
+            Assert.Equal(2, Host.Game.Path("Popup_Mining(Clone)/0/2").childCount);
+            Assert.StartsWith("59:5", Text("Popup_Mining(Clone)/0/1"));
+        }
+
+        [Fact]
         public void BuyingAMineSlotUnlocksOneMore()
         {
             Home();
