@@ -182,6 +182,7 @@ public class PopupMiningHandler : MonoBehaviour
     {
         isReset = true;
         index_book = 0;
+        index_ore = 0;
         Destroy(TowerMain.Instance.icon_loading);
         isfull = false;
         if (id == 20)
@@ -299,7 +300,7 @@ public class PopupMiningHandler : MonoBehaviour
                     TowerMain.Instance.isFullBook = false;
                     if (grid.childCount == (int)NetWorkManager.Instance.maxBook)
                     {
-                        NetWorkManager.Instance.timeBook = 3600 - data.GetInt("total_time_book").Value;
+                        NetWorkManager.Instance.timeBook = 3600 - data.GetInt("total_time_book").Value / 1000f;
                     }
                     for (int i = grid.childCount - 1; i > -1; i--)
                     {
@@ -327,7 +328,7 @@ public class PopupMiningHandler : MonoBehaviour
                     TowerMain.Instance.isFullOre = false;
                     if (grid.childCount == (int)NetWorkManager.Instance.maxOre)
                     {
-                        NetWorkManager.Instance.timeOre = 3600 - data.GetInt("total_time_ore").Value;
+                        NetWorkManager.Instance.timeOre = 3600 - data.GetInt("total_time_ore").Value / 1000f;
                     }
                     for (int i = grid.childCount - 1; i > -1; i--)
                     {
