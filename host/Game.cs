@@ -51,7 +51,7 @@ namespace Host
                         break;
                     case "send":
                     {
-                        var g = Find(words[1]);
+                        var g = Path(words[1])?.gameObject;
                         if (g == null) { o.AppendLine("no active object " + words[1]); break; }
                         if (words.Count > 3) g.SendMessage(words[2], Arg(words[3])); else g.SendMessage(words[2]);
                         break;
