@@ -135,7 +135,7 @@ public class ItemDetailNewsHandler : MonoBehaviour
             go.GetComponent<TextMesh>().text = "+ " + gold;
             go.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(1f);
-            IAPManager.Instance.obj_effect_buy_gem.SetActive(false);
+            IAPManager.Instance.obj_effect_buy.SetActive(false);
             Destroy(go);
         }
 

@@ -204,7 +204,7 @@ public class NCController : MonoBehaviour
 
     public void Btn_Item_Click(ModelItemDetailNews model, RawImage img)
     {
-        if (model.target=="gold200"|| model.target=="gold300" || model.target == "gem" || model.target == "Url" || model.target == "kingdom" ||
+        if (model.target=="gold200"|| model.target=="gold300" || model.target == "gem" || model.target == "url" || model.target == "kingdom" ||
             model.target == "vip" || model.target == "pack" || model.target=="gift")
         {
             titlenews.gameObject.SetActive(true);

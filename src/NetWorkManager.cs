@@ -1577,8 +1577,8 @@ public class NetWorkManager : MonoBehaviour
 				}
 				IAPManager.Instance.StartCoroutine("SetEffetVipGoldGem");
 				isShogun = 0;
-				money = (long)response.ScriptData.GetLong("money");
-				TowerMain.Instance.txt_money.text = TowerMain.Instance.SubstringNumber(money);
+				this.money = (long)response.ScriptData.GetLong("money");
+				TowerMain.Instance.txt_money.text = TowerMain.Instance.SubstringNumber((long)this.money);
 				TowerMain.Instance.txtMaxGem.GetComponent<Text>().text = "MAX: " + response.ScriptData.GetInt("max_gem");
 			}
 			else

@@ -99,7 +99,7 @@ namespace UnityEngine
                     return nl;
             }
             var t = v.GetType();
-            if (!shallow && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
+            if (!shallow && !t.IsEnum && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
             {
                 var n = Activator.CreateInstance(t, true);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

@@ -1,16 +1,23 @@
 using System.Linq;
+using System.Reflection;
 using GameSparks.Core;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 
 namespace Game.Tests
 {
     /// <summary>Runs the game as the host does: its scenes, its commands.</summary>
     public static class Play
     {
+        static readonly IPurchaseStore Unpaid = UnityPurchasing.Store;
+
         public static void Start(params string[] args)
         {
             Debug.quiet = true;
+            // A run starts as a new process does: the billing unpaid, IAPManager's store not yet initialised.
+            UnityPurchasing.Store = Unpaid;
+            typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Host.Game.Start(args);
         }
 
