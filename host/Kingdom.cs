@@ -221,17 +221,6 @@ namespace Host
             }
         }
     }
-
-    /// <summary>A button's listener saved with a prefab, as the editor keeps it: a tap calls method
-    /// on target; a clone's button calls the clone's script.</summary>
-    sealed class PersistentCall : MonoBehaviour
-    {
-        public MonoBehaviour target;
-        public string method;
-
-        void Awake() => GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
-    }
-
     /// <summary>The player dragging a slider: `send NAME Slide VALUE`.</summary>
     sealed class SliderDrag : MonoBehaviour
     {

@@ -114,4 +114,14 @@ namespace Host
             return panel;
         }
     }
+
+    /// <summary>A button's listener saved with a prefab, as the editor keeps it: a tap calls method
+    /// on target; a clone's button calls the clone's script.</summary>
+    sealed class PersistentCall : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string method;
+
+        void Awake() => GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
+    }
 }

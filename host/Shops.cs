@@ -49,7 +49,7 @@ namespace Host
 
             static void Wire(GameObject button, MonoBehaviour target, string method)
             {
-                var call = button.AddComponent<ButtonCall>();
+                var call = button.AddComponent<PersistentCall>();
                 call.target = target;
                 call.method = method;
             }
@@ -221,8 +221,8 @@ namespace Host
                 }
                 pack.txt_price = Text(Tap(panel, "Buy", pack, "Btn_Buy_Click"), "Price");
                 Tap(panel, "Exit", pack, "Btn_Exit_Click");
+                if (id == 0) LeaveEmpty(pack, "txt_auto", "txt_vip");
                 Done(g);
-                if (id == 0) Empty(pack, new[] { "txt_auto", "txt_vip" });
                 return g;
             }
 
@@ -234,16 +234,6 @@ namespace Host
                 Text(Child(g, "Ok", typeof(Image), typeof(Button)), "Text");
                 Text(Child(g, "Cancel", typeof(Image), typeof(Button)), "Text");
                 return g;
-            }
-
-            /// <summary>A button's listener saved with a prefab: a tap calls method on target; a clone's
-            /// button calls the clone's script.</summary>
-            public sealed class ButtonCall : MonoBehaviour
-            {
-                public MonoBehaviour target;
-                public string method;
-
-                void Awake() => GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
             }
         }
     }
