@@ -435,7 +435,7 @@ public class Bullet : MonoBehaviour
         }
         yield return new WaitForSeconds(timeExplosion);
         transform.eulerAngles = Vector3.zero;
-        if (type_arrow == TYPE_ARROW.FROSTBREATH_TOWER && type_arrow == TYPE_ARROW.VINE_WHIP)
+        if (type_arrow == TYPE_ARROW.FROSTBREATH_TOWER || type_arrow == TYPE_ARROW.VINE_WHIP)
         {
             gameObject.GetComponent<CapsuleCollider2D>().enabled = false;
         }

@@ -88,10 +88,23 @@ namespace UnityEngine
         }
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            foreach (var g in AllObjects())
-                if (g.activeInHierarchy)
-                    foreach (var c in g.components.ToList())
-                        if (c is MonoBehaviour mb && !mb.destroyed) yield return mb;
+            foreach (var g in ActiveObjects())
+                foreach (var c in g.components.ToList())
+                    if (c is MonoBehaviour mb && !mb.destroyed) yield return mb;
+        }
+        /// <summary>The objects active in the hierarchy, parents first (inactive branches are skipped).</summary>
+        internal static List<GameObject> ActiveObjects()
+        {
+            var list = new List<GameObject>();
+            foreach (var s in SceneManager.loaded)
+                foreach (var r in s.roots) AddActive(r, list);
+            return list;
+        }
+        static void AddActive(GameObject g, List<GameObject> list)
+        {
+            if (!g.active || g.destroyed) return;
+            list.Add(g);
+            foreach (var c in g.transform.children) AddActive(c.gameObject, list);
         }
 
         internal static void MoveToScene(GameObject g, Scene s)

@@ -52,14 +52,6 @@ namespace UnityEngine
         internal virtual Vector2 half => Vector2.zero;
         internal virtual float circle => -1;
         public Bounds bounds => new Bounds(center, new Vector3(half.x * 2, half.y * 2, 0));
-        internal bool Overlaps(Collider2D o)
-        {
-            if (circle >= 0 && o.circle >= 0) return Vector2.Distance(center, o.center) <= circle + o.circle;
-            if (circle >= 0) return o.Overlaps(center, circle);
-            if (o.circle >= 0) return Overlaps(o.center, o.circle);
-            Vector2 d = center - o.center, h = half + o.half;
-            return Math.Abs(d.x) <= h.x && Math.Abs(d.y) <= h.y;
-        }
         internal bool Overlaps(Vector2 p, float r)
         {
             if (float.IsInfinity(r)) return true;
@@ -92,23 +84,33 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static IEnumerable<Collider2D> Live() =>
-            Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.isEnabled && !c.destroyed);
+        static List<Collider2D> Live()
+        {
+            var list = new List<Collider2D>();
+            foreach (var g in Engine.ActiveObjects())
+                foreach (var c in g.components)
+                    if (c is Collider2D col && col.isEnabled && !col.destroyed) list.Add(col);
+            return list;
+        }
 
         internal static void Step(float dt)
         {
-            foreach (var g in Engine.AllObjects().Where(g => g.activeInHierarchy).ToList())
-                foreach (var rb in g.components.OfType<Rigidbody2D>().ToList()) rb.Step(dt);
-            var cols = Live().ToList();
+            foreach (var g in Engine.ActiveObjects())
+                foreach (var c in g.components)
+                    if (c is Rigidbody2D rb) rb.Step(dt);
+            var cols = Live();
+            int n = cols.Count;
+            var body = new Rigidbody2D[n];
+            var shape = new Box[n];
+            for (int i = 0; i < n; i++) { body[i] = cols[i].attachedRigidbody; shape[i] = new Box(cols[i]); }
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
                 {
                     var a = cols[i]; var b = cols[j];
+                    if (body[i] == null && body[j] == null || body[i] != null && body[i] == body[j]) continue;
                     if (a.gameObject == b.gameObject) continue;
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (a.Overlaps(b)) now.Add((a, b));
+                    if (shape[i].Overlaps(shape[j])) now.Add((a, b));
                 }
             foreach (var p in now.Where(p => !touching.Contains(p)).ToList())
             {
@@ -120,6 +122,23 @@ namespace UnityEngine
                 touching.Remove(p);
                 Message(p.Item1, p.Item2, "OnTriggerExit2D");
             }
+        }
+
+        /// <summary>A collider's shape at the start of the contact test.</summary>
+        readonly struct Box
+        {
+            readonly Vector2 c, h;
+            readonly float r;
+            public Box(Collider2D col) { c = col.center; h = col.half; r = col.circle; }
+            public bool Overlaps(Box o)
+            {
+                if (r >= 0 && o.r >= 0) return Vector2.Distance(c, o.c) <= r + o.r;
+                if (r >= 0) return o.Touches(c, r);
+                if (o.r >= 0) return Touches(o.c, o.r);
+                return Math.Abs(c.x - o.c.x) <= h.x + o.h.x && Math.Abs(c.y - o.c.y) <= h.y + o.h.y;
+            }
+            bool Touches(Vector2 p, float pr) =>
+                Vector2.Distance(new Vector2(Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), Mathf.Clamp(p.y, c.y - h.y, c.y + h.y)), p) <= pr;
         }
         static void Message(Collider2D a, Collider2D b, string name)
         {

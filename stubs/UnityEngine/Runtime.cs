@@ -137,7 +137,9 @@ namespace UnityEngine
         public Rect rect = new Rect(0, 0, 1, 1);
         public Color backgroundColor;
         public float aspect => 16f / 9f;
-        public static Camera main => Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        static Camera mainCamera;
+        public static Camera main => mainCamera != null && mainCamera.isActiveAndEnabled && mainCamera.tag == "MainCamera" ? mainCamera
+            : mainCamera = Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
             Vector3 p = transform.position;
@@ -174,7 +176,7 @@ namespace UnityEngine
         /// <summary>Sends OnBecameInvisible when a rendered object leaves the camera's view.</summary>
         internal static void CheckVisibility()
         {
-            foreach (var g in Engine.AllObjects().Where(g => g.activeInHierarchy).ToList())
+            foreach (var g in Engine.ActiveObjects())
                 foreach (var r in g.components.OfType<Renderer>().ToList())
                 {
                     bool vis = r.enabled && r.isVisible;
@@ -236,8 +238,8 @@ namespace UnityEngine
     }
     public class AudioListener : Behaviour { public static float volume = 1; }
 
-    /// <summary>One clip of the art: while its bool parameter stays true, it plays for length seconds,
-    /// looping, and sends its events to the Animator's GameObject.</summary>
+    /// <summary>One clip of the art: while its bool parameter stays true (always, for a clip without
+    /// one), it plays for length seconds, looping, and sends its events to the Animator's GameObject.</summary>
     [Serializable]
     public class AnimatorClip
     {
@@ -276,7 +278,7 @@ namespace UnityEngine
 
         internal static void StepAll(float dt)
         {
-            foreach (var g in Engine.AllObjects().Where(g => g.activeInHierarchy).ToList())
+            foreach (var g in Engine.ActiveObjects())
                 foreach (var a in g.components.OfType<Animator>().ToList())
                     if (a.isEnabled && !a.destroyed) a.Step(dt);
         }
@@ -285,8 +287,9 @@ namespace UnityEngine
             clipTime ??= new Dictionary<string, float>();
             foreach (var clip in clips)
             {
-                if (!GetBool(clip.parameter) || clip.length <= 0) continue;
-                clipTime.TryGetValue(clip.parameter, out float t0);
+                string key = clip.parameter ?? "";
+                if (!Playing(clip) || clip.length <= 0) continue;
+                clipTime.TryGetValue(key, out float t0);
                 float t1 = t0 + dt * speed;
                 foreach (var e in clip.events)
                 {
@@ -294,16 +297,18 @@ namespace UnityEngine
                     for (float k = (float)Math.Floor(t0 / clip.length); k * clip.length <= t1; k++)
                     {
                         float at = k * clip.length + e.time;
-                        if (at > t0 && at <= t1 && GetBool(clip.parameter) && gameObject.activeInHierarchy)
+                        if (at > t0 && at <= t1 && Playing(clip) && gameObject.activeInHierarchy)
                         {
                             if (e.parameter == null) gameObject.SendMessage(e.functionName);
                             else gameObject.SendMessage(e.functionName, e.parameter);
                         }
                     }
                 }
-                if (clipTime.ContainsKey(clip.parameter) || GetBool(clip.parameter)) clipTime[clip.parameter] = t1;
+                if (clipTime.ContainsKey(key) || Playing(clip)) clipTime[key] = t1;
             }
         }
+        /// <summary>A clip without a parameter is the default state: it plays from the start.</summary>
+        bool Playing(AnimatorClip clip) => clip.parameter == null || GetBool(clip.parameter);
     }
 
     public class ParticleSystem : Component
