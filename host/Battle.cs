@@ -103,7 +103,7 @@ namespace Host
             enemy.frameHp = Child(g, "Hp");
             enemy.frameHp.transform.localPosition = new Vector3(0, box.size.y + 0.2f, 0);
             Filled(Child(enemy.frameHp, "Fill"), 1);
-            var body = Child(g, "Body", typeof(MeshRenderer), typeof(SkeletonAnimation), typeof(ActionEnemy));
+            var body = Child(g, "Body", typeof(MeshRenderer), typeof(ActionEnemy));
             Child(body, "HitPoint").transform.localPosition = new Vector3(0, box.size.y / 2, 0);
             body.AddComponent<Animator>().clips.AddRange(new[]
             {
@@ -200,7 +200,7 @@ namespace Host
             var hp = Child(g, "Hp");
             hp.transform.localPosition = new Vector3(0, 1.4f, 0);
             Filled(Child(hp, "Fill"), 1);
-            var body = Child(g, "Body", typeof(MeshRenderer), typeof(SkeletonAnimation), typeof(BodySolider));
+            var body = Child(g, "Body", typeof(MeshRenderer), typeof(BodySolider));
             Child(body, "ShootPoint").transform.localPosition = new Vector3(0.3f, 0.6f, 0);
             body.AddComponent<Animator>().clips.AddRange(new[]
             {
