@@ -21,6 +21,7 @@ namespace Host
                 tower.obj_tokingdom.GetComponent<Button>().onClick.AddListener(tower.Btn_ToKingdom_Click);
                 Label("Text", tower.obj_tokingdom.transform).text = "TO KINGDOM";
                 Obj("Alert", tower.obj_tokingdom.transform, typeof(Image)).SetActive(false);
+                tower.obj_tokingdom.SetActive(false); // shown from wave 20
                 tower.prb_shop_mine = Done(ShopMine());
                 tower.obj_miner = Done(Prefab("Miner", typeof(Miner), typeof(SkeletonAnimation), typeof(MeshRenderer)));
                 tower.obj_miner.GetComponent<Miner>().anim = tower.obj_miner.GetComponent<SkeletonAnimation>();
