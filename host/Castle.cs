@@ -27,8 +27,6 @@ namespace Host
             tower.ShopListHero.GetComponent<ShopHeroHandler>().item_hero.GetComponent<ItemHeroHandler>().obj_check.SetActive(false);
         }
 
-        static Text CastleText(GameObject parent, string name) => Child(parent, name, typeof(Text)).GetComponent<Text>();
-
         /// <summary>The skill tree: nine skill buttons (child 0 marks the chosen one, child 1 the maximum,
         /// child 2 the level; all but the first two locked), the links between them, the points, and the
         /// info panel with the upgrade button.</summary>
@@ -51,15 +49,15 @@ namespace Host
                 tree.list_btn_skill[i].interactable = i < 2;
                 Child(b, "Select", typeof(Image)).SetActive(false);
                 Child(b, "Max", typeof(Image)).SetActive(false);
-                tree.list_txt_level_skill[i] = CastleText(b, "Level");
+                tree.list_txt_level_skill[i] = Text(b, "Level");
                 tree.list_connect_On[i] = Child(links, "On" + i, typeof(Image));
                 tree.list_connect_On[i].SetActive(false);
                 tree.list_connect_Off[i] = Child(links, "Off" + i, typeof(Image));
             }
-            tree.txt_point_skill = CastleText(tree.obj_tabbar, "Points");
+            tree.txt_point_skill = Text(tree.obj_tabbar, "Points");
             tree.obj_exit = Child(tree.obj_tabbar, "Exit", typeof(Image), typeof(Button));
             tree.obj_popup_info = Child(tree.gameObject, "Info", typeof(Image));
-            tree.txt_title = CastleText(tree.obj_popup_info, "Title");
+            tree.txt_title = Text(tree.obj_popup_info, "Title");
             tree.img_icon = Child(tree.obj_popup_info, "Icon", typeof(Image)).GetComponent<Image>();
             tree.obj_des = Child(tree.obj_popup_info, "Description", typeof(Text));
             tree.txt_des_skill = tree.obj_des.GetComponent<Text>();
@@ -76,28 +74,28 @@ namespace Host
             var up = Prefab("UpgradeSkillHandler", typeof(UpgradeSkillHandler), typeof(Canvas)).GetComponent<UpgradeSkillHandler>();
             var panel = Child(up.gameObject, "Panel", typeof(Image));
             Child(panel, "Exit", typeof(Image), typeof(Button));
-            up.txt_name = CastleText(panel, "Name");
-            up.txt_name_skill = CastleText(panel, "SkillName");
-            up.txt_name_stat = CastleText(panel, "Stat");
+            up.txt_name = Text(panel, "Name");
+            up.txt_name_skill = Text(panel, "SkillName");
+            up.txt_name_stat = Text(panel, "Stat");
             up.img_skill = Child(panel, "Icon", typeof(Image)).GetComponent<Image>();
             up.obj_current = Child(panel, "Current");
-            up.txt_level_curr = CastleText(up.obj_current, "Level");
-            up.old_txt_mana = CastleText(up.obj_current, "Mana");
-            up.old_txt_cooldown = CastleText(up.obj_current, "Cooldown");
-            up.old_txt_stat = CastleText(up.obj_current, "Stat");
+            up.txt_level_curr = Text(up.obj_current, "Level");
+            up.old_txt_mana = Text(up.obj_current, "Mana");
+            up.old_txt_cooldown = Text(up.obj_current, "Cooldown");
+            up.old_txt_stat = Text(up.obj_current, "Stat");
             up.arrow = Child(panel, "Arrow", typeof(Image));
             up.obj_new = Child(panel, "Next");
-            up.txt_level_new = CastleText(up.obj_new, "Level");
-            up.txt_mana = CastleText(up.obj_new, "Mana");
-            up.txt_cooldown = CastleText(up.obj_new, "Cooldown");
-            up.txt_stat = CastleText(up.obj_new, "Stat");
+            up.txt_level_new = Text(up.obj_new, "Level");
+            up.txt_mana = Text(up.obj_new, "Mana");
+            up.txt_cooldown = Text(up.obj_new, "Cooldown");
+            up.txt_stat = Text(up.obj_new, "Stat");
             up.gem = Child(panel, "Gem", typeof(Image));
-            up.txt_gem = CastleText(up.gem, "Text");
+            up.txt_gem = Text(up.gem, "Text");
             up.material = Child(panel, "Material");
             up.img_material = Child(up.material, "Icon", typeof(Image)).GetComponent<Image>();
-            up.txt_material = CastleText(panel, "MaterialCount");
+            up.txt_material = Text(panel, "MaterialCount");
             up.btn_skillup = Child(panel, "SkillUp", typeof(Image), typeof(Button)).GetComponent<Button>();
-            up.txt_price_upgrade = CastleText(up.btn_skillup.gameObject, "Price");
+            up.txt_price_upgrade = Text(up.btn_skillup.gameObject, "Price");
             return up.gameObject;
         }
     }

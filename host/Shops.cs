@@ -27,33 +27,6 @@ namespace Host
                 Resources.Register("SpawnEffect/PanelBuyHyperloop", PushPopup());
             }
 
-            /// <summary>A popup prefab: its script, child 0 the panel that opens by scaling up.</summary>
-            static GameObject Popup<T>(string name, out T script, out GameObject panel) where T : MonoBehaviour
-            {
-                script = Prefab(name, typeof(T), typeof(Canvas)).GetComponent<T>();
-                panel = Child(script.gameObject, "Panel", typeof(Image));
-                panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
-                return script.gameObject;
-            }
-
-            static Text Text(GameObject parent, string name) => Child(parent, name, typeof(Text)).GetComponent<Text>();
-            static Image Image(GameObject parent, string name) => Child(parent, name, typeof(Image)).GetComponent<Image>();
-
-            /// <summary>A button in a prefab whose tap calls method on target, as the editor wires it.</summary>
-            static GameObject Tap(GameObject parent, string name, MonoBehaviour target, string method)
-            {
-                var b = Child(parent, name, typeof(Image), typeof(Button));
-                Wire(b, target, method);
-                return b;
-            }
-
-            static void Wire(GameObject button, MonoBehaviour target, string method)
-            {
-                var call = button.AddComponent<PersistentCall>();
-                call.target = target;
-                call.method = method;
-            }
-
             /// <summary>Adds to the news center of the base scene: the taps of an item and of the offer's
             /// download, the detail, the cash-in rows and the event top.</summary>
             static void NewsCenter(NCController nc)
