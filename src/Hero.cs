@@ -2177,11 +2177,11 @@ public class Hero : ObjectPooling
                 transform.GetChild(1).GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = "Character";
                 TowerMain.Instance.Tutorial(new Vector3(450, -240, 0), Vector3.one, new Vector3(-355, 115, 0),
                     new Vector3(80, 50, 0), new Vector3(0, 0, 180), go, "Tap the enemies to cast skill");
-                go.transform.SetSiblingIndex(0);
                 TowerMain.Instance.obj_tutorial.transform.GetChild(3).gameObject.SetActive(true);
                 TowerMain.Instance.obj_tutorial.transform.GetChild(3).transform.localPosition = new Vector3(190, 50, 0);
                 go.transform.GetChild(0).GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState.SetAnimation(0, "animation2", false).loop = true;
                 TowerMain.Instance.obj_tutorial.transform.GetChild(2).gameObject.SetActive(false);
+                go.transform.SetSiblingIndex(0);
             }
             Time.timeScale = 0;
         }
