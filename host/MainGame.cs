@@ -254,7 +254,7 @@ namespace Host
             return g;
         }
 
-        /// <summary>The detail panel; child 4 is the buy button, which the tutorial points at.</summary>
+        /// <summary>The hero detail panel (the tutorial moves its equip button to child 4).</summary>
         static DetailHeroHandler DetailPanel()
         {
             var detail = Add<DetailHeroHandler>("DetailHeroHandler", mainCanvas.transform);

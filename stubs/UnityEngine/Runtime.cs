@@ -404,6 +404,7 @@ namespace UnityEngine
             nextFrame.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); leftEmpty.Clear();
             Time.timeScale = 1;
             Physics2D.Reset();
+            Random.InitState(12345);
             DG.Tweening.DOTween.KillAll();
             PlayerPrefs.DeleteAll();
             Application.Reset();
