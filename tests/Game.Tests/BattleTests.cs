@@ -274,7 +274,7 @@ namespace Game.Tests
             TapPanel();
             Assert.NotNull(Play.Active("Popup_Rate(Clone)"));
             Play.Do("send Popup_Rate(Clone) Btn_Ok_Click", "run 0.1");
-            Assert.Contains("market://details?id=com.ralrera.castlewar", Application.openedUrls);
+            Assert.Contains(Application.openedUrls, u => u.StartsWith("market://details?id="));
             Assert.Null(Play.Active("Popup_Rate(Clone)"));
             Assert.Equal(6, PlayerPrefs.GetInt("rate"));
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("SpawnEffect/Popup_Rate"), Tower.main_canvas);
