@@ -40,7 +40,7 @@ namespace Host
             static GameObject ShopMine()
             {
                 var g = Popup("ShopMineController", out ShopMineController shop, out var panel);
-                shop.grid = Child(panel, "Grid", typeof(GridLayoutGroup)).transform;
+                shop.grid = Child(panel, "Grid").transform;
                 Tap(panel, "Exit", shop, "Btn_Exit_Click");
                 var mine = Prefab("MineHandler", typeof(MineHandler), typeof(Image)).GetComponent<MineHandler>();
                 mine.txt_name = Text(mine.gameObject, "Name");
@@ -59,7 +59,7 @@ namespace Host
                 var g = Popup("Popup_Mining", out PopupMiningHandler popup, out var panel);
                 Text(panel, "Title");
                 popup.txt_time = Text(panel, "Time");
-                popup.grid = Child(panel, "Grid", typeof(GridLayoutGroup)).transform;
+                popup.grid = Child(panel, "Grid").transform;
                 var slots = Child(panel, "Slots");
                 popup.list_slot = new System.Collections.Generic.List<GameObject>();
                 for (int i = 0; i < 5; i++)
@@ -97,7 +97,7 @@ namespace Host
                 Text(inv.TabMaterial, "Text").text = "Materials";
                 inv.TabSetup = Tap(panel, "TabSetup", inv, "InitItemBG");
                 Text(inv.TabSetup, "Text").text = "Backgrounds";
-                inv.grid = Child(panel, "Grid", typeof(GridLayoutGroup)).transform;
+                inv.grid = Child(panel, "Grid").transform;
                 var detail = Child(panel, "Detail", typeof(ItemDetailInventoryHandler), typeof(Image)).GetComponent<ItemDetailInventoryHandler>();
                 detail.txt_name = Text(detail.gameObject, "Name");
                 detail.txt_des = Text(detail.gameObject, "Description");
@@ -174,7 +174,7 @@ namespace Host
                 Tap(panel, "Info", pvp, "Btn_Info_Click");
                 Tap(panel, "Exit", pvp, "Btn_Exit_Click");
                 var info = Popup("InfoLeagueHandler", out InfoLeagueHandler list, out var infoPanel);
-                list.grid = Child(infoPanel, "Grid", typeof(VerticalLayoutGroup)).transform;
+                list.grid = Child(infoPanel, "Grid").transform;
                 Tap(infoPanel, "Exit", list, "Btn_Exit_Click");
                 list.prb_item = Prefab("League", typeof(Text));
                 Child(list.prb_item, "Mark", typeof(Image)).SetActive(false);

@@ -224,7 +224,7 @@ namespace Host
             var panel = Obj("Panel", shop.transform, typeof(Image));
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
             var scroll = Obj("Scroll", panel.transform, typeof(ScrollRect), typeof(Image)).GetComponent<ScrollRect>();
-            var grid = Obj("Grid", scroll.transform, typeof(GridLayoutGroup));
+            var grid = Obj("Grid", scroll.transform);
             scroll.content = (RectTransform)grid.transform;
             Obj("Exit", panel.transform, typeof(Image), typeof(Button));
             shop.scroll = scroll;
@@ -301,7 +301,7 @@ namespace Host
             var panel = Child(daily.gameObject, "Panel", typeof(Image));
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
             daily.txt_index_day = Child(panel, "ResetIn", typeof(Text)).GetComponent<Text>();
-            daily.grid = Child(panel, "Grid", typeof(GridLayoutGroup)).transform;
+            daily.grid = Child(panel, "Grid").transform;
             Child(panel, "Exit", typeof(Image), typeof(Button));
             var item = Prefab("ItemRewardController", typeof(ItemRewardController), typeof(Image)).GetComponent<ItemRewardController>();
             item.img_icon = Child(item.gameObject, "Icon", typeof(Image)).GetComponent<Image>();
@@ -327,7 +327,7 @@ namespace Host
             nc.tab_offer_select = Child(nc.tab_offer.gameObject, "Select", typeof(Image));
             nc.obj_news = Child(panel, "News");
             nc.obj_scrollview = Child(nc.obj_news, "ScrollView", typeof(ScrollRect));
-            nc.obj_content = Child(nc.obj_scrollview, "Content", typeof(VerticalLayoutGroup));
+            nc.obj_content = Child(nc.obj_scrollview, "Content");
             nc.obj_detail = Child(nc.obj_news, "Detail", typeof(ItemDetailNewsHandler));
             nc.obj_nonews = Child(nc.obj_news, "NoNews", typeof(Text));
             nc.obj_nonews.GetComponent<Text>().text = "No news";

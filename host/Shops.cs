@@ -39,7 +39,7 @@ namespace Host
                 detail.txt_name_btn = Text(Tap(nc.obj_detail, "Button", detail, "Btn_Click"), "Text");
                 var scroll = Child(nc.obj_Cash_In, "Scroll", typeof(ScrollRect));
                 nc.Target = scroll.GetComponent<ScrollRect>();
-                var rows = Child(Child(scroll, "Viewport"), "Content", typeof(HorizontalLayoutGroup));
+                var rows = Child(Child(scroll, "Viewport"), "Content");
                 for (int i = 0; i < 7; i++) CashInRow(rows, i);
                 nc.txt_total_dollar = Text(nc.obj_Cash_In, "Total");
                 nc.obj_dollar = nc.txt_total_dollar.gameObject;
@@ -54,7 +54,7 @@ namespace Host
                 var row = Child(parent, "CashInHandler", typeof(CashInHandler), typeof(Image), typeof(Button)).GetComponent<CashInHandler>();
                 var g = row.gameObject;
                 row.id = id;
-                row.grid = Child(g, "Rewards", typeof(HorizontalLayoutGroup)).transform;
+                row.grid = Child(g, "Rewards").transform;
                 for (int k = 1; k <= 5; k++)
                 {
                     var image = Image(row.grid.gameObject, "Reward" + k);
@@ -82,7 +82,7 @@ namespace Host
                 top.txtdaystart = Text(g, "Start");
                 top.txtdayend = Text(g, "End");
                 top.txtyourank = Text(g, "Rank");
-                var tops = Child(g, "Tops", typeof(VerticalLayoutGroup));
+                var tops = Child(g, "Tops");
                 string[] columns = { "Name", "Gem", "Book", "Ore" };
                 for (int i = 0; i < 5; i++)
                 {
@@ -100,7 +100,7 @@ namespace Host
             static GameObject Shop()
             {
                 var g = Popup("ShopIAPController", out ShopIAPController shop, out var panel);
-                shop.prb_content = Child(panel, "Content", typeof(GridLayoutGroup)).transform;
+                shop.prb_content = Child(panel, "Content").transform;
                 Tap(panel, "Exit", shop, "Btn_Exit_Click");
                 shop.prb_item_pack = ShopRow("ItemShopPack", true);
                 shop.prb_item = ShopRow("ItemShopHandler", false);
@@ -153,7 +153,7 @@ namespace Host
             static GameObject Vip()
             {
                 var g = Popup("ShopVipController", out ShopVipController vip, out var panel);
-                vip.grid = Child(panel, "Grid", typeof(HorizontalLayoutGroup)).transform;
+                vip.grid = Child(panel, "Grid").transform;
                 Tap(panel, "Exit", vip, "Btn_Exit_Click");
                 var item = Prefab("ItemShopVipHandler", typeof(ItemShopVipHandler), typeof(Image)).GetComponent<ItemShopVipHandler>();
                 var i = item.gameObject;

@@ -243,7 +243,6 @@ namespace UnityEngine
             {
                 case null: return true;
                 case WaitForSeconds s: return Time.time >= s.until;
-                case WaitForSecondsRealtime s: return Time.unscaledTime >= s.until;
                 case CustomYieldInstruction c: return !c.keepWaiting;
                 case AsyncOperation a: return a.isDone;
                 case Coroutine c: return c.done;
@@ -265,7 +264,6 @@ namespace UnityEngine
                 co.waitFor = null;
                 switch (y)
                 {
-                    case WaitForSecondsRealtime s: s.until = Time.unscaledTime + s.seconds; co.waitFor = s; break;
                     case IEnumerator nested: co.stack.Push(nested); continue;
                     case WaitForSeconds s: s.until = Time.time + s.seconds; co.waitFor = s; break;
                     default: co.waitFor = y; break;
@@ -351,14 +349,7 @@ namespace UnityEngine
         internal float seconds, until;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal float seconds, until;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-        public override bool keepWaiting => Time.unscaledTime < until;
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -371,12 +362,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
     public class AsyncOperation : YieldInstruction
     {

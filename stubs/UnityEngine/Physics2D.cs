@@ -9,7 +9,6 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -20,8 +19,6 @@ namespace UnityEngine
         public bool simulated = true;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = value; }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        public void AddForce(Vector2 f, ForceMode2D mode) => velocity += mode == ForceMode2D.Impulse ? f / mass : f * Time.fixedDeltaTime / mass;
         public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
         internal void Step(float dt)
         {
@@ -34,15 +31,6 @@ namespace UnityEngine
         }
     }
 
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 c, Vector3 s) { center = c; size = s; }
-        public Vector3 extents => size / 2;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
-
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
@@ -51,7 +39,6 @@ namespace UnityEngine
         public Vector2 center => transform.position + Vector3.Scale(transform.lossyScale, offset);
         internal virtual Vector2 half => Vector2.zero;
         internal virtual float circle => -1;
-        public Bounds bounds => new Bounds(center, new Vector3(half.x * 2, half.y * 2, 0));
         internal bool Overlaps(Vector2 p, float r)
         {
             if (float.IsInfinity(r)) return true;
@@ -77,7 +64,6 @@ namespace UnityEngine
         internal override float circle { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
         internal override Vector2 half => new Vector2(circle, circle);
     }
-    public class PolygonCollider2D : BoxCollider2D { }
 
     public static class Physics2D
     {

@@ -35,7 +35,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) => b == 0 && up;
         public static bool GetMouseButton(int b) => b == 0 && held;
         public static int touchCount => held ? 1 : 0;
-        public static bool GetKeyDown(KeyCode k) => false;
         /// <summary>Set by the host's tap, drag and release commands.</summary>
         public static void Mouse(Vector3 position, bool pressed)
         {
@@ -46,7 +45,6 @@ namespace UnityEngine
         }
         internal static void EndFrame() { down = false; up = false; }
     }
-    public enum KeyCode { Escape }
 
     public static class Screen
     {
@@ -58,7 +56,6 @@ namespace UnityEngine
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer, WindowsEditor, OSXEditor }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public static class Application
     {
         public static int targetFrameRate = 60;
@@ -67,7 +64,6 @@ namespace UnityEngine
         public static bool isMobilePlatform => true;
         public static string version => "1.0";
         public static string identifier => "com.game.towerdefense";
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool quitting { get; private set; }
         public static List<string> openedUrls = new List<string>();
         public static void Quit() { quitting = true; Debug.Log("Application.Quit"); }
@@ -192,7 +188,6 @@ namespace UnityEngine
         public bool flipX, flipY;
     }
     public class MeshRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
     public class TextMesh : Component
     {
         public string text = "";
@@ -236,7 +231,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float v) { }
     }
-    public class AudioListener : Behaviour { public static float volume = 1; }
 
     /// <summary>One clip of the art: while its bool parameter stays true (always, for a clip without
     /// one), it plays for length seconds, looping, and sends its events to the Animator's GameObject.</summary>
@@ -309,12 +303,6 @@ namespace UnityEngine
         }
         /// <summary>A clip without a parameter is the default state: it plays from the start.</summary>
         bool Playing(AnimatorClip clip) => clip.parameter == null || GetBool(clip.parameter);
-    }
-
-    public class ParticleSystem : Component
-    {
-        public void Play() { }
-        public void Stop() { }
     }
 
     /// <summary>There is no network here: every download ends with an error.</summary>

@@ -45,12 +45,7 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData e); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData e); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData e); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData e); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData e); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData e); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData e); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData e); }
 
     public class EventSystem : UIBehaviour
     {
@@ -87,11 +82,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
         public Sprite overrideSprite { get => sprite; set => sprite = value; }
         public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1;
         public bool preserveAspect, fillClockwise = true;
         public int fillOrigin;
@@ -101,17 +94,11 @@ namespace UnityEngine.UI
         public Texture texture;
         public Rect uvRect = new Rect(0, 0, 1, 1);
     }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public class Font : Object { }
     public class Text : MaskableGraphic
     {
         public string text = "";
         public int fontSize = 14;
-        public TextAnchor alignment;
-        public Font font;
-        public FontStyle fontStyle;
     }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public class Selectable : UIBehaviour
     {
@@ -132,12 +119,6 @@ namespace UnityEngine.UI
             return true;
         }
     }
-    public class Toggle : Selectable
-    {
-        public bool isOn;
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-    }
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
@@ -153,23 +134,14 @@ namespace UnityEngine.UI
         }
         public float normalizedValue { get => maxValue == minValue ? 0 : (value - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
     }
-    public class Scrollbar : Selectable { public float value, size; }
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
         public float verticalNormalizedPosition = 1, horizontalNormalizedPosition;
         public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
         public bool horizontal = true, vertical = true;
-        public Scrollbar verticalScrollbar, horizontalScrollbar;
     }
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
     public class GraphicRaycaster : UIBehaviour { }
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
     public class CanvasScaler : UIBehaviour
     {
         public float matchWidthOrHeight;
@@ -187,10 +159,5 @@ namespace UnityEngine
         public bool overrideSorting;
         public Camera worldCamera;
         public RenderMode renderMode;
-    }
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
