@@ -279,6 +279,7 @@ namespace Host
                 var selected = Child(item, "Selected", typeof(Image));
                 selected.SetActive(false);
                 item.GetComponent<RePlayModeHandler>().obj_selected = selected;
+                Wire(item, item.GetComponent<RePlayModeHandler>(), "Btn_RePlay_Click");
             }
             Child(panel, "Exit", typeof(Image), typeof(Button));
             return menu;
@@ -302,8 +303,9 @@ namespace Host
             var popup = Prefab("Popup_Rate", typeof(PopupRateHandler), typeof(Canvas));
             var panel = Child(popup, "Panel", typeof(Image));
             Child(panel, "Message", typeof(Text)).GetComponent<Text>().text = "Do you enjoy the game? Rate us!";
-            Child(panel, "OK", typeof(Image), typeof(Button));
-            Child(panel, "Cancel", typeof(Image), typeof(Button));
+            var rate = popup.GetComponent<PopupRateHandler>();
+            Tap(panel, "OK", rate, "Btn_Ok_Click");
+            Tap(panel, "Cancel", rate, "Btn_Cancel_Click");
             return popup;
         }
     }

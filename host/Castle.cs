@@ -46,6 +46,7 @@ namespace Host
             {
                 var b = Child(skills, "Skill" + i, typeof(Image), typeof(Button));
                 tree.list_btn_skill[i] = b.GetComponent<Button>();
+                Wire(b, tree, "Btn_Skill_Click", i);
                 tree.list_btn_skill[i].interactable = i < 2;
                 Child(b, "Select", typeof(Image)).SetActive(false);
                 Child(b, "Max", typeof(Image)).SetActive(false);
@@ -55,13 +56,13 @@ namespace Host
                 tree.list_connect_Off[i] = Child(links, "Off" + i, typeof(Image));
             }
             tree.txt_point_skill = Text(tree.obj_tabbar, "Points");
-            tree.obj_exit = Child(tree.obj_tabbar, "Exit", typeof(Image), typeof(Button));
+            tree.obj_exit = Tap(tree.obj_tabbar, "Exit", tree, "Btn_Exit_Table");
             tree.obj_popup_info = Child(tree.gameObject, "Info", typeof(Image));
             tree.txt_title = Text(tree.obj_popup_info, "Title");
             tree.img_icon = Child(tree.obj_popup_info, "Icon", typeof(Image)).GetComponent<Image>();
             tree.obj_des = Child(tree.obj_popup_info, "Description", typeof(Text));
             tree.txt_des_skill = tree.obj_des.GetComponent<Text>();
-            tree.obj_upgrade = Child(tree.obj_popup_info, "Upgrade", typeof(Image), typeof(Button));
+            tree.obj_upgrade = Tap(tree.obj_popup_info, "Upgrade", tree, "Btn_Upgrade_Skill_Click");
             tree.btn_upgrade_skill = tree.obj_upgrade.GetComponent<Button>();
             tree.obj_popup_info.SetActive(false);
             return tree.gameObject;
@@ -73,7 +74,7 @@ namespace Host
         {
             var up = Prefab("UpgradeSkillHandler", typeof(UpgradeSkillHandler), typeof(Canvas)).GetComponent<UpgradeSkillHandler>();
             var panel = Child(up.gameObject, "Panel", typeof(Image));
-            Child(panel, "Exit", typeof(Image), typeof(Button));
+            Tap(panel, "Exit", up, "Btn_Exit_Click");
             up.txt_name = Text(panel, "Name");
             up.txt_name_skill = Text(panel, "SkillName");
             up.txt_name_stat = Text(panel, "Stat");
@@ -94,7 +95,7 @@ namespace Host
             up.material = Child(panel, "Material");
             up.img_material = Child(up.material, "Icon", typeof(Image)).GetComponent<Image>();
             up.txt_material = Text(panel, "MaterialCount");
-            up.btn_skillup = Child(panel, "SkillUp", typeof(Image), typeof(Button)).GetComponent<Button>();
+            up.btn_skillup = Tap(panel, "SkillUp", up, "Btn_SkillUp_Click").GetComponent<Button>();
             up.txt_price_upgrade = Text(up.btn_skillup.gameObject, "Price");
             return up.gameObject;
         }

@@ -101,7 +101,7 @@ namespace Host
                         break;
                 }
             }
-            catch (Exception e) when (e is ArgumentOutOfRangeException || e is FormatException)
+            catch (Exception e) when (e is ArgumentOutOfRangeException || e is FormatException || e is UnityException)
             {
                 o.AppendLine("bad command: " + line);
             }

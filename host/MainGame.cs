@@ -226,7 +226,7 @@ namespace Host
             var scroll = Obj("Scroll", panel.transform, typeof(ScrollRect), typeof(Image)).GetComponent<ScrollRect>();
             var grid = Obj("Grid", scroll.transform);
             scroll.content = (RectTransform)grid.transform;
-            Obj("Exit", panel.transform, typeof(Image), typeof(Button));
+            Obj("Exit", panel.transform, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(shop.ExitShop);
             shop.scroll = scroll;
             shop.scrollTransform = (RectTransform)scroll.transform;
             shop.grid_hero = grid;
@@ -302,7 +302,7 @@ namespace Host
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
             daily.txt_index_day = Child(panel, "ResetIn", typeof(Text)).GetComponent<Text>();
             daily.grid = Child(panel, "Grid").transform;
-            Child(panel, "Exit", typeof(Image), typeof(Button));
+            Tap(panel, "Exit", daily, "Btn_Exit_Click");
             var item = Prefab("ItemRewardController", typeof(ItemRewardController), typeof(Image)).GetComponent<ItemRewardController>();
             item.img_icon = Child(item.gameObject, "Icon", typeof(Image)).GetComponent<Image>();
             item.txt_value = Child(item.gameObject, "Value", typeof(Text)).GetComponent<Text>();

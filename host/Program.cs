@@ -10,7 +10,8 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            Game.Start(args);
+            try { Game.Start(args); }
+            catch (FileNotFoundException e) { Console.Error.WriteLine(e.Message); return 1; }
             string line;
             while (!Game.Over && (line = Console.In.ReadLine()) != null)
             {

@@ -93,11 +93,12 @@ namespace Host
             return b;
         }
 
-        static void Wire(GameObject button, MonoBehaviour target, string method)
+        static void Wire(GameObject button, MonoBehaviour target, string method, object argument = null)
         {
             var call = button.AddComponent<PersistentCall>();
             call.target = target;
             call.method = method;
+            call.argument = argument;
         }
 
         static Image Filled(GameObject g, float fill)
@@ -148,7 +149,11 @@ namespace Host
     {
         public MonoBehaviour target;
         public string method;
+        public object argument;
 
-        void Awake() => GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
+        void Awake() => GetComponent<Button>().onClick.AddListener(() =>
+        {
+            if (argument == null) target.SendMessage(method); else target.SendMessage(method, argument);
+        });
     }
 }

@@ -195,6 +195,10 @@ namespace Game.Tests
             Assert.True(Tower.obj_popup_buygold.activeSelf);
             Assert.Equal(-2, (int)State(3)["state"]);
             Assert.Single(GSServer.Events, e => e == "BUY_SHOP");
+
+            // the bought hero fights: its skill summons its soldiers in the wave
+            Play.Do("send ShopHeroHandler ExitShop", "send GameManager NextWave", "run 16", "send Elf(Clone) OnMouseDown", "run 2");
+            Assert.Equal(3, elf.soliderHero.Count(s => s.activeInHierarchy));
         }
 
         [Fact]
