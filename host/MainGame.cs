@@ -121,6 +121,8 @@ namespace Host
             Obj("Top", towerMain.transform).transform.localPosition = new Vector3(0, 3, 0);
             towerMain.canvas = mainCanvas;
             towerMain.main_canvas = mainCanvas.transform;
+            towerMain.obj_fb = ButtonObj("Facebook", mainCanvas.transform);
+            towerMain.obj_fb.GetComponent<Button>().onClick.AddListener(towerMain.Btn_AuthentFb_Click);
             LeaveEmpty(towerMain, HeldByTowerMain);
         }
 

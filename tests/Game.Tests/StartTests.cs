@@ -36,6 +36,7 @@ namespace Game.Tests
         public void ConnectingFacebookReloadsTheDataAndHidesTheButton()
         {
             Play.Home();
+            Assert.True(TowerMain.Instance.obj_fb.activeSelf);
             Play.Do("send TowerMain Btn_AuthentFb_Click", "run 3");
             Assert.True(Play.Sent("FacebookConnectRequest"));
             Assert.Equal(1, PlayerPrefs.GetInt("isAuthent"));
