@@ -275,7 +275,7 @@ namespace Host
             {
                 var item = Child(panel, "RePlayModeHandler" + i, typeof(RePlayModeHandler), typeof(Image), typeof(Button));
                 item.GetComponent<RePlayModeHandler>().id = i;
-                Child(item, "Text", typeof(Text)).GetComponent<Text>().text = texts[i];
+                Text(item, "Text").text = texts[i];
                 var selected = Child(item, "Selected", typeof(Image));
                 selected.SetActive(false);
                 item.GetComponent<RePlayModeHandler>().obj_selected = selected;
@@ -292,7 +292,7 @@ namespace Host
             var popup = Prefab(name, typeof(Canvas));
             var panel = Child(popup, "Panel", typeof(Image));
             foreach (var part in parts)
-                if (part.Contains(' ')) Child(panel, "Message", typeof(Text)).GetComponent<Text>().text = part;
+                if (part.Contains(' ')) Text(panel, "Message").text = part;
                 else if (part == "Image") Child(panel, part, typeof(Image));
                 else Child(panel, part, typeof(Image), typeof(Button));
             return popup;
@@ -302,7 +302,7 @@ namespace Host
         {
             var popup = Prefab("Popup_Rate", typeof(PopupRateHandler), typeof(Canvas));
             var panel = Child(popup, "Panel", typeof(Image));
-            Child(panel, "Message", typeof(Text)).GetComponent<Text>().text = "Do you enjoy the game? Rate us!";
+            Text(panel, "Message").text = "Do you enjoy the game? Rate us!";
             var rate = popup.GetComponent<PopupRateHandler>();
             Tap(panel, "OK", rate, "Btn_Ok_Click");
             Tap(panel, "Cancel", rate, "Btn_Cancel_Click");

@@ -59,7 +59,7 @@ namespace Host
             tree.obj_exit = Tap(tree.obj_tabbar, "Exit", tree, "Btn_Exit_Table");
             tree.obj_popup_info = Child(tree.gameObject, "Info", typeof(Image));
             tree.txt_title = Text(tree.obj_popup_info, "Title");
-            tree.img_icon = Child(tree.obj_popup_info, "Icon", typeof(Image)).GetComponent<Image>();
+            tree.img_icon = Image(tree.obj_popup_info, "Icon");
             tree.obj_des = Child(tree.obj_popup_info, "Description", typeof(Text));
             tree.txt_des_skill = tree.obj_des.GetComponent<Text>();
             tree.obj_upgrade = Tap(tree.obj_popup_info, "Upgrade", tree, "Btn_Upgrade_Skill_Click");
@@ -78,7 +78,7 @@ namespace Host
             up.txt_name = Text(panel, "Name");
             up.txt_name_skill = Text(panel, "SkillName");
             up.txt_name_stat = Text(panel, "Stat");
-            up.img_skill = Child(panel, "Icon", typeof(Image)).GetComponent<Image>();
+            up.img_skill = Image(panel, "Icon");
             up.obj_current = Child(panel, "Current");
             up.txt_level_curr = Text(up.obj_current, "Level");
             up.old_txt_mana = Text(up.obj_current, "Mana");
@@ -93,7 +93,7 @@ namespace Host
             up.gem = Child(panel, "Gem", typeof(Image));
             up.txt_gem = Text(up.gem, "Text");
             up.material = Child(panel, "Material");
-            up.img_material = Child(up.material, "Icon", typeof(Image)).GetComponent<Image>();
+            up.img_material = Image(up.material, "Icon");
             up.txt_material = Text(panel, "MaterialCount");
             up.btn_skillup = Tap(panel, "SkillUp", up, "Btn_SkillUp_Click").GetComponent<Button>();
             up.txt_price_upgrade = Text(up.btn_skillup.gameObject, "Price");

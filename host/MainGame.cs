@@ -243,12 +243,12 @@ namespace Host
         {
             var item = Prefab("ItemHeroHandler", typeof(ItemHeroHandler), typeof(Image)).GetComponent<ItemHeroHandler>();
             var g = item.gameObject;
-            item.img_avt = Child(g, "Avatar", typeof(Image)).GetComponent<Image>();
-            item.img_skill = Child(g, "Skill", typeof(Image)).GetComponent<Image>();
-            item.txt_name = Child(g, "Name", typeof(Text)).GetComponent<Text>();
-            item.txt_level = Child(g, "Level", typeof(Text)).GetComponent<Text>();
+            item.img_avt = Image(g, "Avatar");
+            item.img_skill = Image(g, "Skill");
+            item.txt_name = Text(g, "Name");
+            item.txt_level = Text(g, "Level");
             item.obj_price = Child(g, "Price", typeof(Image));
-            item.txt_price = Child(item.obj_price, "Text", typeof(Text)).GetComponent<Text>();
+            item.txt_price = Text(item.obj_price, "Text");
             item.obj_check = Child(g, "Check", typeof(Image));
             item.obj_check.SetActive(false);
             item.obj_highlight_item = Child(g, "Highlight", typeof(Image));
@@ -302,13 +302,13 @@ namespace Host
             var daily = Prefab("DailyRewardController", typeof(DailyRewardController), typeof(Canvas)).GetComponent<DailyRewardController>();
             var panel = Child(daily.gameObject, "Panel", typeof(Image));
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
-            daily.txt_index_day = Child(panel, "ResetIn", typeof(Text)).GetComponent<Text>();
+            daily.txt_index_day = Text(panel, "ResetIn");
             daily.grid = Child(panel, "Grid").transform;
             Tap(panel, "Exit", daily, "Btn_Exit_Click");
             var item = Prefab("ItemRewardController", typeof(ItemRewardController), typeof(Image)).GetComponent<ItemRewardController>();
-            item.img_icon = Child(item.gameObject, "Icon", typeof(Image)).GetComponent<Image>();
-            item.txt_value = Child(item.gameObject, "Value", typeof(Text)).GetComponent<Text>();
-            item.txt_day = Child(item.gameObject, "Day", typeof(Text)).GetComponent<Text>();
+            item.img_icon = Image(item.gameObject, "Icon");
+            item.txt_value = Text(item.gameObject, "Value");
+            item.txt_day = Text(item.gameObject, "Day");
             item.img_rewarded = Child(item.gameObject, "Rewarded", typeof(Image));
             item.img_rewarded.SetActive(false);
             daily.prb_item_reward = Done(item.gameObject);
@@ -322,7 +322,7 @@ namespace Host
             var nc = Prefab("NCController", typeof(NCController), typeof(Canvas)).GetComponent<NCController>();
             var panel = Child(nc.gameObject, "Panel", typeof(Image));
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
-            nc.titlenews = Child(panel, "Title", typeof(Text)).GetComponent<Text>();
+            nc.titlenews = Text(panel, "Title");
             nc.tab_news = Child(panel, "TabNews", typeof(Image), typeof(Button)).GetComponent<Button>();
             nc.tab_news_select = Child(nc.tab_news.gameObject, "Select", typeof(Image));
             nc.tab_offer = Child(panel, "TabOffer", typeof(Image), typeof(Button)).GetComponent<Button>();
@@ -337,9 +337,9 @@ namespace Host
             nc.obj_Reward_Top = Child(nc.obj_news, "RewardTop");
             foreach (var g in new[] { nc.obj_detail, nc.obj_nonews, nc.obj_Cash_In, nc.obj_Reward_Top }) g.SetActive(false);
             nc.obj_offer = Child(panel, "Offer");
-            nc.title = Child(nc.obj_offer, "Title", typeof(Text)).GetComponent<Text>();
-            nc.imgBG = Child(nc.obj_offer, "Background", typeof(Image)).GetComponent<Image>();
-            nc.btnname = Child(Child(nc.obj_offer, "Download", typeof(Image), typeof(Button)), "Text", typeof(Text)).GetComponent<Text>();
+            nc.title = Text(nc.obj_offer, "Title");
+            nc.imgBG = Image(nc.obj_offer, "Background");
+            nc.btnname = Text(Child(nc.obj_offer, "Download", typeof(Image), typeof(Button)), "Text");
             nc.obj_offer.SetActive(false);
             Child(panel, "Exit", typeof(Image), typeof(Button));
             nc.prb_item_news = Done(NewsItemPrefab());
@@ -350,10 +350,10 @@ namespace Host
         {
             var item = Prefab("ItemNCHandler", typeof(ItemNCHandler), typeof(Image), typeof(Button)).GetComponent<ItemNCHandler>();
             item.img_item = Child(item.gameObject, "Image", typeof(RawImage)).GetComponent<RawImage>();
-            item.txt_title = Child(item.gameObject, "Title", typeof(Text)).GetComponent<Text>();
+            item.txt_title = Text(item.gameObject, "Title");
             var time = Child(item.gameObject, "Time", typeof(Image));
-            item.txt_start_time = Child(time, "Start", typeof(Text)).GetComponent<Text>();
-            item.txt_end_time = Child(time, "End", typeof(Text)).GetComponent<Text>();
+            item.txt_start_time = Text(time, "Start");
+            item.txt_end_time = Text(time, "End");
             return item.gameObject;
         }
 
