@@ -1252,6 +1252,7 @@ public class TowerMain : MonoBehaviour
             var effect = Instantiate(Resources.Load<GameObject>("SpawnEffect/EffectAuto"), Vector3.zero, Quaternion.identity);
             go = Instantiate(IAPManager.Instance.obj_txt_gold, new Vector3(0f, -3f), Quaternion.identity);
             go.GetComponent<TextMesh>().text = "+ " + SubstringNumber(response.GetInt("addAuto").Value) + " Auto Waves";
+            NetWorkManager.Instance.auto = (int) response.GetInt("auto");
             go.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
             Destroy(effect, 1.2f);
             Destroy(go, 1.2f);

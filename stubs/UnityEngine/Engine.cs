@@ -50,6 +50,7 @@ namespace UnityEngine
             var actions = nextFrame; nextFrame = new List<Action>();
             foreach (var a in actions) Guard(a);
             foreach (var mb in live) if (mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
+            Drag(live);
             foreach (var mb in live) if (mb.started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
             Input.EndFrame();
             StepCoroutines();
@@ -59,6 +60,25 @@ namespace UnityEngine
             Renderer.CheckVisibility();
             foreach (var d in destroyQueue.ToList())
                 if (d.time <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
+        }
+
+        // The event system's drag: no layout is computed, so a press begins on the topmost active
+        // drag handler; while the button is held and the pointer moves, that handler gets OnDrag.
+        static EventSystems.IDragHandler dragged;
+        static Vector3 lastMouse;
+
+        static void Drag(List<MonoBehaviour> live)
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                dragged = live.LastOrDefault(mb => mb is EventSystems.IDragHandler && mb.isActiveAndEnabled) as EventSystems.IDragHandler;
+            }
+            else if (Input.GetMouseButton(0) && dragged is MonoBehaviour d && d != null && d.isActiveAndEnabled && Input.mousePosition != lastMouse)
+            {
+                var e = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { position = Input.mousePosition, delta = Input.mousePosition - lastMouse };
+                Guard(() => dragged.OnDrag(e));
+            }
+            lastMouse = Input.mousePosition;
         }
 
         public static void Run(float seconds)

@@ -195,7 +195,8 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
             var enemy = Enemies.Where(e => e.info.type == Enemy.TypeEnemy.Walk && e.transform.position.x > 0).OrderBy(e => e.transform.position.x).First();
             var screen = Camera.main.WorldToScreenPoint(enemy.transform.position);
-            Play.Do(FormattableString.Invariant($"drag {screen.x} 200"), "release", "run 0.1");
+            var left = Camera.main.WorldToScreenPoint(new Vector3(-1, 0));
+            Play.Do(FormattableString.Invariant($"drag {left.x} 200"), FormattableString.Invariant($"drag {screen.x} 200"), "release", "run 0.1");
             Assert.Equal(1f, Time.timeScale);
             var effect = Play.Active("Fire Wizard Skill(Clone)");
             Assert.False(effect.GetComponent<BoxCollider2D>().enabled);

@@ -110,6 +110,8 @@ namespace Game.Tests
             Assert.True(rows[1].btn_collect.interactable);
             Assert.False(rows[2].btn_collect.interactable);
             Assert.Equal("Need " + ((long)GSServer.Record["cashin"][2]["money"] - Get("total_dollar")) + "$ more ", rows[2].txt_hint.text);
+            Assert.Equal("500$", rows[6].txt_dollar.text);
+            Assert.Equal("Need " + (500 - Get("total_dollar")) + "$ more ", rows[6].txt_hint.text);
             long money = Get("money");
             Play.Do("click " + Collect, "run 2");
             Assert.True(Play.Sent("COLLECT_CASHIN2"));

@@ -54,6 +54,8 @@ namespace Game.Tests
             Assert.True(Play.Sent("ADD_REWARDS_REPLAY"));
             Assert.True(Play.Sent("DAILY_REWARD"));
             Assert.True(Play.Sent("EVENT_REWARD"));
+            Assert.Equal(8, (long)Play.Player["auto"]);
+            Assert.Equal(8, (int)NetWorkManager.Instance.auto);
             Play.Do("send TowerMain Btn_Daily_Reward_Click", "run 1");
             Assert.NotNull(Play.Active("DailyRewardController(Clone)"));
         }
