@@ -63,6 +63,8 @@ namespace Host
             var canvas = tower.main_canvas;
             game.btn_buy_gold = BuyButton("BuyGold", canvas);
             game.btn_buy_gem = BuyButton("BuyGem", canvas);
+            game.btn_buy_gold.GetComponent<Button>().onClick.AddListener(tower.Btn_ShopGold_Click);
+            game.btn_buy_gem.GetComponent<Button>().onClick.AddListener(() => tower.Btn_GoToShop_Click(3));
             game.checkCreat = Obj("CheckCreat", null).transform;
             game.checkCreat.position = new Vector3(-4f, -1.8f, 0);
             game.wavetime = Filled(Obj("WaveTime", canvas, typeof(Image)), 1);

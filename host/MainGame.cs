@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
@@ -241,8 +242,9 @@ namespace Host
 
         static GameObject ShopItemPrefab()
         {
-            var item = Prefab("ItemHeroHandler", typeof(ItemHeroHandler), typeof(Image)).GetComponent<ItemHeroHandler>();
+            var item = Prefab("ItemHeroHandler", typeof(ItemHeroHandler), typeof(Image), typeof(Button)).GetComponent<ItemHeroHandler>();
             var g = item.gameObject;
+            Wire(g, item, "Item_Detail_Click");
             item.img_avt = Image(g, "Avatar");
             item.img_skill = Image(g, "Skill");
             item.txt_name = Text(g, "Name");
@@ -275,20 +277,27 @@ namespace Host
             detail.txt_level_skill = Label("LevelSkill", info);
             detail.txt_level = Label("Level", info);
             detail.img_skill_info = Obj("SkillIcon", t, typeof(Image)).GetComponent<Image>();
-            detail.obj_buy = ButtonObj("Buy", t);
+            detail.obj_buy = ButtonObj("Buy", t, detail.BuyHero);
             detail.txt_price = Label("Price", detail.obj_buy.transform);
-            detail.obj_equid = ButtonObj("Equip", t);
-            detail.obj_upgrade = ButtonObj("Upgrade", t);
+            detail.obj_equid = ButtonObj("Equip", t, detail.Btn_EquidHero_Click);
+            detail.obj_upgrade = ButtonObj("Upgrade", t, detail.Btn_UpdateHero_Click);
             detail.txt_upgrade = Label("Price", detail.obj_upgrade.transform);
-            detail.obj_takeoff = ButtonObj("TakeOff", t);
-            detail.obj_skill_up = ButtonObj("SkillUp", t);
-            ButtonObj("Exit", t);
+            detail.obj_takeoff = ButtonObj("TakeOff", t, detail.Btn_TakeOff_Click);
+            detail.obj_skill_up = ButtonObj("SkillUp", t, detail.SkillUp);
+            ButtonObj("Exit", t, detail.ExitPopup);
             detail.gameObject.SetActive(false);
             return detail;
         }
 
         static Text Label(string name, Transform parent) => Obj(name, parent, typeof(Text)).GetComponent<Text>();
         static GameObject ButtonObj(string name, Transform parent) => Obj(name, parent, typeof(Image), typeof(Button));
+
+        static GameObject ButtonObj(string name, Transform parent, UnityAction click)
+        {
+            var b = ButtonObj(name, parent);
+            b.GetComponent<Button>().onClick.AddListener(click);
+            return b;
+        }
 
         // ----- popups the start opens: the daily reward and the news center -----
         static void StartPopups()
@@ -324,8 +333,10 @@ namespace Host
             panel.transform.localScale = new Vector3(0.7f, 0.7f, 1);
             nc.titlenews = Text(panel, "Title");
             nc.tab_news = Child(panel, "TabNews", typeof(Image), typeof(Button)).GetComponent<Button>();
+            Wire(nc.tab_news.gameObject, nc, "Btn_Tab_Click", 0);
             nc.tab_news_select = Child(nc.tab_news.gameObject, "Select", typeof(Image));
             nc.tab_offer = Child(panel, "TabOffer", typeof(Image), typeof(Button)).GetComponent<Button>();
+            Wire(nc.tab_offer.gameObject, nc, "Btn_Tab_Click", 1);
             nc.tab_offer_select = Child(nc.tab_offer.gameObject, "Select", typeof(Image));
             nc.obj_news = Child(panel, "News");
             nc.obj_scrollview = Child(nc.obj_news, "ScrollView", typeof(ScrollRect));
@@ -341,7 +352,7 @@ namespace Host
             nc.imgBG = Image(nc.obj_offer, "Background");
             nc.btnname = Text(Child(nc.obj_offer, "Download", typeof(Image), typeof(Button)), "Text");
             nc.obj_offer.SetActive(false);
-            Child(panel, "Exit", typeof(Image), typeof(Button));
+            Tap(panel, "Exit", nc, "Btn_Exit_Click");
             nc.prb_item_news = Done(NewsItemPrefab());
             return nc.gameObject;
         }

@@ -41,8 +41,11 @@ namespace Game.Tests
         static void Pick(string name)
         {
             int i = Array.IndexOf(Names().Split(','), name);
-            Play.Do($"send ShopHeroHandler/0/0/0/{i} Item_Detail_Click", "run 1");
+            Play.Do($"click ShopHeroHandler/0/0/0/{i}", "run 1");
         }
+
+        /// <summary>Taps a button of the hero detail panel.</summary>
+        static void Press(GameObject button) => Play.Do("click DetailHeroHandler/" + button.transform.GetSiblingIndex(), "run 1");
 
         [Fact]
         public void UpgradingTheArcherPaysAndAddsAnArcher()
@@ -180,7 +183,7 @@ namespace Game.Tests
             Play.Do("send Slot4 OnMouseDown", "run 1");
             Pick("Elf");
             Assert.True(Detail.obj_buy.activeSelf);
-            Play.Do("send DetailHeroHandler BuyHero", "run 1");
+            Press(Detail.obj_buy);
             Assert.True(Play.Sent("BUY_SHOP") && Play.Sent("EditHero"));
             Assert.Equal(money - 8000, Money);
             Assert.Equal(4, (int)State(5)["state"]);
@@ -191,7 +194,7 @@ namespace Game.Tests
 
             NetWorkManager.Instance.money = 100;
             Pick("Bandit");
-            Play.Do("send DetailHeroHandler BuyHero", "run 1");
+            Press(Detail.obj_buy);
             Assert.True(Tower.obj_popup_buygold.activeSelf);
             Assert.Equal(-2, (int)State(3)["state"]);
             Assert.Single(GSServer.Events, e => e == "BUY_SHOP");
@@ -208,19 +211,19 @@ namespace Game.Tests
             long money = Money;
             Play.Do("send Slot1 OnMouseDown", "run 1");
             Pick("Ice Wizard");
-            Play.Do("send DetailHeroHandler Btn_UpdateHero_Click", "run 1");
+            Press(Detail.obj_upgrade);
             Assert.True(Play.Sent("UP_DAM_HERO"));
             Assert.Equal(4, (int)State(4)["level"]);
             Assert.Equal(money - 6000, Money);
             Assert.Equal("Lv: 4", Detail.txt_level.text);
             Assert.Equal("8,000 $", Detail.txt_upgrade.text);
 
-            Play.Do("send DetailHeroHandler Btn_TakeOff_Click", "run 1");
+            Press(Detail.obj_takeoff);
             Assert.Equal(0, Tower.list_slot[1].childCount);
             Assert.Equal(-1, (int)State(4)["state"]);
 
             Pick("Sniper");
-            Play.Do("send DetailHeroHandler Btn_EquidHero_Click", "run 1");
+            Press(Detail.obj_equid);
             Assert.Equal(1, (int)Tower.list_slot[1].GetChild(0).GetComponent<Hero>().id);
             Assert.Equal(1, (int)State(1)["state"]);
         }
@@ -233,7 +236,8 @@ namespace Game.Tests
             Play.Do("send Slot1 OnMouseDown", "run 1");
             Pick("Ice Wizard");
             GSServer.Random = new Luck(0);
-            Play.Do("send DetailHeroHandler SkillUp", "run 1", "send UpgradeSkillHandler(Clone) Btn_SkillUp_Click", "run 1");
+            Press(Detail.obj_skill_up);
+            Play.Do("send UpgradeSkillHandler(Clone) Btn_SkillUp_Click", "run 1");
             Assert.True(Play.Sent("UPGRADE_SKILL"));
             Assert.Equal("success", Play.Active("Effect_Upgrade(Clone)").GetComponent<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
             Assert.Equal(money - 10000, Money);
@@ -261,7 +265,7 @@ namespace Game.Tests
             Home(p => p["state_hero"][4]["level_skill_1"] = 4);
             Play.Do("send Slot1 OnMouseDown", "run 1");
             Pick("Ice Wizard");
-            Play.Do("send DetailHeroHandler SkillUp", "run 1");
+            Press(Detail.obj_skill_up);
             var panel = Play.Active("UpgradeSkillHandler(Clone)").GetComponent<UpgradeSkillHandler>();
             Assert.Equal("25,000 $", panel.txt_price_upgrade.text);
             Assert.Equal("150/10", panel.txt_gem.text);

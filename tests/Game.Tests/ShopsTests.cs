@@ -22,7 +22,7 @@ namespace Game.Tests
         static NCController OpenNews()
         {
             Play.Home();
-            Play.Do("send TowerMain Btn_NC_Click", "run 2", "send NCController(Clone) Btn_Tab_Click 0");
+            Play.Do("send TowerMain Btn_NC_Click", "run 2", "click NCController(Clone)/0/1");
             return NCController.Instance;
         }
 
@@ -118,13 +118,15 @@ namespace Game.Tests
             Assert.Equal(2, (int)Play.Player["list_collected"][1]);
             Assert.Equal(money + (long)GSServer.Record["cashin"][1]["list"][0]["value"], Get("money"));
             Assert.Equal(Money, TowerMain.Instance.txt_money.text);
-            Play.Do("send NCController(Clone) Btn_Tab_Click 0");
+            Play.Do("click NCController(Clone)/0/1");
             OpenItem("daily");
             Assert.True(Play.Sent("DAILY_IAP"));
             Assert.True(Rows()[1].btn_collect.interactable);
             Play.Do("click " + Collect, "run 2");
             Assert.True(Play.Sent("COLLECT_DAILY2"));
             Assert.Equal(2, (int)Play.Player["list_reward_iap"][1]);
+            Play.Do("click NCController(Clone)/0/5", "run 1");
+            Assert.Null(Play.Active("NCController(Clone)"));
         }
 
         [Fact]
@@ -162,7 +164,7 @@ namespace Game.Tests
             Play.Home();
             long money = Get("money"), gem = Get("gem");
             int logged = Debug.log.Count;
-            Play.Do("send TowerMain Btn_GoToShop_Click 2", "run 2");
+            Play.Do("click BuyGold", "run 2");
             Assert.True(Play.Sent("GET_SHOP"));
             Assert.Equal(GSServer.Record["shop"].Where(s => (int)s["type_tab"] == 2).Select(s => (string)s["name"]), ShopNames());
             Play.Do("click ShopIAPController(Clone)/0/0/0/0", "run 3");
@@ -262,7 +264,7 @@ namespace Game.Tests
             var store = new PaidStore { order = "GPA.1" };
             UnityPurchasing.Store = store;
             long gem = Get("gem") + (long)GSServer.Record["shop"][3]["price_gem"];
-            Play.Do("send TowerMain Btn_GoToShop_Click 3", "run 2", "click ShopIAPController(Clone)/0/0/0/0", "run 3");
+            Play.Do("click BuyGem", "run 2", "click ShopIAPController(Clone)/0/0/0/0", "run 3");
             Assert.True(Play.Sent("BUY_IAP"));
             Assert.Equal(gem, Get("gem"));
             Assert.Equal(TowerMain.Instance.SubstringNumber(gem), TowerMain.Instance.txt_gem.text);
