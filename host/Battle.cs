@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
@@ -61,10 +62,8 @@ namespace Host
             tower.archer.GetComponent<ArCher>().objectToPool.tag = "Arrow";
             Object.FindObjectOfType<ObjectsPooling>().list_prefab = enemyPrefabs;
             var canvas = tower.main_canvas;
-            game.btn_buy_gold = BuyButton("BuyGold", canvas);
-            game.btn_buy_gem = BuyButton("BuyGem", canvas);
-            game.btn_buy_gold.GetComponent<Button>().onClick.AddListener(tower.Btn_ShopGold_Click);
-            game.btn_buy_gem.GetComponent<Button>().onClick.AddListener(() => tower.Btn_GoToShop_Click(3));
+            game.btn_buy_gold = BuyButton("BuyGold", canvas, tower.Btn_ShopGold_Click);
+            game.btn_buy_gem = BuyButton("BuyGem", canvas, () => tower.Btn_GoToShop_Click(3));
             game.checkCreat = Obj("CheckCreat", null).transform;
             game.checkCreat.position = new Vector3(-4f, -1.8f, 0);
             game.wavetime = Filled(Obj("WaveTime", canvas, typeof(Image)), 1);
@@ -239,9 +238,10 @@ namespace Host
         // ----- the wave's panels -----
 
         /// <summary>A buy button of the top bar; child 2 is its plus sign, hidden in battle.</summary>
-        static GameObject BuyButton(string name, Transform parent)
+        static GameObject BuyButton(string name, Transform parent, UnityAction click)
         {
-            var b = Obj(name, parent, typeof(Image), typeof(Button), typeof(ScaleButton));
+            var b = ButtonObj(name, parent, click);
+            b.AddComponent<ScaleButton>();
             Obj("Icon", b.transform, typeof(Image));
             Label("Text", b.transform);
             Obj("Plus", b.transform, typeof(Image));

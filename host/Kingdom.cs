@@ -17,8 +17,7 @@ namespace Host
             {
                 var tower = Object.FindObjectOfType<TowerMain>();
                 var canvas = tower.main_canvas;
-                tower.obj_tokingdom = ButtonObj("ToKingdom", canvas);
-                tower.obj_tokingdom.GetComponent<Button>().onClick.AddListener(tower.Btn_ToKingdom_Click);
+                tower.obj_tokingdom = ButtonObj("ToKingdom", canvas, tower.Btn_ToKingdom_Click);
                 Label("Text", tower.obj_tokingdom.transform).text = "TO KINGDOM";
                 Obj("Alert", tower.obj_tokingdom.transform, typeof(Image)).SetActive(false);
                 tower.obj_tokingdom.SetActive(false); // shown from wave 20
@@ -193,8 +192,8 @@ namespace Host
                 sound.sounds.onValueChanged.AddListener(v => sound.SetVolumeSound(sound.sounds));
                 sound.musics = Obj("MusicVolume", panel.transform, typeof(Slider), typeof(SliderDrag)).GetComponent<Slider>();
                 sound.musics.onValueChanged.AddListener(v => sound.SetVolumeMusic(sound.musics));
-                ButtonObj("Close", panel.transform).GetComponent<Button>().onClick.AddListener(sound.Btn_CloseSetting_Click);
-                ButtonObj("Reset", panel.transform).GetComponent<Button>().onClick.AddListener(tower.ResetAll);
+                ButtonObj("Close", panel.transform, sound.Btn_CloseSetting_Click);
+                ButtonObj("Reset", panel.transform, tower.ResetAll);
                 setting.SetActive(false);
                 return setting;
             }

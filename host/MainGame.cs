@@ -122,8 +122,7 @@ namespace Host
             Obj("Top", towerMain.transform).transform.localPosition = new Vector3(0, 3, 0);
             towerMain.canvas = mainCanvas;
             towerMain.main_canvas = mainCanvas.transform;
-            towerMain.obj_fb = ButtonObj("Facebook", mainCanvas.transform);
-            towerMain.obj_fb.GetComponent<Button>().onClick.AddListener(towerMain.Btn_AuthentFb_Click);
+            towerMain.obj_fb = ButtonObj("Facebook", mainCanvas.transform, towerMain.Btn_AuthentFb_Click);
             LeaveEmpty(towerMain, HeldByTowerMain);
         }
 
@@ -229,7 +228,7 @@ namespace Host
             var scroll = Obj("Scroll", panel.transform, typeof(ScrollRect), typeof(Image)).GetComponent<ScrollRect>();
             var grid = Obj("Grid", scroll.transform);
             scroll.content = (RectTransform)grid.transform;
-            Obj("Exit", panel.transform, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(shop.ExitShop);
+            ButtonObj("Exit", panel.transform, shop.ExitShop);
             shop.scroll = scroll;
             shop.scrollTransform = (RectTransform)scroll.transform;
             shop.grid_hero = grid;

@@ -20,11 +20,9 @@ namespace Host
             tower.UI_Menu = Obj("UI_Menu", canvas);
             Obj("Info", tower.UI_Menu.transform);
             game.parent_battle = Obj("Battle", tower.UI_Menu.transform).transform;
-            tower.btn_battle = ButtonObj("btn_battle", game.parent_battle);
-            tower.btn_battle.GetComponent<Button>().onClick.AddListener(game.NextWave);
+            tower.btn_battle = ButtonObj("btn_battle", game.parent_battle, game.NextWave);
             game.parent_skilltree = Obj("SkillTree", tower.UI_Menu.transform).transform;
-            game.trans_skilltree = ButtonObj("trans_skilltree", game.parent_skilltree);
-            game.trans_skilltree.GetComponent<Button>().onClick.AddListener(tower.Btn_Table_Skill_Click);
+            game.trans_skilltree = ButtonObj("trans_skilltree", game.parent_skilltree, tower.Btn_Table_Skill_Click);
             // the tutorial points at the detail panel's child 4 for a new player's owned hero: the equip button
             tower.obj_detail_item.GetComponent<DetailHeroHandler>().obj_equid.transform.SetSiblingIndex(4);
             // the way to the kingdom shows from wave 20 (TowerMain's start, the wave-20 gift)
