@@ -76,7 +76,7 @@ public partial class GameManager : MonoBehaviour
     }
     void OnApplicationFocus(bool focus)
     {
-        if (PlayerPrefs.GetString("package_name") == string.Empty) return;
+        if (!focus || PlayerPrefs.GetString("package_name") == string.Empty) return;
         StartCoroutine(CheckAppInstalled());
 
     }
@@ -96,6 +96,7 @@ public partial class GameManager : MonoBehaviour
     {
 
         Destroy(panel);
+        if (PlayerPrefs.GetString("package_name") == string.Empty) yield break;
 
         new LogEventRequest().SetEventKey("GAME_REWARD").SetEventAttribute("URL", PlayerPrefs.GetString("package_name")).Send((response) =>
         {

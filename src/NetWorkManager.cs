@@ -527,6 +527,7 @@ public class NetWorkManager : MonoBehaviour
 						topaz_ore_1 = (int)oreJson.GetField("topaz").i;
 					}
 					List<GSData> mineList = response.ScriptData.GetGSDataList("shop_mine");
+					list_mine.Clear();
 					for (i = 0; i < mineList.Count; i++)
 					{
 						JSONObject mineJson = new JSONObject(mineList[i].JSON, -2, false, false);
@@ -535,6 +536,7 @@ public class NetWorkManager : MonoBehaviour
 						list_mine.Add(modelMine);
 					}
 					List<GSData> stateMineList = response.ScriptData.GetGSDataList("list_state_mine");
+					list_state_mine.Clear();
 					for (i = 0; i < stateMineList.Count; i++)
 					{
 						JSONObject stateMineJson = new JSONObject(stateMineList[i].JSON, -2, false, false);
@@ -568,6 +570,7 @@ public class NetWorkManager : MonoBehaviour
 						list_model_inv.Add(modelDetailInventory);
 					}
 					List<GSData> stateHeroList = response.ScriptData.GetGSDataList("state_hero");
+					list_model_state.Clear();
 					for (i = 0; i < stateHeroList.Count; i++)
 					{
 						JSONObject stateHeroJson = new JSONObject(stateHeroList[i].JSON, -2, false, false);
@@ -578,6 +581,7 @@ public class NetWorkManager : MonoBehaviour
 					List<GSData> heroList = response.ScriptData.GetGSDataList("hero");
 					List<GSData> enemyList = response.ScriptData.GetGSDataList("enemy");
 					List<GSData> upgradeList = response.ScriptData.GetGSDataList("upgrade");
+					list_model_item.Clear();
 					for (i = 0; i < heroList.Count; i++)
 					{
 						JSONObject heroJson = new JSONObject(heroList[i].JSON, -2, false, false);
@@ -585,6 +589,7 @@ public class NetWorkManager : MonoBehaviour
 						modelItemHero.ParseData(heroJson, list_model_state[i]);
 						list_model_item.Add(modelItemHero);
 					}
+					list_model_upgrade.Clear();
 					for (i = 0; i < upgradeList.Count; i++)
 					{
 						JSONObject upgradeJson = new JSONObject(upgradeList[i].JSON, -2, false, false);
@@ -592,6 +597,7 @@ public class NetWorkManager : MonoBehaviour
 						modelUpgrade.ParseData(upgradeJson);
 						list_model_upgrade.Add(modelUpgrade);
 					}
+					list_model_enemy.Clear();
 					for (i = 0; i < enemyList.Count; i++)
 					{
 						JSONObject enemyJson = new JSONObject(enemyList[i].JSON, -2, false, false);
@@ -599,6 +605,7 @@ public class NetWorkManager : MonoBehaviour
 						modelEnemy.ParseData(enemyJson);
 						list_model_enemy.Add(modelEnemy);
 					}
+					list_model_enemyDefaut.Clear();
 					for (i = 0; i < list_model_enemy.Count; i++)
 					{
 						ModelEnemy enemyCopy = new ModelEnemy();
@@ -615,6 +622,7 @@ public class NetWorkManager : MonoBehaviour
 						list_model_enemyDefaut.Add(enemyCopy);
 					}
 					List<GSData> rewardList = response.ScriptData.GetGSDataList("list_reward");
+					list_model_reward.Clear();
 					for (i = 0; i < rewardList.Count; i++)
 					{
 						JSONObject rewardJson = new JSONObject(rewardList[i].JSON, -2, false, false);

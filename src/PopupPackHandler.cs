@@ -92,7 +92,7 @@ public class PopupPackHandler : MonoBehaviour
         }
         if(txt_vip != null)
         {
-            txt_vip.text = model.vip.ToString();
+            txt_vip.text = model.vip;
         }
     }
     void EventGetPopup(int id)

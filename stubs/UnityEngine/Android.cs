@@ -1,10 +1,11 @@
 // Stand-in for the device's Java bridge: the activity's intent has no extras and no other app is
-// installed (getLaunchIntentForPackage gives null).
+// installed (getLaunchIntentForPackage gives null) unless a test installs one.
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
         readonly string kind;
+        public static readonly System.Collections.Generic.HashSet<string> installed = new System.Collections.Generic.HashSet<string>();
         public AndroidJavaObject(string kind, params object[] args) { this.kind = kind; }
         public T Call<T>(string method, params object[] args)
         {
@@ -14,7 +15,7 @@ namespace UnityEngine
                 case "getIntent": r = new AndroidJavaObject("intent"); break;
                 case "getExtras": r = new AndroidJavaObject("extras"); break;
                 case "getPackageManager": r = new AndroidJavaObject("packageManager"); break;
-                case "getLaunchIntentForPackage": r = null; break;
+                case "getLaunchIntentForPackage": r = installed.Contains((string)args[0]) ? new AndroidJavaObject("intent") : null; break;
                 case "hasExtra": r = false; break;
             }
             return r is T t ? t : default;

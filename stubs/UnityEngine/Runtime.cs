@@ -395,6 +395,7 @@ namespace UnityEngine
             Random.InitState(12345);
             DG.Tweening.DOTween.KillAll();
             PlayerPrefs.DeleteAll();
+            AndroidJavaObject.installed.Clear();
             Application.Reset();
         }
     }

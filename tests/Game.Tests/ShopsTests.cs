@@ -143,7 +143,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheOfferTabNamesAGameNotInstalledAndItsDownloadOpensTheStore()
+        public void TheOfferTabNamesAGameNotInstalledItsDownloadOpensTheStoreAndItsGiftIsGivenOnce()
         {
             Play.Home();
             Play.Do("send TowerMain Btn_NC_Click", "run 2");
@@ -156,6 +156,13 @@ namespace Game.Tests
             Assert.Contains("market://details?id=" + package, Application.openedUrls);
             Assert.Equal(package, PlayerPrefs.GetString("package_name"));
             Assert.Null(Play.Active("NCController(Clone)"));
+            AndroidJavaObject.installed.Add(package);
+            long gem = Get("gem");
+            const string back = "send GameManager OnApplicationFocus 0", again = "send GameManager OnApplicationFocus 1", gift = "click popup_GiftGem(Clone)/0/2";
+            Play.Do(back, again, back, again, "run 2", gift, "run 3", gift, "run 3");
+            Assert.Null(Play.Active("popup_GiftGem(Clone)"));
+            Assert.True(Play.Sent("GAME_REWARD"));
+            Assert.Equal(gem + 20, Get("gem"));
         }
 
         [Fact]
@@ -226,6 +233,15 @@ namespace Game.Tests
             Assert.Equal(0, Get("advance_pack") + Get("blitz_pack"));
             Assert.Equal(money, Get("money"));
             Assert.Equal(gem, Get("gem"));
+        }
+
+        [Fact]
+        public void APackWithoutVipDaysOpensItsPopup()
+        {
+            Play.Home();
+            ((JObject)GSServer.Record["popup_packs"][1]).Remove("vip");
+            Play.Do("send TowerMain Btn_Blitzkrieg_Click", "run 2");
+            Assert.Equal(Vector3.one, Play.Active("PopupPackHandler(Clone)").transform.GetChild(0).localScale);
         }
 
         [Fact]

@@ -33,6 +33,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRetryAfterTheSessionEndsLoadsTheListsOnce()
+        {
+            Play.Home();
+            Play.Do("send NetWorkManager SessionTerminatedMessageHandler", "click PanelReytry/1", "run 3");
+            Assert.Equal(2, GSServer.Events.Count(e => e == "DeviceAuthenticationRequest"));
+            var n = NetWorkManager.Instance;
+            var lists = new (System.Collections.ICollection, string)[] { (n.list_mine, "shop_mine"), (n.list_state_mine, "list_state_mine"), (n.list_model_state, "state_hero"),
+                (n.list_model_item, "hero"), (n.list_model_upgrade, "upgrade"), (n.list_model_enemy, "enemy"), (n.list_model_enemyDefaut, "enemy"), (n.list_model_reward, "list_reward") };
+            foreach (var (list, key) in lists)
+                Assert.Equal(Play.Player[key].Count(), list.Count);
+        }
+
+        [Fact]
         public void ConnectingFacebookReloadsTheDataAndHidesTheButton()
         {
             Play.Home();
