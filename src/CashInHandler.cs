@@ -310,7 +310,7 @@ public class CashInHandler : MonoBehaviour
             }
         }
 
-        if (rand_hero == -1 && rand_tower == -1) index = 2;
+        if (rand_hero != -2 && rand_tower != -2) index = 2;
         StartCoroutine(EffectHeroTower(index, rand_tower, rand_hero));
     }
 
@@ -333,6 +333,7 @@ public class CashInHandler : MonoBehaviour
             else
             {
                 Debug.Log(response.Errors.JSON);
+                btn_collect.interactable = true;
             }
         });
     }
@@ -356,6 +357,7 @@ public class CashInHandler : MonoBehaviour
             else
             {
                 Debug.Log(response.Errors.JSON);
+                btn_collect.interactable = true;
             }
         });
     }
@@ -536,7 +538,7 @@ public class CashInHandler : MonoBehaviour
                 break;
             case 2:
             {
-                if (rand_tower != -1 || rand_tower != -1)
+                if (rand_hero != -1 || rand_tower != -1)
                 {
                     GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
                     GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);

@@ -230,7 +230,7 @@ public partial class GameManager : MonoBehaviour
     public void CollectBook(double valToSum)
     {
         Facebook.Unity.FB.LogAppEvent("collectBook", (float)valToSum, null);
-        FirebaseAnalytics.LogEvent("collectOre", "countBook", valToSum);
+        FirebaseAnalytics.LogEvent("collectBook", "countBook", valToSum);
     }
     public void AutoWave(double valToSum)
     {

@@ -630,6 +630,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         go.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
         yield return new WaitForSeconds(1.2f);
         Destroy(go);
+        obj_effect_buy.SetActive(false);
 
         SoundManager.Instance.PlaySound("Event", "SoundEvent/gem_add");
         anim_buy_gem.state.SetAnimation(0, ("gem" + 2), false);
@@ -638,6 +639,8 @@ public class IAPManager : MonoBehaviour, IStoreListener
         go1.GetComponent<TextMesh>().text = "Maximum gem limit +150";
         go1.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
         Destroy(go1,1.2f);
+        yield return new WaitForSeconds(1.2f);
+        obj_effect_buy_gem.SetActive(false);
     }
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)

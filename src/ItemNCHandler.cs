@@ -74,7 +74,7 @@ public class ItemNCHandler : MonoBehaviour
         }
         else if (end_time > 0)
         {
-            end_time -= Time.deltaTime;
+            end_time = Mathf.Max(0f, end_time - Time.deltaTime);
             seconds = (int)end_time % 60;
             minutes = (int)(end_time / 60) % 60;
             hours = (int)((end_time / 60) % 1440) / 60;

@@ -350,6 +350,11 @@ public class NetWorkManager : MonoBehaviour
 
 	private void Awake()
 	{
+		if (Instance != null)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+			return;
+		}
 		FirebaseMessaging.TokenReceived += OnTokenReceived;
 		FirebaseMessaging.MessageReceived += OnMessageReceived;
 		FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventLogin);
@@ -1709,6 +1714,7 @@ public class NetWorkManager : MonoBehaviour
 					{
 						BuyGoldGemIAP(money, gem, dollar);
 					});
+					ScenesManager.Instance.PanelReytry.transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
 					ScenesManager.Instance.PanelReytry.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(delegate
 					{
 						ScenesManager.Instance.PanelReytry.SetActive(value: false);
@@ -1945,6 +1951,10 @@ public class NetWorkManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("EVENT_AUTO").SetEventAttribute("CONSUME", consume).Send(delegate(LogEventResponse response)
 		{
+			if (response.HasErrors)
+			{
+				return;
+			}
 			auto = (int)response.ScriptData.GetInt("auto");
 			if (response.ScriptData.ContainsKey("usingAuto"))
 			{

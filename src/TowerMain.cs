@@ -1606,10 +1606,10 @@ public class TowerMain : MonoBehaviour
 
                 if (NetWorkManager.Instance.deltaTime > 0)
                 {
+                    NetWorkManager.Instance.deltaTime -= Time.deltaTime;
                     pack_day = (int) (NetWorkManager.Instance.deltaTime / 60 / 1440);
                     if (pack_day == 0)
                     {
-                        NetWorkManager.Instance.deltaTime -= Time.deltaTime;
                         pack_sec = (int) NetWorkManager.Instance.deltaTime % 60;
                         pack_minutes = (int) (NetWorkManager.Instance.deltaTime / 60) % 60;
                         pack_hours = (int) (NetWorkManager.Instance.deltaTime / 3600) % 24;
