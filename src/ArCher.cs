@@ -97,7 +97,7 @@ public class ArCher : ObjectPooling
                 return;
             }
             timecheck += Time.deltaTime;
-            // Every 3 seconds the target is re-drawn from all active enemies left of maxx, even
+            // Every 3 seconds the target is re-drawn from all active, living enemies left of maxx, even
             // when the current one is still valid.
             if(timecheck >= 3)
             {
@@ -105,7 +105,7 @@ public class ArCher : ObjectPooling
                 List<GameObject> list = new List<GameObject>();
                 for (int i = 0; i < col.Length; i++)
                 {
-                    if (col[i].gameObject.activeInHierarchy && col[i].transform.position.x < maxx)
+                    if (col[i].gameObject.activeInHierarchy && col[i].transform.position.x < maxx && col[i].gameObject.GetComponent<Enemy>().info.Hp > 0)
                         list.Add(col[i].gameObject);
                 }
                 if (list.Count <= 0)

@@ -51,7 +51,7 @@ public class Bullet : MonoBehaviour
                     {
                         if (transform.position.y > posparent.transform.position.y)
                         {
-                            if (transform.position.x >= posparent.transform.GetChild(1).transform.GetChild(0).transform.position.x)
+                            if (!isattacked && transform.position.x >= posparent.transform.GetChild(1).transform.GetChild(0).transform.position.x)
                             {
                                 Explosion();
                             }
@@ -59,9 +59,9 @@ public class Bullet : MonoBehaviour
                     }
                     else
                     {
-                        if (transform.position.y < posparent.transform.position.y)
+                        if (!isattacked && transform.position.y < posparent.transform.position.y)
                         {
-
+                            isattacked = true;
                             posparent.GetComponent<Enemy>().TakeDamage(damage);
                             if (anim != null)
                             {
@@ -78,8 +78,9 @@ public class Bullet : MonoBehaviour
                 }
                 else
                 {
-                    if (transform.position.x < TowerMain.Instance.transform.position.x + 1.5f)
+                    if (!isattacked && transform.position.x < TowerMain.Instance.transform.position.x + 1.5f)
                     {
+                        isattacked = true;
                         posparent.GetComponent<Enemy>().TakeDamage(damage);
                         if (anim != null)
                         {
@@ -92,8 +93,9 @@ public class Bullet : MonoBehaviour
                             this.gameObject.SetActive(false);
                         }
                     }
-                    if (transform.position.x > posparent.transform.position.x)
+                    if (!isattacked && transform.position.x > posparent.transform.position.x)
                     {
+                        isattacked = true;
                         posparent.GetComponent<Enemy>().TakeDamage(damage);
                         if (anim != null)
                         {
@@ -293,7 +295,7 @@ public class Bullet : MonoBehaviour
                             isonsound = false;
                         }
                         posparent.GetComponent<Enemy>().TakeDamage(damage);
-                        StartCoroutine(SkillFireTower());
+                        posparent.GetComponent<Enemy>().StartCoroutine(SkillFireTower());
                         transform.eulerAngles = Vector3.zero;
                         if (anim != null)
                         {
@@ -373,6 +375,7 @@ public class Bullet : MonoBehaviour
     }
     void Explosion()
     {
+        isattacked = true;
         posparent.GetComponent<Enemy>().TakeDamage(damage);
         if (anim != null)
         {
@@ -403,22 +406,28 @@ public class Bullet : MonoBehaviour
         else
         {
             ObscuredFloat speed = posparent.GetComponent<Enemy>().info.speed * ((NetWorkManager.Instance.list_model_item[15].stat + NetWorkManager.Instance.list_model_item[15].stat_level * (int)NetWorkManager.Instance.list_model_state[15].level_skill_1) / 100f);
-            posparent.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.blue;
-            posparent.GetComponent<Enemy>().info.speed -= speed;
-            yield return new WaitForSeconds(2f);
-            posparent.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.white;
-            posparent.GetComponent<Enemy>().info.speed += speed;
+            posparent.GetComponent<Enemy>().StartCoroutine(Slow(posparent, speed));
         }
+    }
+    // Runs on the enemy, so that it outlasts the bullet.
+    IEnumerator Slow(GameObject enemy, ObscuredFloat speed)
+    {
+        enemy.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.blue;
+        enemy.GetComponent<Enemy>().info.speed -= speed;
+        yield return new WaitForSeconds(2f);
+        enemy.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.white;
+        enemy.GetComponent<Enemy>().info.speed += speed;
     }
     IEnumerator SkillFireTower()
     {
+        GameObject enemy = posparent;
         if (posparent.GetComponent<Enemy>().info.isboss) yield return null;
         else
         {
             yield return new WaitForSeconds(1f);
-            posparent.GetComponent<Enemy>().TakeDamage(stat);
+            enemy.GetComponent<Enemy>().TakeDamage(stat);
             yield return new WaitForSeconds(1f);
-            posparent.GetComponent<Enemy>().TakeDamage(stat);
+            enemy.GetComponent<Enemy>().TakeDamage(stat);
         }
 
     }
@@ -457,11 +466,7 @@ public class Bullet : MonoBehaviour
                 {
                     ObscuredFloat speed = collision.GetComponent<Enemy>().info.speed * (stat / 100f);
                     collision.GetComponent<Enemy>().TakeDamage(damage);
-                    collision.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.blue;
-                    collision.GetComponent<Enemy>().info.speed -= speed;
-                    yield return new WaitForSeconds(2f);
-                    collision.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.white;
-                    collision.GetComponent<Enemy>().info.speed += speed;
+                    collision.GetComponent<Enemy>().StartCoroutine(Slow(collision.gameObject, speed));
                 }
             }
         }

@@ -114,9 +114,10 @@ public class Enemy : ObjectPooling
             Destroy(transform.GetChild(4).gameObject);
         }
 
-        isassasin = iscanmove = isStun = false;
+        isassasin = iscanmove = isStun = isflamethrower = isbandit = isphysictower = false;
 
         anim = transform.GetChild(1).GetComponent<Animator>();
+        transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.white;
 
         if(info.typeAttack == TypeAttackEnemy.farAttack)
         {
@@ -223,6 +224,7 @@ public class Enemy : ObjectPooling
         {
             if (isassasin && !info.isboss)
             {
+                isassasin = false;
                 StartCoroutine(Assasin());
             }
 
@@ -571,7 +573,7 @@ public class Enemy : ObjectPooling
 
     private void OnTriggerExit2D(Collider2D other)
     {
-        if (!isphysictower && other.gameObject.CompareTag("Hero") && !info.isboss && info.typeAttack == TypeAttackEnemy.farAttack)
+        if (!isphysictower && other.gameObject.CompareTag("Hero") && !info.isboss && info.typeAttack != TypeAttackEnemy.farAttack)
         {
             targetAttack = null;
             iscanmove = false;

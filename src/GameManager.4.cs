@@ -178,7 +178,7 @@ public partial class GameManager : MonoBehaviour
             a = 0.2f;
         }
         DOTween.ToAlpha(() => this.obj_skill_point.GetComponent<Image>().color,
-                X => this.obj_skill_point.GetComponent<Image>().color = X, a, 0.25f).OnComplete(() =>
+                X => this.obj_skill_point.GetComponent<Image>().color = X, a, 0.25f).SetTarget(obj_skill_point).OnComplete(() =>
                 {
                     this.EffectSkillPoint(!istrans);
                 });
@@ -186,6 +186,7 @@ public partial class GameManager : MonoBehaviour
 
     public void SetPopupSkillPoint()
     {
+        DOTween.Kill(obj_skill_point);
         if ((int)NetWorkManager.Instance.skill_point > 0)
         {
             obj_skill_point.SetActive(true);

@@ -395,7 +395,7 @@ public partial class GameManager : MonoBehaviour
             wavecurrent.coefficientmoney /= 1.0065f;
             numberwave.text = "Wave : "+wavecurrent.waveindex ;
         }
-        TowerMain.Instance.money_temp += temp;
+        TowerMain.Instance.money_temp = temp;
         if ((Advertisement.IsReady("rewardedVideo") || AdsManager.Instance.isLoaded))
         {
             if ((int)NetWorkManager.Instance.wave > 6)

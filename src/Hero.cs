@@ -438,7 +438,7 @@ public class Hero : ObjectPooling
             else
             {
                 go.GetComponent<Solider>().info.Hp = 100;
-                go.GetComponent<Solider>().info.timelife = stat;
+                go.GetComponent<Solider>().info.timelife = timelife;
             }
             go.GetComponent<Solider>().isAction = Solider.ActionSolider.idle;
             go.transform.GetChild(1).transform.eulerAngles = new Vector3(0, 180, 0);
@@ -726,6 +726,7 @@ public class Hero : ObjectPooling
     private bool isActivedSkill;
     public ObscuredFloat maxx;
     public bool isStartCoroutine;
+    Coroutine sequenceAuto;
     public bool isCommander;
     void Normal_Bowman()
     {
@@ -1738,7 +1739,7 @@ public class Hero : ObjectPooling
             {
                 targetHHH = CheckObjectNear(arrcreep1);
             }
-            if (targetHHH != null && targetHH.activeInHierarchy)
+            if (targetHHH != null && targetHHH.activeInHierarchy)
             {
                 bulletLightningTower.transform.GetChild(1).DOMove(targetHHH.transform.position, 0.05f);
                 yield return new WaitForSeconds(0.05f);
@@ -1817,7 +1818,7 @@ public class Hero : ObjectPooling
                     bu1.SetActive(true);
                     bu1.GetComponent<BoxCollider2D>().enabled = true;
                     bu1.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
-                    if (targetAttackTurret3 != null)
+                    if (targetAttackViper != null)
                         bu1.GetComponent<Rocket>().posparent = targetAttackViper.transform;
                 }
                 Invoke("InvokeAnim", 0.5f);
@@ -2638,8 +2639,8 @@ public class Hero : ObjectPooling
                 }
             }
             SkillHero();
-            if (TowerMain.Instance.isAuto && isStartCoroutine == true)
-                StartCoroutine(SequenceAuto());
+            if (TowerMain.Instance.isAuto && isStartCoroutine == true && sequenceAuto == null)
+                sequenceAuto = StartCoroutine(SequenceAuto());
         }
         else
         {
@@ -2656,7 +2657,9 @@ public class Hero : ObjectPooling
                 onsoundtower = 5;
             }
             isStartCoroutine = false;
-            StopCoroutine(SequenceAuto());
+            if (sequenceAuto != null)
+                StopCoroutine(sequenceAuto);
+            sequenceAuto = null;
             if (spriteRendenrer_Mana != null || spr_mana != null)
             {
                 isskill = false;
@@ -2702,6 +2705,7 @@ public class Hero : ObjectPooling
     {
         GameManager.UpdateGetDataHero -= EventGetData;
         OnActiveSkill -= SetTimeCooldown;
+        sequenceAuto = null;
     }
     public void Skill_Check()
     {
@@ -2844,6 +2848,7 @@ public class Hero : ObjectPooling
                 yield return new WaitForSeconds(0.5f);
             }
         }
+        sequenceAuto = null;
     }
     public delegate void EventSkilHero();
 }

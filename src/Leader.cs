@@ -22,7 +22,7 @@ public class Leader : MonoBehaviour
     }
     public void UpdateTarget()
     {
-        if (iscanmove)
+        if (iscanmove && targetAttack != null && targetAttack.activeInHierarchy)
         {
 
             return;

@@ -37,6 +37,7 @@ public class Rocket : MonoBehaviour
     private void OnEnable()
     {
         timerate = 0;
+        fgoc = 0.05f;
         if (rb != null)
         {
             rb.velocity = dir.normalized * 10;

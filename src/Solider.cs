@@ -363,7 +363,7 @@ public class Solider : ObjectPooling
 
 
 
-            if (targetAttack.transform.position.y == checkDamage.position.y || targetAttack.transform.position.x == targetAttack.transform.position.y)
+            if (targetAttack.transform.position.y == checkDamage.position.y || targetAttack.transform.position.x == checkDamage.position.x)
             {
                 targetPos = targetAttack.transform.position - checkDamage.position - offset;
                 shootVelocity = Vector3.zero;
