@@ -86,6 +86,7 @@ namespace Game.Tests
             TapPanel();
             Assert.True(kills > 0);
             Assert.Equal(kills, (long)Last("PUSH_LOSE")["GOLD"]);
+            Assert.Equal(Mathf.FloorToInt(kills * 3.5f), (int)Manager.gold_reward);
             Assert.Equal(money + kills, (long)Play.Player["money"]);
             Assert.Equal(30, (int)Play.Player["data_wave"]);
             Assert.False(Play.Sent("PUSH_WIN"));
@@ -208,6 +209,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATowersSlowWearsOff()
+        {
+            Play.Home("--player", Record(p => { p["level_castle"] = 40; p["state_hero"][29]["state"] = 14; }));
+            Play.Do("send GameManager NextWave", "run 4");
+            foreach (var e in Enemies) e.info.Hp = 100000;
+            Play.Do("run 10");
+            Play.Active("Ice Tower(Clone)").SetActive(false);
+            Play.Active("Frostbreath Tower(Clone)").SetActive(false);
+            Play.Do("run 2.5");
+            Assert.All(Enemies.Where(e => e.info.Hp > 0), e => Assert.Equal((float)NetWorkManager.Instance.list_model_enemy[(int)e.info.id].speed, (float)e.info.speed));
+        }
+
+        [Fact]
         public void ExpPastTheMaximumRaisesTheLevelAndGivesASkillPoint()
         {
             Play.Home("--player", Record(p => p["exp"] = 399.0));
@@ -304,6 +318,18 @@ namespace Game.Tests
             Assert.Equal(exp + (long)(float)enemy.info.exp, (long)Tower.exp_temp);
             Play.Do("send TowerMain RunGame", "run 1.5");
             Assert.False(enemy.gameObject.activeSelf);
+
+            var struck = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
+            struck.transform.position = new Vector3(20, 0, 0);
+            struck.info.speed = 0;
+            Play.Do("run 1");
+            struck.info.Hp = 100000;
+            struck.isassasin = true;
+            Play.Do("run 1.5");
+            float once = 100000 - struck.info.Hp;
+            Play.Do("run 1.5");
+            Assert.True(once > 0);
+            Assert.Equal(2 * once, 100000 - struck.info.Hp, 1);
         }
 
         [Fact]

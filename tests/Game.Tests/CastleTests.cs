@@ -135,6 +135,11 @@ namespace Game.Tests
             Play.Do("send SkilController(Clone) Btn_Upgrade_Skill_Click", "run 0.5");
             Assert.Equal("Not enough SP. Level up to get more!", Hint);
             Assert.Equal(2, (int)Play.Player["skilltree"]["level_exp"]);
+            Play.Do("send SkilController(Clone) Btn_Exit_Table");
+            var badge = GameManager.Instance.obj_skill_point.GetComponent<Image>();
+            Color flash = badge.color;
+            Play.Do("run 1");
+            Assert.Equal(flash, badge.color);
         }
 
         [Fact]
