@@ -222,6 +222,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABulletStrikesItsTargetOnce()
+        {
+            Play.Home();
+            Play.Do("send GameManager NextWave", "run 4");
+            var enemy = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
+            enemy.info.speed = 0;
+            enemy.info.defense = 0;
+            float Strike(GameObject shot, Vector3 at, Vector3 from)
+            {
+                enemy.transform.position = at;
+                Play.Do("run 1");
+                enemy.info.Hp = 100000;
+                var bullet = UnityEngine.Object.Instantiate(shot, at + from, Quaternion.identity).GetComponent<Bullet>();
+                bullet.posparent = enemy.gameObject;
+                bullet.damage = 10;
+                Play.Do("run 0.5");
+                return 100000 - enemy.info.Hp;
+            }
+            var wizard = Resources.Load<GameObject>("Heros/Ice Wizard").GetComponent<Hero>().objectToPool;
+            var soldier = Resources.Load<GameObject>("Heros/Mage Necromancer").GetComponent<Hero>().soliderPrefab.GetComponent<Solider>().objectToPool;
+            Assert.Equal(10f, Strike(wizard, new Vector3(20, -3), new Vector3(0, -1)), 3);
+            Assert.Equal(10f, Strike(wizard, new Vector3(20, 3), new Vector3(1, 2)), 3);
+            Assert.Equal(10f, Strike(soldier, new Vector3(20, 0), new Vector3(1, -2)), 3);
+        }
+
+        [Fact]
         public void ExpPastTheMaximumRaisesTheLevelAndGivesASkillPoint()
         {
             Play.Home("--player", Record(p => p["exp"] = 399.0));
