@@ -328,7 +328,8 @@ namespace Game.Tests
         {
             Play.Home();
             Play.Do("send GameManager NextWave", "run 2", "send TowerMain Btn_Pause_Click");
-            var enemy = Enemies.First(e => e.info.Hp > 0);
+            var enemy = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
+            enemy.isbandit = true;
             enemy.info.Hp = 100;
             enemy.info.defense = 100;
             long gold = Tower.money_temp, exp = Tower.exp_temp;
@@ -344,6 +345,10 @@ namespace Game.Tests
             Assert.Equal(exp + (long)(float)enemy.info.exp, (long)Tower.exp_temp);
             Play.Do("send TowerMain RunGame", "run 1.5");
             Assert.False(enemy.gameObject.activeSelf);
+            for (int i = 0; i < 60 && !enemy.gameObject.activeSelf; i++) Play.Do("run 0.5");
+            float x = enemy.transform.position.x;
+            Play.Do("run 0.5");
+            Assert.True(enemy.transform.position.x < x);
 
             var struck = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
             struck.transform.position = new Vector3(20, 0, 0);
