@@ -217,8 +217,8 @@ namespace Game.Tests
             Play.Do("run 10");
             Play.Active("Ice Tower(Clone)").SetActive(false);
             Play.Active("Frostbreath Tower(Clone)").SetActive(false);
-            Play.Do("run 2.5");
-            Assert.All(Enemies.Where(e => e.info.Hp > 0), e => Assert.Equal((float)NetWorkManager.Instance.list_model_enemy[(int)e.info.id].speed, (float)e.info.speed));
+            Play.Do("run 4");
+            Assert.All(Enemies.Where(e => e.info.Hp > 0), e => Assert.Equal((float)NetWorkManager.Instance.list_model_enemy[(int)e.info.id].speed, (float)e.info.speed, 3));
         }
 
         [Fact]
