@@ -86,6 +86,7 @@ namespace Game.Tests
             TapPanel();
             Assert.True(kills > 0);
             Assert.Equal(kills, (long)Last("PUSH_LOSE")["GOLD"]);
+            Assert.Equal(Mathf.FloorToInt(kills * 3.5f), (int)Manager.gold_reward);
             Assert.Equal(money + kills, (long)Play.Player["money"]);
             Assert.Equal(30, (int)Play.Player["data_wave"]);
             Assert.False(Play.Sent("PUSH_WIN"));
@@ -208,6 +209,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATowersSlowWearsOff()
+        {
+            Play.Home("--player", Record(p => { p["level_castle"] = 40; p["state_hero"][29]["state"] = 14; }));
+            Play.Do("send GameManager NextWave", "run 4");
+            foreach (var e in Enemies) e.info.Hp = 100000;
+            Play.Do("run 10");
+            Play.Active("Ice Tower(Clone)").SetActive(false);
+            Play.Active("Frostbreath Tower(Clone)").SetActive(false);
+            Play.Do("run 4");
+            Assert.All(Enemies.Where(e => e.info.Hp > 0), e => Assert.Equal((float)NetWorkManager.Instance.list_model_enemy[(int)e.info.id].speed, (float)e.info.speed, 3));
+        }
+
+        [Fact]
+        public void ABulletStrikesItsTargetOnce()
+        {
+            Play.Home();
+            Play.Do("send GameManager NextWave", "run 4");
+            var enemy = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
+            enemy.info.speed = 0;
+            enemy.info.defense = 0;
+            float Strike(GameObject shot, Vector3 at, Vector3 from)
+            {
+                enemy.transform.position = at;
+                Play.Do("run 1");
+                enemy.info.Hp = 100000;
+                var bullet = UnityEngine.Object.Instantiate(shot, at + from, Quaternion.identity).GetComponent<Bullet>();
+                bullet.posparent = enemy.gameObject;
+                bullet.damage = 10;
+                Play.Do("run 0.5");
+                return 100000 - enemy.info.Hp;
+            }
+            var wizard = Resources.Load<GameObject>("Heros/Ice Wizard").GetComponent<Hero>().objectToPool;
+            var soldier = Resources.Load<GameObject>("Heros/Mage Necromancer").GetComponent<Hero>().soliderPrefab.GetComponent<Solider>().objectToPool;
+            Assert.Equal(10f, Strike(wizard, new Vector3(20, -3), new Vector3(0, -1)), 3);
+            Assert.Equal(10f, Strike(wizard, new Vector3(20, 3), new Vector3(1, 2)), 3);
+            Assert.Equal(10f, Strike(soldier, new Vector3(20, 0), new Vector3(1, -2)), 3);
+        }
+
+        [Fact]
         public void ExpPastTheMaximumRaisesTheLevelAndGivesASkillPoint()
         {
             Play.Home("--player", Record(p => p["exp"] = 399.0));
@@ -288,7 +328,8 @@ namespace Game.Tests
         {
             Play.Home();
             Play.Do("send GameManager NextWave", "run 2", "send TowerMain Btn_Pause_Click");
-            var enemy = Enemies.First(e => e.info.Hp > 0);
+            var enemy = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
+            enemy.isbandit = true;
             enemy.info.Hp = 100;
             enemy.info.defense = 100;
             long gold = Tower.money_temp, exp = Tower.exp_temp;
@@ -304,6 +345,22 @@ namespace Game.Tests
             Assert.Equal(exp + (long)(float)enemy.info.exp, (long)Tower.exp_temp);
             Play.Do("send TowerMain RunGame", "run 1.5");
             Assert.False(enemy.gameObject.activeSelf);
+            for (int i = 0; i < 60 && !enemy.gameObject.activeSelf; i++) Play.Do("run 0.5");
+            float x = enemy.transform.position.x;
+            Play.Do("run 0.5");
+            Assert.True(enemy.transform.position.x < x);
+
+            var struck = Enemies.First(e => e.info.Hp > 0 && !e.info.isboss);
+            struck.transform.position = new Vector3(20, 0, 0);
+            struck.info.speed = 0;
+            Play.Do("run 1");
+            struck.info.Hp = 100000;
+            struck.isassasin = true;
+            Play.Do("run 1.5");
+            float once = 100000 - struck.info.Hp;
+            Play.Do("run 1.5");
+            Assert.True(once > 0);
+            Assert.Equal(2 * once, 100000 - struck.info.Hp, 1);
         }
 
         [Fact]
