@@ -177,7 +177,7 @@ public class DetailHeroHandler : MonoBehaviour {
             obj_equid.SetActive(false);
             obj_takeoff.SetActive(true);
             obj_skill_up.SetActive(true);
-            txt_upgrade.text = "2,000 $";
+            txt_upgrade.text = TowerMain.Instance.SubstringNumber(NetWorkManager.Instance.list_model_state[id_detail].price_upgrade_hero + NetWorkManager.Instance.list_model_item[id_detail].price_upgrade_hero) + " $";
             if (TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].childCount != 0)
             {
                 NetWorkManager.Instance.list_model_state[(int)TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].GetChild(0).GetComponent<Hero>().id].state = -1;

@@ -212,7 +212,7 @@ public class SkilController : MonoBehaviour
         if (!istrans)
             f = 0.5f;
 
-        DOTween.ToAlpha(() => list_btn_skill[i].transform.GetChild(0).GetComponent<Image>().color, x => list_btn_skill[i].transform.GetChild(0).GetComponent<Image>().color = x, f, 0.25f)
+        DOTween.ToAlpha(() => list_btn_skill[i].transform.GetChild(0).GetComponent<Image>().color, x => list_btn_skill[i].transform.GetChild(0).GetComponent<Image>().color = x, f, 0.25f).SetTarget(this)
           .OnComplete(() => SeeretEffectClickBtn(!istrans, i));
     }
 
@@ -226,6 +226,7 @@ public class SkilController : MonoBehaviour
             obj_popup_info.transform.DOMoveX(3.5f, 0.25f);
 
         id_skill = id;
+        DOTween.Kill(this);
         for (int i = 0; i < list_btn_skill.Length; i++)
         {
             if (i == id)
@@ -624,6 +625,7 @@ public class SkilController : MonoBehaviour
                     break;
             }
 
+            NetWorkManager.Instance.skill_point--;
             EventUpgradeSkillTree();
             LoadData();
             if (list_txt_level_skill[id_skill].text == "Max")
@@ -640,6 +642,11 @@ public class SkilController : MonoBehaviour
             SoundManager.Instance.PlaySound("Event", "SoundEvent/not enough");
             NetWorkManager.Instance.ShowTextHint("Not enough SP. Level up to get more!");
         }
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 
     public void Btn_Exit_Table()

@@ -203,13 +203,15 @@ public class SlotController : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Runs on every subscribed slot for each tap. Only the slot matching slot_id starts a pulse.
+    /// Runs on every subscribed slot for each tap. Only the slot matching slot_id starts a pulse, in
+    /// place of the one it may already have.
     /// Any other slot that was pulsing stops at the end of its current tween, when EffectSprite
     /// sees isClick false and restores 0.75 alpha.
     /// </summary>
     void SetSpriteClick () {
         if (TowerMain.Instance.slot_id == id) {
             isClick = true;
+            spr_slot.DOKill ();
             EffectSprite (false);
         } else {
             isClick = false;
@@ -228,7 +230,7 @@ public class SlotController : MonoBehaviour {
                 if (!istrans) {
                     alpha = 0.2f;
                 }
-                DOTween.ToAlpha (() => spr_slot.color, x => spr_slot.color = x, alpha, 0.25f).OnComplete (()=>{EffectSprite(!istrans);});
+                DOTween.ToAlpha (() => spr_slot.color, x => spr_slot.color = x, alpha, 0.25f).SetTarget (spr_slot).OnComplete (()=>{EffectSprite(!istrans);});
             } else {
                 spr_slot.color = new Color (1f, 1f, 1f, 0.75f);
             }

@@ -107,7 +107,7 @@ public class UpgradeSkillHandler : MonoBehaviour
         txt_mana.text = model_hero.mana + ((int)model_state.level_skill_1 + 1) * model_hero.stat_mana +
                         string.Empty;
         txt_cooldown.text =
-            model_hero.cooldown + ((int)model_state.level_skill_1 + 1) * model_hero.stat_cooldown + string.Empty;
+            model_hero.cooldown - ((int)model_state.level_skill_1 + 1) * model_hero.stat_cooldown + string.Empty;
         txt_price_upgrade.text = TowerMain.Instance.SubstringNumber( 5000 * ((int) model_state.level_skill_1 + 1) )+ " $";
         txt_level_curr.text = "LV " + (int)model_state.level_skill_1;
         txt_level_new.text = "LV " + ((int)model_state.level_skill_1 + 1);
@@ -118,7 +118,7 @@ public class UpgradeSkillHandler : MonoBehaviour
             model_hero.mana + ((int) model_state.level_skill_1 + 1) * model_hero.stat_mana)
             txt_mana.color = new Color32(253, 236, 154, 255);
         if ( model_hero.cooldown -(int) model_state.level_skill_1 *
-            model_hero.stat_cooldown == model_hero.cooldown + ((int) model_state.level_skill_1 + 1) * model_hero.stat_cooldown)
+            model_hero.stat_cooldown == model_hero.cooldown - ((int) model_state.level_skill_1 + 1) * model_hero.stat_cooldown)
             txt_cooldown.color = new Color32(253, 236, 154, 255);
         if ((int)NetWorkManager.Instance.gem < ((int)model_state.level_skill_1 + 1) * 2)
             txt_gem.color = new Color32(255, 0, 0, 255);
@@ -310,6 +310,8 @@ public class UpgradeSkillHandler : MonoBehaviour
                 }
                 else
                 {
+                    btn_skillup.interactable = true;
+                    isExit = true;
                     Debug.Log(response.Errors.JSON);
                 }
             });

@@ -141,7 +141,7 @@ namespace DG.Tweening
             tweens.Clear();
         }
 
-        internal static void Kill(object target)
+        public static void Kill(object target)
         {
             foreach (var t in tweens.Where(t => ReferenceEquals(t.target, target))) t.killed = true;
             tweens.RemoveAll(t => t.killed);
@@ -166,6 +166,7 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
     }
 
     public static class ShortcutExtensions

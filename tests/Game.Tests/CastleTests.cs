@@ -123,7 +123,7 @@ namespace Game.Tests
         {
             Home();
             Play.Do("send TowerMain Btn_Table_Skill_Click", "run 1",
-                "send SkilController(Clone) Btn_Skill_Click 4", "send SkilController(Clone) Btn_Upgrade_Skill_Click", "run 1");
+                "send SkilController(Clone) Btn_Skill_Click 4", "send SkilController(Clone) Btn_Upgrade_Skill_Click", "send SkilController(Clone) Btn_Upgrade_Skill_Click", "run 1");
             var tree = Play.Active("SkilController(Clone)").GetComponent<SkilController>();
             Assert.True(Play.Sent("UPGRADE_SKILL_TREE"));
             Assert.Equal(2, (int)Play.Player["skilltree"]["level_exp"]);
@@ -135,6 +135,10 @@ namespace Game.Tests
             Play.Do("send SkilController(Clone) Btn_Upgrade_Skill_Click", "run 0.5");
             Assert.Equal("Not enough SP. Level up to get more!", Hint);
             Assert.Equal(2, (int)Play.Player["skilltree"]["level_exp"]);
+
+            // tapped again, the skill's mark pulses once: down to half in a quarter second
+            Play.Do("send SkilController(Clone) Btn_Skill_Click 4", "run 0.24");
+            Assert.Equal(0.5f, tree.list_btn_skill[4].transform.GetChild(0).GetComponent<Image>().color.a, 2);
         }
 
         [Fact]
@@ -262,13 +266,14 @@ namespace Game.Tests
         [Fact]
         public void SkillUpCostsRiseWithTheLevelAndTheRecordMustPay()
         {
-            Home(p => p["state_hero"][4]["level_skill_1"] = 4);
+            Home(p => { p["state_hero"][4]["level_skill_1"] = 4; p["hero"][4]["stat_cooldown"] = 1; });
             Play.Do("send Slot1 OnMouseDown", "run 1");
             Pick("Ice Wizard");
             Press(Detail.obj_skill_up);
             var panel = Play.Active("UpgradeSkillHandler(Clone)").GetComponent<UpgradeSkillHandler>();
             Assert.Equal("25,000 $", panel.txt_price_upgrade.text);
             Assert.Equal("150/10", panel.txt_gem.text);
+            Assert.Equal(("8", "7"), (panel.old_txt_cooldown.text, panel.txt_cooldown.text));
 
             Play.Player["gem"] = 9;
             Play.Do("send UpgradeSkillHandler(Clone) Btn_SkillUp_Click", "run 1");
@@ -276,6 +281,9 @@ namespace Game.Tests
             Assert.Equal(4, (int)State(4)["level_skill_1"]);
             Assert.Equal(2, (int)Play.Player["list_material"]["book"][0]["ancient"]);
             Assert.Equal(9, (int)Play.Player["gem"]);
+            Assert.True(panel.btn_skillup.interactable);
+            Play.Do("send UpgradeSkillHandler(Clone) Btn_Exit_Click", "run 1");
+            Assert.Null(Play.Active("UpgradeSkillHandler(Clone)"));
         }
     }
 }
