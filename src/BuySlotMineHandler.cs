@@ -43,6 +43,7 @@ public class BuySlotMineHandler : MonoBehaviour
             SoundManager.Instance.PlaySound("Event", "SoundEvent/not enough");
             TowerMain.Instance.popup_buy_gem.SetActive(true);
             TowerMain.Instance.popup_buy_gem.transform.SetAsLastSibling();
+            TowerMain.Instance.popup_buy_gem.transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
             TowerMain.Instance.popup_buy_gem.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(delegate
             {
                 TowerMain.Instance.popup_buy_gem.SetActive(false);

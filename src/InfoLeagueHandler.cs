@@ -22,7 +22,7 @@ public class InfoLeagueHandler : MonoBehaviour {
                 _obj.GetComponent<Text>().color=new Color32(255,255,255,255);
                 _obj.transform.GetChild(0).gameObject.SetActive(true);
                 Image _img = _obj.transform.GetChild(0).GetComponent<Image>();
-                _img = Resources.Load<Image>("PvP/" + i);
+                _img.sprite = Resources.Load<Sprite>("PvP/" + i);
             }
         }
     }

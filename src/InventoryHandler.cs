@@ -31,7 +31,7 @@ public class InventoryHandler : MonoBehaviour
         {
             Destroy(grid.GetChild(i).gameObject);
         }
-        
+        grid.DetachChildren();
         
         if (NetWorkManager.Instance.ancient_book_1 > 0)
         {

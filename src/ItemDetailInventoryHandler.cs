@@ -58,7 +58,8 @@ public class ItemDetailInventoryHandler : MonoBehaviour
                     }
                     else
                     {
-                        Debug.Log("aaaaaa");
+                        NetWorkManager.Instance.ShowTextHint("Network connection error, please check and try again!");
+                        Debug.Log(response.Errors.JSON);
                     }
                 });
         }

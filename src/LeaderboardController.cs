@@ -19,6 +19,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
     public GameObject TabGemIap;
 
     int type_top = 0;
+    Dictionary<RawImage, string> url_avatars = new Dictionary<RawImage, string>();
 
     // Use this for initialization
     void Start()
@@ -81,6 +82,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
         this.gameObject.SetActive(true);
 
         LeaderboardHandler handler = scroller.GetCellView(prb_itemLeaderboard) as LeaderboardHandler;
+        url_avatars[handler.avatar] = TowerMain.Instance.list_item[dataIndex].url_avatar;
 
         handler.avatar.texture = Resources.Load<Texture2D>("Hero_Icon/ava");
 
@@ -104,7 +106,8 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
         WWW www = new WWW(downloadUrl);
         yield return www;
         www.LoadImageIntoTexture(tex);
-        img.texture = tex;
+        if (string.IsNullOrEmpty(www.error) && url_avatars[img] == downloadUrl) img.texture = tex;
+        www.Dispose();
     }
 
     public void Btn_Exit_Click()
@@ -127,6 +130,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
             .SetEventKey("GET_TOP")
             .SetEventAttribute("TYPE_TOP", "wave_all")
             .Send(response => {
+                if (type_top != 0) return;
                 if (!response.HasErrors)
                 {
                     Destroy(TowerMain.Instance.icon_loading);
@@ -175,6 +179,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
         .SetEventKey("GET_TOP")
         .SetEventAttribute("TYPE_TOP", "wave")
              .Send(response => {
+                 if (type_top != 2) return;
                  if (!response.HasErrors)
                  {
                      Destroy(TowerMain.Instance.icon_loading);
@@ -223,6 +228,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
             .SetEventKey("GET_TOP")
             .SetEventAttribute("TYPE_TOP", "level")
             .Send(response => {
+                if (type_top != 3) return;
                 if (!response.HasErrors)
                 {
                     Destroy(TowerMain.Instance.icon_loading);
@@ -270,6 +276,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
             .SetEventKey("GET_TOP")
             .SetEventAttribute("TYPE_TOP", "gold")
             .Send(response => {
+                if (type_top != 4) return;
                 if (!response.HasErrors)
                 {
                     Destroy(TowerMain.Instance.icon_loading);
@@ -318,6 +325,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
             .SetEventKey("GET_TOP")
             .SetEventAttribute("TYPE_TOP", "goldiap")
             .Send(response => {
+                if (type_top != 5) return;
                 if (!response.HasErrors)
                 {
                     Destroy(TowerMain.Instance.icon_loading);
@@ -365,6 +373,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
             .SetEventKey("GET_TOP")
             .SetEventAttribute("TYPE_TOP", "gemiap")
             .Send(response => {
+                if (type_top != 1) return;
                 if (!response.HasErrors)
                 {
                     Destroy(TowerMain.Instance.icon_loading);

@@ -19,7 +19,7 @@ public class LeaderboardHandler : EnhancedScrollerCellView
     public Image frameBG;
     public Image frameTitleRank;
 
-    Regex regexp = new Regex(@"\\u(?<Value>[a-zA-Z0-9]{4})");
+    Regex regexp = new Regex(@"\\u(?<Value>[a-fA-F0-9]{4})");
 
     // Use this for initialization
     void Start()

@@ -42,6 +42,7 @@ public class MineHandler : MonoBehaviour
         {
             TowerMain.Instance.popup_buy_gem.SetActive(true);
             TowerMain.Instance.popup_buy_gem.transform.SetAsLastSibling();
+            TowerMain.Instance.popup_buy_gem.transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
             TowerMain.Instance.popup_buy_gem.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(delegate
             {
                 TowerMain.Instance.popup_buy_gem.SetActive(false);
@@ -86,6 +87,8 @@ public class MineHandler : MonoBehaviour
                 }
                 else
                 {
+                    new GameSparks.Api.Requests.LogEventRequest().SetEventKey("BUY_SHOP").SetEventAttribute("PURSE", 0)
+                        .SetEventAttribute("GEM", NetWorkManager.Instance.list_mine[id].price).Send(refund => NetWorkManager.Instance.UpdataInfoPlayer());
                     Debug.Log(response.Errors.JSON);
                 }
             });

@@ -170,7 +170,7 @@ public class PopupMiningHandler : MonoBehaviour
     } 
     public void Btn_Exit_Click()
     {
-        
+        if (isCollect) return;
         SoundManager.Instance.PlaySound("Event", "SoundEvent/click");
         Destroy(gameObject);
     }
@@ -258,12 +258,13 @@ public class PopupMiningHandler : MonoBehaviour
     {
 
         SoundManager.Instance.PlaySound("Event", "SoundEvent/click");
+        isCollect = true;
         new LogEventRequest().SetEventKey("COLLECT_MINE")
             .SetEventAttribute("COUNT_MAT", grid.childCount)
             .SetEventAttribute("TYPE_MAT", id)
             .Send((response) =>
         {
-
+            isCollect = false;
             if (!response.HasErrors)
             {
                 btn_collect.interactable = false;

@@ -120,7 +120,7 @@ public class PvPHandler : MonoBehaviour
                     txt_streaks.text = towerMain.SubstringNumber(network.pvp_streaks);
                     txt_league.text = list_league[network.league];
                     txt_remainTime.text = "Current league end in " + (network.pvp_remainTime / 86400) + " days " + (network.pvp_remainTime / 3600 % 24) + " hrs";
-                    img_rank = Resources.Load<Image>("PvP/" + network.league);
+                    img_rank.sprite = Resources.Load<Sprite>("PvP/" + network.league);
                     txt_count.text = network.pvp_count.ToString();
 
                 }
@@ -139,7 +139,8 @@ public class PvPHandler : MonoBehaviour
         WWW www = new WWW(downloadUrl);
         yield return www;
         www.LoadImageIntoTexture(tex);
-        img.texture = tex;
+        if (string.IsNullOrEmpty(www.error)) img.texture = tex;
+        www.Dispose();
 
 
     }

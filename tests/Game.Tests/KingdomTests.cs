@@ -42,9 +42,10 @@ namespace Game.Tests
             Home();
             Play.Do("send Slot20 OnMouseDown", "run 1");
             Assert.Equal("Do you want to create Ore Mine?", Text("MineHandler(Clone)/0"));
-            Play.Do("click MineHandler(Clone)/3", "run 2");
+            Play.Do("click MineHandler(Clone)/3", "click MineHandler(Clone)/3", "run 2");
             Assert.True(Play.Sent("BUY_SHOP") && Play.Sent("BUY_MINE"));
             Assert.Equal(130, (int)Play.Player["gem"]);
+            Assert.Equal("130", TowerMain.Instance.txt_gem.text);
             Assert.Equal(1, (int)Play.Player["list_state_mine"][1]["state"]);
             Assert.NotNull(TowerMain.Instance.list_slot[20].Find("Ore Mine(Clone)"));
             Assert.Null(Play.Active("ShopMineController(Clone)"));
@@ -214,11 +215,13 @@ namespace Game.Tests
             Assert.True(Play.Sent("leagueInfo"));
             Assert.Equal(("Corporal", "1,250", "57"), (Text("PvPHandler(Clone)/0/2"), Text("PvPHandler(Clone)/0/4"), Text("PvPHandler(Clone)/0/5")));
             Assert.Equal("Current league end in 3 days 0 hrs", Text("PvPHandler(Clone)/0/9"));
+            Assert.Equal("3", Play.Active("PvPHandler(Clone)").GetComponent<PvPHandler>().img_rank.sprite.name);
             Play.Do("click PvPHandler(Clone)/0/12", "run 1");
             var leagues = Host.Game.Path("InfoLeagueHandler(Clone)/0/0");
             Assert.Equal(16, leagues.childCount);
             Assert.Equal("Corporal", leagues.GetChild(12).GetComponent<Text>().text);
             Assert.True(leagues.GetChild(12).GetChild(0).gameObject.activeSelf);
+            Assert.Equal("3", leagues.GetChild(12).GetChild(0).GetComponent<Image>().sprite.name);
         }
 
         [Fact]
