@@ -87,8 +87,7 @@ public class MineHandler : MonoBehaviour
                 }
                 else
                 {
-                    new GameSparks.Api.Requests.LogEventRequest().SetEventKey("BUY_SHOP").SetEventAttribute("PURSE", 0)
-                        .SetEventAttribute("GEM", NetWorkManager.Instance.list_mine[id].price).Send(refund => NetWorkManager.Instance.UpdataInfoPlayer());
+                    NetWorkManager.Instance.AddGoldToSever(0, NetWorkManager.Instance.list_mine[id].price);
                     Debug.Log(response.Errors.JSON);
                 }
             });
