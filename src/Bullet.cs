@@ -20,15 +20,15 @@ public class Bullet : MonoBehaviour
     public string nameHero;
     public bool isonsound;
     public ObscuredFloat stat;
-    private ObscuredFloat fgoc = 1f;
-    private Transform tflookart;
+    private ObscuredFloat turnRate = 1f;
+    private Transform lookAt;
     // Start is called before the first frame update
     void Start()
     {
         rb = GetComponent<Rigidbody2D>();
         if (type_arrow == TYPE_ARROW.FROSTBREATH_TOWER)
         {
-            tflookart = transform.GetChild(0).transform;
+            lookAt = transform.GetChild(0).transform;
         }
     }
 
@@ -329,10 +329,10 @@ public class Bullet : MonoBehaviour
                 }
                 else
                 {
-                    fgoc += Time.deltaTime * 0.05f;
+                    turnRate += Time.deltaTime * 0.05f;
                     rb.velocity = Vector3.zero;
-                    tflookart.right = posparent.transform.position - tflookart.position;
-                    transform.rotation = Quaternion.Lerp(transform.rotation, tflookart.rotation, fgoc);
+                    lookAt.right = posparent.transform.position - lookAt.position;
+                    transform.rotation = Quaternion.Lerp(transform.rotation, lookAt.rotation, turnRate);
                     transform.eulerAngles = new Vector3(0, 0, transform.eulerAngles.z);
                     transform.position = Vector3.MoveTowards(transform.position, posparent.transform.position, 15 * Time.deltaTime);
                 }

@@ -10,34 +10,34 @@ public class Rocket : MonoBehaviour
     public Transform posparent;
 
     Rigidbody2D rb;
-    Transform tflookart;
+    Transform lookAt;
 
     public ObscuredFloat damage;
     public Animator anim;
     public float timeExplosion;
     public string nameHero;
 
-    ObscuredFloat timerate;
-    ObscuredFloat fgoc = 0.05f;
+    ObscuredFloat flightTime;
+    ObscuredFloat turnRate = 0.05f;
     ObscuredFloat maxx;
     Vector3 posback;
     public float timedir;
     // Start is called before the first frame update
     void Start()
     {
-        timerate = 0;
+        flightTime = 0;
         rb = GetComponent<Rigidbody2D>();
         maxx = Camera.main.ViewportToWorldPoint(new Vector3(0.95f, 0)).x;
         posback = Camera.main.ViewportToWorldPoint(new Vector3(1, 0)) + new Vector3(1, 0, 0);
-        tflookart = transform.GetChild(0).transform;
+        lookAt = transform.GetChild(0).transform;
         rb.velocity = dir.normalized * 10;
 
 
     }
     private void OnEnable()
     {
-        timerate = 0;
-        fgoc = 0.05f;
+        flightTime = 0;
+        turnRate = 0.05f;
         if (rb != null)
         {
             rb.velocity = dir.normalized * 10;
@@ -46,16 +46,16 @@ public class Rocket : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        fgoc += Time.deltaTime * 0.05f;
+        turnRate += Time.deltaTime * 0.05f;
 
-        timerate += Time.deltaTime;
-        if (timerate > timedir)
+        flightTime += Time.deltaTime;
+        if (flightTime > timedir)
         {
             if (posparent != null && posparent.gameObject.activeInHierarchy)
             {
                 rb.velocity = Vector3.zero;
-                tflookart.right = posparent.position - tflookart.position;
-                transform.rotation = Quaternion.Lerp(transform.rotation, tflookart.rotation, fgoc);
+                lookAt.right = posparent.position - lookAt.position;
+                transform.rotation = Quaternion.Lerp(transform.rotation, lookAt.rotation, turnRate);
                 transform.eulerAngles = new Vector3(0, 0, transform.eulerAngles.z);
                 rb.velocity = transform.right * 10;
             }
