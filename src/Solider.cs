@@ -106,13 +106,13 @@ public class Solider : ObjectPooling
         timeRate[4] += Time.deltaTime;
         if (timeRate[4] >= 1)
         {
-            float foo = info.Hp;
+            float hp = info.Hp;
             
-            foo -= 1 / info.timelife * 100;
+            hp -= 1 / info.timelife * 100;
             
-            if (foo >= 0)
+            if (hp >= 0)
             {
-                info.Hp = foo;
+                info.Hp = hp;
             }
             else
             {
@@ -175,9 +175,9 @@ public class Solider : ObjectPooling
 
 
         isAction = ActionSolider.Run;
-        Vector3 z = Vector3.MoveTowards(transform.position, targetAttack.transform.position, speed * Time.deltaTime);
-        z = new Vector3(Mathf.Clamp(z.x, minx, maxx), Mathf.Clamp(z.y, miny, maxy), 0);
-        transform.position = z;
+        Vector3 nextPos = Vector3.MoveTowards(transform.position, targetAttack.transform.position, speed * Time.deltaTime);
+        nextPos = new Vector3(Mathf.Clamp(nextPos.x, minx, maxx), Mathf.Clamp(nextPos.y, miny, maxy), 0);
+        transform.position = nextPos;
         transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
     }
 
@@ -413,11 +413,11 @@ public class Solider : ObjectPooling
     {
         if (!isGolem)
         {
-            float f = info.Hp;
-            f -= amount;
-            if (f >= 0)
+            float hp = info.Hp;
+            hp -= amount;
+            if (hp >= 0)
             {
-                info.Hp = f;
+                info.Hp = hp;
             }
             else
             {
