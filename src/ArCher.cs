@@ -18,7 +18,7 @@ public class ArCher : ObjectPooling
     private ObscuredFloat AngleFire = 45;
     public ObscuredFloat timeAttack = 0;
     private Transform checkshoot;
-    private ObscuredInt k = 0;
+    private ObscuredInt shotCount = 0;
     private ObscuredFloat timecheck = 0;
     private ObscuredFloat maxx;
     private ObscuredFloat centery;
@@ -44,9 +44,9 @@ public class ArCher : ObjectPooling
         }
     }
 
-    public bool CheckTarGet(List<GameObject> larcher, GameObject obj)
+    public bool CheckTarGet(List<GameObject> archers, GameObject obj)
     {
-        foreach (var item in larcher)
+        foreach (var item in archers)
         {
             if (obj == item.GetComponent<ArCher>().targetAttack)
             {
@@ -144,36 +144,36 @@ public class ArCher : ObjectPooling
                 }
                 Vector3 pos_enemy = targetAttack.GetComponent<Enemy>().iscanmove ? Vector3.zero : new Vector3(0.5f, 0, 0);
                 Vector3 v =(targetAttack.transform.position - pos_enemy) - checkshoot.position;
-                Vector2 vdoc;
+                Vector2 launchDir;
                 Vector2 vec = new Vector2(1f, Mathf.Tan(AngleFire * Mathf.Deg2Rad));
-                vdoc = vec.normalized;
+                launchDir = vec.normalized;
                 if (gameObject == TowerMain.Instance.archerFrist)
                 {
-                    // k starts at 0, so shots go play, play, then alternate silent and play: when
-                    // k reaches 2 it is reset to 0 and the increment makes it 1.
-                    if (k < 2)
+                    // shotCount starts at 0, so shots go play, play, then alternate silent and play: when
+                    // shotCount reaches 2 it is reset to 0 and the increment makes it 1.
+                    if (shotCount < 2)
                     {
-                        int rd;
+                        int soundNumber;
                         // An archer level below 8 picks sound 1, 8 to 14 picks sound 2, and 15 or
                         // more picks sound 3.
                         if(NetWorkManager.Instance.level_archer < 8)
                         {
-                            rd = 1;
+                            soundNumber = 1;
                         }else if(NetWorkManager.Instance.level_archer >= 8 && NetWorkManager.Instance.level_archer < 15)
                         {
-                            rd = 2;
+                            soundNumber = 2;
                         }
                         else
                         {
-                            rd = 3;
+                            soundNumber = 3;
                         }
-                        SoundManager.Instance.PlaySound("Event", "SoundEvent/archer_atk" + rd);
+                        SoundManager.Instance.PlaySound("Event", "SoundEvent/archer_atk" + soundNumber);
                     }
                     else
                     {
-                        k = 0;
+                        shotCount = 0;
                     }
-                    k++;
+                    shotCount++;
                 }
 
 
@@ -193,7 +193,7 @@ public class ArCher : ObjectPooling
                     // rotateArrow's Miss did to this arrow in an earlier flight.
                     obj.GetComponent<BoxCollider2D>().enabled = true;
                     obj.GetComponent<Rigidbody2D>().constraints = 0;
-                    obj.GetComponent<Rigidbody2D>().velocity = vdoc * mag;
+                    obj.GetComponent<Rigidbody2D>().velocity = launchDir * mag;
                     obj.GetComponent<rotateArrow>().posparent = targetAttack.transform.position;
                 }
                 timeAttack = 0;
