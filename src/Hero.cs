@@ -932,8 +932,8 @@ public class Hero : ObjectPooling
         {
             for (int i = 0; i < NetWorkManager.Instance.list_model_enemy.Count; i++)
             {
-                ModelEnemy md = NetWorkManager.Instance.list_model_enemy[i];
-                md.gold += NetWorkManager.Instance.list_model_enemy[i].gold * ((float)stat / 100f);
+                ModelEnemy enemyModel = NetWorkManager.Instance.list_model_enemy[i];
+                enemyModel.gold += NetWorkManager.Instance.list_model_enemy[i].gold * ((float)stat / 100f);
             }
             isMerchant = true;
         }
@@ -945,8 +945,8 @@ public class Hero : ObjectPooling
         {
             for (int i = 0; i < NetWorkManager.Instance.list_model_enemy.Count; i++)
             {
-                ModelEnemy md = NetWorkManager.Instance.list_model_enemy[i];
-                md.exp += NetWorkManager.Instance.list_model_enemy[i].exp * ((float)stat / 100f);
+                ModelEnemy enemyModel = NetWorkManager.Instance.list_model_enemy[i];
+                enemyModel.exp += NetWorkManager.Instance.list_model_enemy[i].exp * ((float)stat / 100f);
             }
             isScholar = true;
         }
@@ -1052,8 +1052,8 @@ public class Hero : ObjectPooling
         {
             for (int i = 0; i < NetWorkManager.Instance.list_model_enemy.Count; i++)
             {
-                ModelEnemy md = NetWorkManager.Instance.list_model_enemy[i];
-                md.exp += NetWorkManager.Instance.list_model_enemy[i].exp * ((float)stat / 100f);
+                ModelEnemy enemyModel = NetWorkManager.Instance.list_model_enemy[i];
+                enemyModel.exp += NetWorkManager.Instance.list_model_enemy[i].exp * ((float)stat / 100f);
             }
             isTreeofKnowled = true;
         }
@@ -1691,8 +1691,8 @@ public class Hero : ObjectPooling
     }
     IEnumerator Skill_Bullet_LightningTower(GameObject target, float dame)
     {
-        GameObject targetHH = null;
-        GameObject targetHHH = null;
+        GameObject secondTarget = null;
+        GameObject thirdTarget = null;
         bulletLightningTower.transform.GetChild(1).DOMove(target.transform.position, 0.075f);
         yield return new WaitForSeconds(0.075f);
         if (target != null)
@@ -1713,17 +1713,17 @@ public class Hero : ObjectPooling
         }
         if (arrcreep.Count > 0)
         {
-            targetHH = CheckObjectNear(arrcreep);
+            secondTarget = CheckObjectNear(arrcreep);
         }
-        if (targetHH != null && targetHH.activeInHierarchy)
+        if (secondTarget != null && secondTarget.activeInHierarchy)
         {
-            bulletLightningTower.transform.GetChild(1).DOMove(targetHH.transform.position, 0.065f);
+            bulletLightningTower.transform.GetChild(1).DOMove(secondTarget.transform.position, 0.065f);
             yield return new WaitForSeconds(0.065f);
-            if (targetHH != null)
+            if (secondTarget != null)
             {
-                targetHH.GetComponent<Enemy>().TakeDamage(dame * (1f - ((float)stat / 100)));
+                secondTarget.GetComponent<Enemy>().TakeDamage(dame * (1f - ((float)stat / 100)));
                 bulletLightningTower.transform.GetChild(0).position = bulletLightningTower.transform.GetChild(1).position;
-                GameObject go = Instantiate(effectLightningTower, targetHH.transform.GetChild(1).transform
+                GameObject go = Instantiate(effectLightningTower, secondTarget.transform.GetChild(1).transform
                     .GetChild(0).transform);
                 Destroy(go, 0.35f);
             }
@@ -1732,21 +1732,21 @@ public class Hero : ObjectPooling
             for (int i = 0; i < colis1.Length; i++)
             {
                 if ((float)colis1[i].gameObject.GetComponent<Enemy>().info.Hp > 0
-                    && colis1[i].gameObject.activeInHierarchy && colis1[i].gameObject != targetHH && colis1[i].gameObject != target)
+                    && colis1[i].gameObject.activeInHierarchy && colis1[i].gameObject != secondTarget && colis1[i].gameObject != target)
                     arrcreep1.Add(colis1[i].gameObject);
             }
             if (arrcreep1.Count > 0)
             {
-                targetHHH = CheckObjectNear(arrcreep1);
+                thirdTarget = CheckObjectNear(arrcreep1);
             }
-            if (targetHHH != null && targetHHH.activeInHierarchy)
+            if (thirdTarget != null && thirdTarget.activeInHierarchy)
             {
-                bulletLightningTower.transform.GetChild(1).DOMove(targetHHH.transform.position, 0.05f);
+                bulletLightningTower.transform.GetChild(1).DOMove(thirdTarget.transform.position, 0.05f);
                 yield return new WaitForSeconds(0.05f);
-                if (targetHHH != null)
+                if (thirdTarget != null)
                 {
-                    targetHHH.GetComponent<Enemy>().TakeDamage(dame * (1f - ((float)stat / 100)) * (1f - ((float)stat / 100)));
-                    GameObject go = Instantiate(effectLightningTower, targetHHH.transform.GetChild(1).transform
+                    thirdTarget.GetComponent<Enemy>().TakeDamage(dame * (1f - ((float)stat / 100)) * (1f - ((float)stat / 100)));
+                    GameObject go = Instantiate(effectLightningTower, thirdTarget.transform.GetChild(1).transform
                         .GetChild(0).transform);
                     Destroy(go, 0.35f);
                 }
