@@ -606,7 +606,7 @@ public partial class GameManager : MonoBehaviour
             // enlarges all fourteen group sizes by one, and one boss follows the last round.
             // Across the seven rounds the groups offer at most 140 majors, 392 minions, 147 flying
             // and 28 minibosses; quota beyond those totals is not released on this path.
-            for (int n = 0; n < 7; n++)
+            for (int round = 0; round < 7; round++)
             {
 
                 // Once the four counters reach sizeminicreep, the round skips every group but
@@ -766,7 +766,7 @@ public partial class GameManager : MonoBehaviour
                             fly += sizefly;
                             // A separate random index serves the flying group, drawn from the
                             // first indexfly prefabs.
-                            int index2 = UnityEngine.Random.Range(0, indexfly);
+                            int flyIndex = UnityEngine.Random.Range(0, indexfly);
                             for (int r = 0; r < sizefly; r++)
                             {
                                 // Flying enemies in this schedule also use the 0.5 to 0.65 height
@@ -774,7 +774,7 @@ public partial class GameManager : MonoBehaviour
                                 Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.5f, 0.65f)));
                                 spawnPosition.z = spawnPosition.y;
 
-                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[index2], spawnPosition);
+                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[flyIndex], spawnPosition);
                                 hazard.SetActive(true);
                                 indexCreep++;
                                 yield return new WaitForSeconds(addtime);
@@ -883,12 +883,12 @@ public partial class GameManager : MonoBehaviour
                                 sizefly = wavecurrent.fly - fly;
                             }
                             fly += sizefly;
-                            int index2 = UnityEngine.Random.Range(0, indexfly);
+                            int flyIndex = UnityEngine.Random.Range(0, indexfly);
                             for (int r = 0; r < sizefly; r++)
                             {
                                 Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.5f, 0.65f)));
                                 spawnPosition.z = spawnPosition.y;
-                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[index2], spawnPosition);
+                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[flyIndex], spawnPosition);
                                 hazard.SetActive(true);
                                 indexCreep++;
                                 yield return new WaitForSeconds(addtime);
@@ -937,12 +937,12 @@ public partial class GameManager : MonoBehaviour
                                 sizefly = wavecurrent.fly - fly;
                             }
                             fly += sizefly;
-                            int index2 = UnityEngine.Random.Range(0, indexfly);
+                            int flyIndex = UnityEngine.Random.Range(0, indexfly);
                             for (int r = 0; r < sizefly; r++)
                             {
                                 Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.5f, 0.65f)));
                                 spawnPosition.z = spawnPosition.y;
-                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[index2], spawnPosition);
+                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[flyIndex], spawnPosition);
                                 hazard.SetActive(true);
                                 indexCreep++;
                                 yield return new WaitForSeconds(addtime);
@@ -1027,12 +1027,12 @@ public partial class GameManager : MonoBehaviour
                             // The miniboss group draws one prefab from the first indexminiboss
                             // entries; before wave 40 that range comes from the field's earlier
                             // value.
-                            int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                            int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                             for (int r = 0; r < sizeminiboss; r++)
                             {
                                 Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                                 spawnPosition.z = spawnPosition.y;
-                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                                GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                                 hazard.SetActive(true);
                                 indexCreep++;
                                 yield return new WaitForSeconds(addtime);
@@ -1078,14 +1078,14 @@ public partial class GameManager : MonoBehaviour
         else
         {
             // wave 51 and above
-            for (int n = 1; n <= 51; n++)
+            for (int step = 1; step <= 51; step++)
             {
                 // Fifty-one steps, each followed by waveWait even when empty, so this path takes
                 // at least 51 × waveWait. Each step releases a truncated share of a quota: majors
                 // get 14 shares at 5% and 2 at 10%, minions 13 at 5% and 10 at 3%, flying enemies
                 // 6 at 5% and 6 at 10%, and minibosses 9 at 10%; steps 47, 50 and 51 release
                 // whatever each quota still holds.
-                if (n == 1)
+                if (step == 1)
                 {
                     // Step 1 releases 5% of the majors, with the int cast truncating toward zero:
                     // major 30 gives 1 and major 19 gives 0.
@@ -1114,7 +1114,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 2 releases 5% of the minions; minion 100 gives 5.
-                if (n == 2)
+                if (step == 2)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1138,7 +1138,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 3 releases 3% of the minions; minion 100 gives 3, and minion 30 gives 0
                 // because 0.9 truncates to 0.
-                if (n == 3)
+                if (step == 3)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1161,7 +1161,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 4 releases another 5% minion share.
-                if (n == 4)
+                if (step == 4)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1184,7 +1184,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 5 releases the first flying share, at 5%, in the 0.5 to 0.65 band; fly 40
                 // gives 2.
-                if (n == 5)
+                if (step == 5)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.05f);
                     fly += sizefly;
@@ -1206,7 +1206,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 6 releases the second 5% major share.
-                if (n == 6)
+                if (step == 6)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1232,7 +1232,7 @@ public partial class GameManager : MonoBehaviour
                 // Step 7 releases 3% of the minions, then the first 10% miniboss share. Miniboss 5
                 // truncates to 0 at every such step, so a small miniboss quota all arrives at step
                 // 47.
-                if (n == 7)
+                if (step == 7)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1256,12 +1256,12 @@ public partial class GameManager : MonoBehaviour
                     // left, so each of the nine shares is the same size.
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1274,7 +1274,7 @@ public partial class GameManager : MonoBehaviour
                     }
                 }
                 // Step 8 releases 5% of the flying quota.
-                if (n == 8)
+                if (step == 8)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.05f);
                     fly += sizefly;
@@ -1296,7 +1296,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 9 releases 5% of the minions.
-                if (n == 9)
+                if (step == 9)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1321,7 +1321,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 10 releases 5% of the majors.
-                if (n == 10)
+                if (step == 10)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1344,7 +1344,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 11 releases 5% of the minions, then 10% of the minibosses; miniboss 12
                 // gives 1 here.
-                if (n == 11)
+                if (step == 11)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1365,12 +1365,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1384,7 +1384,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 12 releases 5% of the majors.
-                if (n == 12)
+                if (step == 12)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1408,7 +1408,7 @@ public partial class GameManager : MonoBehaviour
                     }
                 }
                 // Step 13 releases 3% of the minions.
-                if (n == 13)
+                if (step == 13)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1432,7 +1432,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 14 releases 5% of the minions.
-                if (n == 14)
+                if (step == 14)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1456,7 +1456,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 15 releases 5% of the majors.
-                if (n == 15)
+                if (step == 15)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1480,7 +1480,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 16 releases 3% of the minions.
-                if (n == 16)
+                if (step == 16)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1503,7 +1503,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 17 releases 5% of the majors, then a 10% miniboss share.
-                if (n == 17)
+                if (step == 17)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1524,12 +1524,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1543,7 +1543,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 18 releases 5% of the flying quota.
-                if (n == 18)
+                if (step == 18)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.05f);
                     fly += sizefly;
@@ -1565,7 +1565,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 19 releases 5% of the majors.
-                if (n == 19)
+                if (step == 19)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1589,7 +1589,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 20 releases 5% minion and 5% flying shares, each group with its own random
                 // prefab index.
-                if (n == 20)
+                if (step == 20)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1612,12 +1612,12 @@ public partial class GameManager : MonoBehaviour
 
                     int sizefly = (int)(wavecurrent.fly * 0.05f);
                     fly += sizefly;
-                    int index2 = UnityEngine.Random.Range(0, indexfly);
+                    int flyIndex = UnityEngine.Random.Range(0, indexfly);
                     for (int r = 0; r < sizefly; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.5f, 0.65f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[index2], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[flyIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1630,7 +1630,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 21 releases 5% of the majors, then a 10% miniboss share.
-                if (n == 21)
+                if (step == 21)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1653,13 +1653,13 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
 
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1673,7 +1673,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 22 releases 3% of the minions.
-                if (n == 22)
+                if (step == 22)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1696,7 +1696,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 23 releases 5% of the minions.
-                if (n == 23)
+                if (step == 23)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1718,7 +1718,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 24 releases 5% of the majors.
-                if (n == 24)
+                if (step == 24)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1740,7 +1740,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 25 releases 3% of the minions, then 5% of the flying quota.
-                if (n == 25)
+                if (step == 25)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1761,12 +1761,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizefly = (int)(wavecurrent.fly * 0.05f);
                     fly += sizefly;
-                    int index2 = UnityEngine.Random.Range(0, indexfly);
+                    int flyIndex = UnityEngine.Random.Range(0, indexfly);
                     for (int r = 0; r < sizefly; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.5f, 0.65f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[index2], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(flys[flyIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1779,7 +1779,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 26 releases 5% of the majors.
-                if (n == 26)
+                if (step == 26)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -1804,7 +1804,7 @@ public partial class GameManager : MonoBehaviour
                 }
                 // Step 27 releases the last of the six 5% flying shares; from step 30 the flying
                 // shares double to 10%.
-                if (n == 27)
+                if (step == 27)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.05f);
                     fly += sizefly;
@@ -1826,7 +1826,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 28 releases 3% of the minions, then a 10% miniboss share.
-                if (n == 28)
+                if (step == 28)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1848,12 +1848,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1866,7 +1866,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 29 releases 5% of the minions.
-                if (n == 29)
+                if (step == 29)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1893,7 +1893,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 30 raises the flying share to 10%; fly 40 gives 4 here against 2 at the
                 // earlier 5% steps.
-                if (n == 30)
+                if (step == 30)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.1f);
                     fly += sizefly;
@@ -1915,7 +1915,7 @@ public partial class GameManager : MonoBehaviour
 
                 }
                 // Step 31 releases 3% of the minions.
-                if (n == 31)
+                if (step == 31)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -1939,7 +1939,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 32 releases 5% of the minions, then a 10% miniboss share.
-                if (n == 32)
+                if (step == 32)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -1962,12 +1962,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -1982,7 +1982,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 33 releases 5% of the majors.
-                if (n == 33)
+                if (step == 33)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -2006,7 +2006,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 34 releases 10% of the flying quota, then 10% of the minibosses.
-                if (n == 34)
+                if (step == 34)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.1f);
                     fly += sizefly;
@@ -2027,12 +2027,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -2045,7 +2045,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 35 releases 3% of the minions.
-                if (n == 35)
+                if (step == 35)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -2067,7 +2067,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 36 releases 5% of the minions.
-                if (n == 36)
+                if (step == 36)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -2091,7 +2091,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 37 releases 5% of the majors.
-                if (n == 37)
+                if (step == 37)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -2114,7 +2114,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 38 releases 10% of the flying quota.
-                if (n == 38)
+                if (step == 38)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.1f);
                     fly += sizefly;
@@ -2135,7 +2135,7 @@ public partial class GameManager : MonoBehaviour
                     }
                 }
                 // Step 39 releases the last 3% minion share, then the eighth 10% miniboss share.
-                if (n == 39)
+                if (step == 39)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.03f);
                     minion += sizeminion;
@@ -2158,12 +2158,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -2177,7 +2177,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 40 releases 5% of the minions.
-                if (n == 40)
+                if (step == 40)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -2201,7 +2201,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 41 releases 5% of the majors and the ninth 10% miniboss share, which brings
                 // the proportional miniboss total to 90% before truncation.
-                if (n == 41)
+                if (step == 41)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -2223,12 +2223,12 @@ public partial class GameManager : MonoBehaviour
                     }
                     int sizeminiboss = (int)(wavecurrent.miniboss * 0.1f);
                     miniboss += sizeminiboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -2241,20 +2241,20 @@ public partial class GameManager : MonoBehaviour
                     }
                 }
 
-                // Step 42 releases 5% of the minions, then 10% of the flying quota; here index2
+                // Step 42 releases 5% of the minions, then 10% of the flying quota; here flyIndex
                 // picks the minion prefab and index the flying one, the reverse of their use in
                 // the other two-group steps.
-                if (n == 42)
+                if (step == 42)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
-                    int index2 = UnityEngine.Random.Range(0, indexminion);
+                    int flyIndex = UnityEngine.Random.Range(0, indexminion);
                     for (int r = 0; r < sizeminion; r++)
                     {
 
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minions[index2], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minions[flyIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -2284,7 +2284,7 @@ public partial class GameManager : MonoBehaviour
                     }
                 }
                 // Step 43 releases the last 5% major share.
-                if (n == 43)
+                if (step == 43)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.05f);
                     major += sizemajor;
@@ -2309,7 +2309,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 44 releases majors at 10%, the first of the two larger major shares.
-                if (n == 44)
+                if (step == 44)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.1f);
                     major += sizemajor;
@@ -2335,7 +2335,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 45 releases the last 5% minion share, leaving the rest of the minion quota
                 // for step 47.
-                if (n == 45)
+                if (step == 45)
                 {
                     int sizeminion = (int)(wavecurrent.minion * 0.05f);
                     minion += sizeminion;
@@ -2358,7 +2358,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 46 releases 10% of the flying quota.
-                if (n == 46)
+                if (step == 46)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.1f);
                     fly += sizefly;
@@ -2383,7 +2383,7 @@ public partial class GameManager : MonoBehaviour
                 // Step 47 releases whatever is left of the minion quota. Minion 100 gives 65 + 30
                 // = 95 from the shares, so 5 come here; minion 30 gives 13 × 1 from the 5% shares
                 // and 0 from the 3% shares, so 17 come here.
-                if (n == 47)
+                if (step == 47)
                 {
                     int sizeminion = wavecurrent.minion - minion;
                     int index = UnityEngine.Random.Range(0, indexminion);
@@ -2406,12 +2406,12 @@ public partial class GameManager : MonoBehaviour
                     // Step 47 also releases the leftover minibosses; miniboss 5 has every share
                     // truncated to 0, so all 5 arrive here, and miniboss 12 leaves 12 - 9 = 3.
                     int sizeminiboss = wavecurrent.miniboss - miniboss;
-                    int index1 = UnityEngine.Random.Range(0, indexminiboss);
+                    int minibossIndex = UnityEngine.Random.Range(0, indexminiboss);
                     for (int r = 0; r < sizeminiboss; r++)
                     {
                         Vector3 spawnPosition = Camera.main.ViewportToWorldPoint(new Vector3(1, UnityEngine.Random.Range(0.22f, 0.4f)));
                         spawnPosition.z = spawnPosition.y;
-                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[index1], spawnPosition);
+                        GameObject hazard = ObjectsPooling.Instance.GetObjectForType(minibosss[minibossIndex], spawnPosition);
                         hazard.SetActive(true);
                         indexCreep++;
                         yield return new WaitForSeconds(addtime);
@@ -2426,7 +2426,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 48 releases the second 10% major share.
-                if (n == 48)
+                if (step == 48)
                 {
                     int sizemajor = (int)(wavecurrent.major * 0.1f);
                     major += sizemajor;
@@ -2451,7 +2451,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 // Step 49 releases the last 10% flying share.
-                if (n == 49)
+                if (step == 49)
                 {
                     int sizefly = (int)(wavecurrent.fly * 0.1f);
                     fly += sizefly;
@@ -2476,7 +2476,7 @@ public partial class GameManager : MonoBehaviour
 
                 // Step 50 releases the leftover flying enemies: fly 40 gives 6 × 2 + 6 × 4 = 36
                 // from the shares, so 4 come here.
-                if (n == 50)
+                if (step == 50)
                 {
                     int sizefly = wavecurrent.fly - fly;
                     int index = UnityEngine.Random.Range(0, indexfly);
@@ -2498,7 +2498,7 @@ public partial class GameManager : MonoBehaviour
 
                 }
 
-                if (n == 51)
+                if (step == 51)
                 {
 
                     // Step 51 releases the leftover majors: major 30 gives 14 × 1 + 2 × 3 = 20
@@ -2536,7 +2536,7 @@ public partial class GameManager : MonoBehaviour
 
                 }
 
-                // waveWait follows every step n, including steps whose shares truncated to zero,
+                // waveWait follows every step, including steps whose shares truncated to zero,
                 // so the length of this path does not shrink for small quotas.
                 yield return new WaitForSeconds(waveWait);
 
