@@ -218,8 +218,8 @@ public partial class GameManager : MonoBehaviour
 		yield return new WaitForSeconds (2f);
 
 		if( false == TowerMain.Instance.isAuto ){
-			isSum = true;
-			yield return new WaitUntil (()=>!isSum);
+			isWaitingTap = true;
+			yield return new WaitUntil (()=>!isWaitingTap);
 		}
 		SoundManager.Instance.audioSourceMusic.mute = false;
 		panelwin.SetActive (false);

@@ -138,8 +138,8 @@ public partial class GameManager : MonoBehaviour
         {
             index_win++;
             PlayerPrefs.SetInt("rate", index_win);
-            isSum = true;
-            yield return new WaitUntil(() => isSum == false);
+            isWaitingTap = true;
+            yield return new WaitUntil(() => isWaitingTap == false);
         }
         SoundManager.Instance.audioSourceMusic.mute = false;
         panelwin.SetActive(false);
@@ -344,8 +344,8 @@ public partial class GameManager : MonoBehaviour
         
         if(!TowerMain.Instance.isAuto && !isBack)
         {
-            isSum = true;
-            yield return new WaitUntil(() => isSum == false);
+            isWaitingTap = true;
+            yield return new WaitUntil(() => isWaitingTap == false);
         }    
         SoundManager.Instance.audioSourceMusic.mute = false;
         panelgameover.SetActive(false);

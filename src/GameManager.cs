@@ -140,9 +140,9 @@ public partial class GameManager : MonoBehaviour
         UpdateEnemy(wavecurrent.waveindex);
     }
 
-    private void UpdateEnemy(int numberwave)
+    private void UpdateEnemy(int waveIndex)
     {
-        if(numberwave>1)
+        if(waveIndex>1)
         {
             for (int i = 0; i < NetWorkManager.Instance.list_model_enemy.Count; i++)
             {
@@ -199,11 +199,11 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            if (isSum)
+            if (isWaitingTap)
             {
                 if (Input.GetMouseButtonDown(0))
                 {
-                    isSum = false;
+                    isWaitingTap = false;
                 }
             }
         }
@@ -236,7 +236,7 @@ public partial class GameManager : MonoBehaviour
     private float addtime;
     private bool isPlay;
     public Text txt_win_reward;
-    private bool isSum, isBack;
+    private bool isWaitingTap, isBack;
 
     public GameObject popup_GiftGem;
     public ObscuredInt index_replay;
