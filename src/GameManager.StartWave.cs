@@ -45,8 +45,8 @@ public partial class GameManager : MonoBehaviour
 		if (wavecurrent.waveindex % 50 == 0) {
 			wavecurrent.Incrementcoefficient = 1f + 5f / (wavecurrent.waveindex + 250);
 		}
-		wavecurrent.coefficientpower *= (float)wavecurrent.Incrementcoefficient;
-		wavecurrent.coefficientmoney *= (float)1.0065f;
+		wavecurrent.coefficientpower *= wavecurrent.Incrementcoefficient;
+		wavecurrent.coefficientmoney *= 1.0065f;
 		wavecurrent  = WaveInfo (wavecurrent);
 
 		TowerMain.Instance.ChangeStateSlot (false);

@@ -14,7 +14,7 @@ public class ObjectPooling : MonoBehaviour
     public void StartObjectPooling() {
         pooledObjects = new List<GameObject>();
         for (int i = 0; i < amountToPool; i++) {
-            GameObject obj = (GameObject)Instantiate(objectToPool, TowerMain.Instance.parentArrow);
+            GameObject obj = Instantiate(objectToPool, TowerMain.Instance.parentArrow);
             obj.SetActive(false);
             pooledObjects.Add(obj);
         }
@@ -26,7 +26,7 @@ public class ObjectPooling : MonoBehaviour
  
         // This is reached only when every copy is active. The new copy is returned inactive like a
         // reused one, so the caller always activates what it takes.
-        GameObject newObj = (GameObject)Instantiate(objectToPool, TowerMain.Instance.parentArrow);
+        GameObject newObj = Instantiate(objectToPool, TowerMain.Instance.parentArrow);
         pooledObjects.Add(newObj);
         newObj.SetActive(false);
         return newObj;
