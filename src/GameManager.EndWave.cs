@@ -69,7 +69,7 @@ public partial class GameManager : MonoBehaviour
             if ((int)NetWorkManager.Instance.wave == 20 && (int)NetWorkManager.Instance.list_state_mine[0].state == -1)
             {
                 TowerMain.Instance.isAuto = false;
-                check_tutorial = 1;
+                check_tutorial = TUTORIAL.TOWER_TURORIAL;
                 GameObject go = Instantiate(Resources.Load<GameObject>("SpawnEffect/PanelNotMaterial"), TowerMain.Instance.main_canvas);
                 go.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "You got a special gift";
                 go.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
