@@ -1,6 +1,6 @@
 /*
  * Forwards animation events from an enemy's visual object to the Enemy component on its direct
- * parent, passing mindpoint through unchanged.
+ * parent, passing midpoint through unchanged.
  */
 using UnityEngine;
 
@@ -16,9 +16,9 @@ public class ActionEnemy : MonoBehaviour
         
     }
 
-    public void Attack(int mindpoint)
+    public void Attack(int midpoint)
     {
-        transform.parent.GetComponent<Enemy>().Attack(mindpoint);
+        transform.parent.GetComponent<Enemy>().Attack(midpoint);
     }
 
     public void EndAttack()
