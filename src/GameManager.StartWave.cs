@@ -223,12 +223,12 @@ public partial class GameManager : MonoBehaviour
 		}
 		SoundManager.Instance.audioSourceMusic.mute = false;
 		panelwin.SetActive (false);
-		int temp = 0;
-		temp = addgold + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_shogun);
-		TowerMain.Instance.ScoreAnimation (TowerMain.Instance.txt_money, NetWorkManager.Instance.money + TowerMain.Instance.money_temp + temp, string.Empty);
+		int bonusGold = 0;
+		bonusGold = addgold + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_shogun);
+		TowerMain.Instance.ScoreAnimation (TowerMain.Instance.txt_money, NetWorkManager.Instance.money + TowerMain.Instance.money_temp + bonusGold, string.Empty);
 		NetWorkManager.Instance.exp += TowerMain.Instance.exp_temp;
 		TowerMain.Instance.SetExpLevel ();
-		NetWorkManager.Instance.PUSH_REPLAY (TowerMain.Instance.money_temp + temp,countPass);
+		NetWorkManager.Instance.PUSH_REPLAY (TowerMain.Instance.money_temp + bonusGold,countPass);
 		TowerMain.Instance.UI_Menu.SetActive (true);
 		TowerMain.Instance.UI_Play.SetActive (false);
 		Event_Hyperloop (1d);

@@ -143,19 +143,19 @@ public partial class GameManager : MonoBehaviour
         }
         SoundManager.Instance.audioSourceMusic.mute = false;
         panelwin.SetActive(false);
-        long temp = 0;
-        temp = addgold + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_shogun);
-        long temp_check = 0;
-        temp_check = check_reward + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_shogun);
+        long bonusGold = 0;
+        bonusGold = addgold + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_shogun);
+        long bonusCheckGold = 0;
+        bonusCheckGold = check_reward + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp + addgold) * NetWorkManager.Instance.percent_shogun);
 
-        TowerMain.Instance.ScoreAnimation(TowerMain.Instance.txt_money, TowerMain.Instance.money_fake + temp, string.Empty);
+        TowerMain.Instance.ScoreAnimation(TowerMain.Instance.txt_money, TowerMain.Instance.money_fake + bonusGold, string.Empty);
 
-        long temp_exp = 0;
+        long bonusExp = 0;
         if ((int)NetWorkManager.Instance.level < 181)
         {
-            temp_exp += (long)((TowerMain.Instance.exp_temp )* (NetWorkManager.Instance.percent_meika + NetWorkManager.Instance.percent_daimyo + NetWorkManager.Instance.percent_shogun));
+            bonusExp += (long)((TowerMain.Instance.exp_temp )* (NetWorkManager.Instance.percent_meika + NetWorkManager.Instance.percent_daimyo + NetWorkManager.Instance.percent_shogun));
         }
-        NetWorkManager.Instance.exp += temp_exp;
+        NetWorkManager.Instance.exp += bonusExp;
 
         TowerMain.Instance.SetExpLevel();
         if (!iswavecurrent)
@@ -171,11 +171,11 @@ public partial class GameManager : MonoBehaviour
             }
             if((int)NetWorkManager.Instance.gem < (int) NetWorkManager.Instance.max_gem)
             {
-                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + temp), TowerMain.Instance.check_gold + temp_check, sum_default, 1);
+                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + bonusGold), TowerMain.Instance.check_gold + bonusCheckGold, sum_default, 1);
             }    
             else
             {
-                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + temp), TowerMain.Instance.check_gold + temp_check, sum_default, 1);
+                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + bonusGold), TowerMain.Instance.check_gold + bonusCheckGold, sum_default, 1);
             }   
             LogWinEvent((int)NetWorkManager.Instance.wave, 1);
         }
@@ -183,14 +183,14 @@ public partial class GameManager : MonoBehaviour
         {
             if ((int)NetWorkManager.Instance.gem < (int)NetWorkManager.Instance.max_gem)
             {
-                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + temp), TowerMain.Instance.check_gold + temp_check, sum_default, 0);
+                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + bonusGold), TowerMain.Instance.check_gold + bonusCheckGold, sum_default, 0);
             }
             else
             {
-                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + temp), TowerMain.Instance.check_gold + temp_check, sum_default, 0);
+                NetWorkManager.Instance.EventPushWin((TowerMain.Instance.money_temp + bonusGold), TowerMain.Instance.check_gold + bonusCheckGold, sum_default, 0);
             }
         }
-        TowerMain.Instance.money_temp += temp;
+        TowerMain.Instance.money_temp += bonusGold;
         yield return new WaitUntil(() => NetWorkManager.Instance.isAddGold == true);
 
         if((Advertisement.IsReady("rewardedVideo") || AdsManager.Instance.isLoaded) )
@@ -349,23 +349,23 @@ public partial class GameManager : MonoBehaviour
         }    
         SoundManager.Instance.audioSourceMusic.mute = false;
         panelgameover.SetActive(false);
-        long temp = 0;
-        temp = TowerMain.Instance.money_temp + Mathf.FloorToInt((TowerMain.Instance.money_temp) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp ) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp) * NetWorkManager.Instance.percent_shogun);
+        long totalGold = 0;
+        totalGold = TowerMain.Instance.money_temp + Mathf.FloorToInt((TowerMain.Instance.money_temp) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp ) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp) * NetWorkManager.Instance.percent_shogun);
         long check_gold = 0;
         check_gold = TowerMain.Instance.check_gold + Mathf.FloorToInt((TowerMain.Instance.money_temp) * NetWorkManager.Instance.percent_meika) + Mathf.FloorToInt((TowerMain.Instance.money_temp ) * NetWorkManager.Instance.percent_daimyo) + Mathf.FloorToInt((TowerMain.Instance.money_temp ) * NetWorkManager.Instance.percent_shogun);
 
-        TowerMain.Instance.ScoreAnimation(TowerMain.Instance.txt_money, TowerMain.Instance.money_fake + temp - TowerMain.Instance.money_temp, string.Empty);
-        if (temp > 0)
+        TowerMain.Instance.ScoreAnimation(TowerMain.Instance.txt_money, TowerMain.Instance.money_fake + totalGold - TowerMain.Instance.money_temp, string.Empty);
+        if (totalGold > 0)
         {
-            NetWorkManager.Instance.PUSH_LOSE(temp, check_gold, kill_enemy);
+            NetWorkManager.Instance.PUSH_LOSE(totalGold, check_gold, kill_enemy);
 
         }
-        long temp_exp = 0;
+        long bonusExp = 0;
         if ((int)NetWorkManager.Instance.level < 181)
         {
-            temp_exp = (long)((TowerMain.Instance.exp_temp) * (NetWorkManager.Instance.percent_meika + NetWorkManager.Instance.percent_daimyo + NetWorkManager.Instance.percent_shogun));
+            bonusExp = (long)((TowerMain.Instance.exp_temp) * (NetWorkManager.Instance.percent_meika + NetWorkManager.Instance.percent_daimyo + NetWorkManager.Instance.percent_shogun));
         }    
-        NetWorkManager.Instance.exp += temp_exp;
+        NetWorkManager.Instance.exp += bonusExp;
         TowerMain.Instance.SetExpLevel();
         NetWorkManager.Instance.PostPlayerData();
         SoundManager.Instance.audioSourceMusic.mute = false;
@@ -395,7 +395,7 @@ public partial class GameManager : MonoBehaviour
             wavecurrent.coefficientmoney /= 1.0065f;
             numberwave.text = "Wave : "+wavecurrent.waveindex ;
         }
-        TowerMain.Instance.money_temp = temp;
+        TowerMain.Instance.money_temp = totalGold;
         if ((Advertisement.IsReady("rewardedVideo") || AdsManager.Instance.isLoaded))
         {
             if ((int)NetWorkManager.Instance.wave > 6)
