@@ -738,7 +738,7 @@ public class Hero : ObjectPooling
         Vector2 v1;
         Vector2 dir1 = new Vector2(1, Mathf.Tan(Mathf.Deg2Rad * 30));
         v1 = dir1.normalized;
-        float Vo1 = Mathf.Sqrt(Mathf.Abs(-((Vector2)Physics2D.gravity).y * target_move1.x * target_move1.x
+        float Vo1 = Mathf.Sqrt(Mathf.Abs(-Physics2D.gravity.y * target_move1.x * target_move1.x
             / ((target_move1.x * Mathf.Tan(Mathf.Deg2Rad * 30) - target_move1.y) * 2
             * Mathf.Cos(Mathf.Deg2Rad * 30) * Mathf.Cos(Mathf.Deg2Rad * 30))));
         GameObject bu1 = GetPooledObject();
@@ -759,7 +759,7 @@ public class Hero : ObjectPooling
         Vector2 v2;
         Vector2 dir2 = new Vector2(1, Mathf.Tan(Mathf.Deg2Rad * 40));
         v2 = dir2.normalized;
-        float Vo2 = Mathf.Sqrt(Mathf.Abs(-((Vector2)Physics2D.gravity).y * target_move2.x * target_move2.x
+        float Vo2 = Mathf.Sqrt(Mathf.Abs(-Physics2D.gravity.y * target_move2.x * target_move2.x
             / ((target_move2.x * Mathf.Tan(Mathf.Deg2Rad * 40) - target_move2.y) * 2
             * Mathf.Cos(Mathf.Deg2Rad * 40) * Mathf.Cos(Mathf.Deg2Rad * 40))));
         GameObject bu2 = GetPooledObject();
@@ -961,11 +961,11 @@ public class Hero : ObjectPooling
                 if (scale.x < 1)
                 {
                     testid = 2;
-                    float valuetime = scale.x * countdown;
+                    float elapsedCooldown = scale.x * countdown;
                     spr_mana.transform.DOKill();
                     scale.x += 1 / countdown * NetWorkManager.Instance.list_model_item[22].stat;
                     spr_mana.transform.localScale = scale;
-                    spr_mana.transform.DOScaleX(1, countdown - (NetWorkManager.Instance.list_model_item[22].stat + valuetime)).OnComplete(EventCompleteSetMana);
+                    spr_mana.transform.DOScaleX(1, countdown - (NetWorkManager.Instance.list_model_item[22].stat + elapsedCooldown)).OnComplete(EventCompleteSetMana);
                 }
             }
         }
@@ -1137,7 +1137,7 @@ public class Hero : ObjectPooling
                     dir = new Vector2(1, Mathf.Tan(Mathf.Deg2Rad * angle));
                     v = dir.normalized;
                 }
-                float Vo = Mathf.Sqrt(Mathf.Abs(-((Vector2)Physics2D.gravity).y * target_move.x * target_move.x
+                float Vo = Mathf.Sqrt(Mathf.Abs(-Physics2D.gravity.y * target_move.x * target_move.x
                     / ((target_move.x * Mathf.Tan(Mathf.Deg2Rad * angle) - target_move.y) * 2
                     * Mathf.Cos(Mathf.Deg2Rad * angle) * Mathf.Cos(Mathf.Deg2Rad * angle))));
                 GameObject bu1 = GetPooledObject();
@@ -1237,7 +1237,7 @@ public class Hero : ObjectPooling
                     dir = new Vector2(1, Mathf.Tan(Mathf.Deg2Rad * angle));
                     v = dir.normalized;
                 }
-                float Vo = Mathf.Sqrt(Mathf.Abs(-((Vector2)Physics2D.gravity).y * target_move.x * target_move.x
+                float Vo = Mathf.Sqrt(Mathf.Abs(-Physics2D.gravity.y * target_move.x * target_move.x
                     / ((target_move.x * Mathf.Tan(Mathf.Deg2Rad * angle) - target_move.y) * 2
                     * Mathf.Cos(Mathf.Deg2Rad * angle) * Mathf.Cos(Mathf.Deg2Rad * angle))));
                 GameObject bu1 = GetPooledObject();
@@ -1345,7 +1345,7 @@ public class Hero : ObjectPooling
                     dir = new Vector2(1, Mathf.Tan(Mathf.Deg2Rad * angle));
                     v = dir.normalized;
                 }
-                float Vo = Mathf.Sqrt(Mathf.Abs(-((Vector2)Physics2D.gravity).y * target_move.x * target_move.x
+                float Vo = Mathf.Sqrt(Mathf.Abs(-Physics2D.gravity.y * target_move.x * target_move.x
                     / ((target_move.x * Mathf.Tan(Mathf.Deg2Rad * angle) - target_move.y) * 2
                     * Mathf.Cos(Mathf.Deg2Rad * angle) * Mathf.Cos(Mathf.Deg2Rad * angle))));
                 GameObject bu1 = GetPooledObject();
@@ -1864,7 +1864,7 @@ public class Hero : ObjectPooling
                 Vector2 v;
                 Vector2 dir = new Vector2(1, Mathf.Tan(Mathf.Deg2Rad * 30));
                 v = dir.normalized;
-                float Vo = Mathf.Sqrt(Mathf.Abs(-((Vector2)Physics2D.gravity).y * target_move.x * target_move.x
+                float Vo = Mathf.Sqrt(Mathf.Abs(-Physics2D.gravity.y * target_move.x * target_move.x
                     / ((target_move.x * Mathf.Tan(Mathf.Deg2Rad * 30) - target_move.y) * 2
                     * Mathf.Cos(Mathf.Deg2Rad * 30) * Mathf.Cos(Mathf.Deg2Rad * 30))));
                 GameObject bu1 = GetPooledObject();
