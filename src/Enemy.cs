@@ -89,7 +89,7 @@ public class Enemy : ObjectPooling
 
     private bool isphysictower;
 
-    private float hp_enemy_temp;
+    private float hpOnVenom;
 
     private bool isStun = false;
 
@@ -502,7 +502,7 @@ public class Enemy : ObjectPooling
 
         if (other.gameObject.CompareTag("skill_venomancer") && !info.isboss)
         {
-            hp_enemy_temp = (float)info.Hp;
+            hpOnVenom = (float)info.Hp;
             info.speed *= (1 - ((NetWorkManager.Instance.list_model_item[8].stat + NetWorkManager.Instance.list_model_item[8].stat_level * NetWorkManager.Instance.list_model_state[8].level_skill_1) / 100));
             StartCoroutine(DoDamageSkillVenomancer());
             this.Invoke("InvokeVenomancerSkill", 5);
@@ -542,15 +542,15 @@ public class Enemy : ObjectPooling
 
     IEnumerator DoDamageSkillVenomancer()
     {
-        TakeDamage(hp_enemy_temp * 0.05f);
+        TakeDamage(hpOnVenom * 0.05f);
         yield return new WaitForSeconds(1);
-        TakeDamage(hp_enemy_temp * 0.05f);
+        TakeDamage(hpOnVenom * 0.05f);
         yield return new WaitForSeconds(1);
-        TakeDamage(hp_enemy_temp * 0.05f);
+        TakeDamage(hpOnVenom * 0.05f);
         yield return new WaitForSeconds(1);
-        TakeDamage(hp_enemy_temp * 0.05f);
+        TakeDamage(hpOnVenom * 0.05f);
         yield return new WaitForSeconds(1);
-        TakeDamage(hp_enemy_temp * 0.05f);
+        TakeDamage(hpOnVenom * 0.05f);
     }
 
     IEnumerator DoDamageSkillFireWizard(GameObject go)
@@ -565,7 +565,7 @@ public class Enemy : ObjectPooling
 
     void InvokeVenomancerSkill()
     {
-        hp_enemy_temp = 0;
+        hpOnVenom = 0;
         info.speed /= (1 - ((NetWorkManager.Instance.list_model_item[8].stat + NetWorkManager.Instance.list_model_item[8].stat_level * NetWorkManager.Instance.list_model_state[8].level_skill_1) / 100));
     }
 
