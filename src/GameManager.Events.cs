@@ -57,9 +57,9 @@ public partial class GameManager : MonoBehaviour
     }
     bool isAppInstalled(string bundleID)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
         AndroidJavaObject launchIntent = null;
         try
         {
