@@ -405,18 +405,18 @@ public class Bullet : MonoBehaviour
         if (posparent.GetComponent<Enemy>().info.isboss) yield return null;
         else
         {
-            ObscuredFloat speed = posparent.GetComponent<Enemy>().info.speed * ((NetWorkManager.Instance.list_model_item[15].stat + NetWorkManager.Instance.list_model_item[15].stat_level * (int)NetWorkManager.Instance.list_model_state[15].level_skill_1) / 100f);
-            posparent.GetComponent<Enemy>().StartCoroutine(Slow(posparent, speed));
+            ObscuredFloat slowAmount = posparent.GetComponent<Enemy>().info.speed * ((NetWorkManager.Instance.list_model_item[15].stat + NetWorkManager.Instance.list_model_item[15].stat_level * (int)NetWorkManager.Instance.list_model_state[15].level_skill_1) / 100f);
+            posparent.GetComponent<Enemy>().StartCoroutine(Slow(posparent, slowAmount));
         }
     }
     // Runs on the enemy, so that it outlasts the bullet.
-    IEnumerator Slow(GameObject enemy, ObscuredFloat speed)
+    IEnumerator Slow(GameObject enemy, ObscuredFloat slowAmount)
     {
         enemy.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.blue;
-        enemy.GetComponent<Enemy>().info.speed -= speed;
+        enemy.GetComponent<Enemy>().info.speed -= slowAmount;
         yield return new WaitForSeconds(2f);
         enemy.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = Color.white;
-        enemy.GetComponent<Enemy>().info.speed += speed;
+        enemy.GetComponent<Enemy>().info.speed += slowAmount;
     }
     IEnumerator SkillFireTower()
     {
@@ -464,9 +464,9 @@ public class Bullet : MonoBehaviour
                 }
                 else
                 {
-                    ObscuredFloat speed = collision.GetComponent<Enemy>().info.speed * (stat / 100f);
+                    ObscuredFloat slowAmount = collision.GetComponent<Enemy>().info.speed * (stat / 100f);
                     collision.GetComponent<Enemy>().TakeDamage(damage);
-                    collision.GetComponent<Enemy>().StartCoroutine(Slow(collision.gameObject, speed));
+                    collision.GetComponent<Enemy>().StartCoroutine(Slow(collision.gameObject, slowAmount));
                 }
             }
         }
