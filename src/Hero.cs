@@ -509,7 +509,7 @@ public class Hero : ObjectPooling
     private Vector3[] arrplaceElf = { new Vector3(-0.15f,-0.3f,0), new Vector3(1.15f,0,0), new Vector3(0.15f,0.45f,0) };
 
     [HeaderAttribute("Archernecromancer")]
-    private Vector3[] arrplaceACNCR =
+    private Vector3[] summonOffsets =
     {
         new Vector3(-0.15f,-0.3f,0),new Vector3(0.15f,0.4f,0)
     };
@@ -534,7 +534,7 @@ public class Hero : ObjectPooling
         Invoke("InvokeAnim", 0.5f);
         for (int i = 0; i < NetWorkManager.Instance.list_model_item[(int)id].sum_summon; i++)
         {
-            GameObject go = GetObjectList(soliderHero, GameManager.Instance.checkCreat.position + arrplaceACNCR[i] + new Vector3(0.15f, 0.15f, 0));
+            GameObject go = GetObjectList(soliderHero, GameManager.Instance.checkCreat.position + summonOffsets[i] + new Vector3(0.15f, 0.15f, 0));
             if (go != null)
             {
                 go.SetActive(true);
@@ -562,7 +562,7 @@ public class Hero : ObjectPooling
         Invoke("InvokeAnim", 0.75f);
         for (int i = 0; i < NetWorkManager.Instance.list_model_item[(int)id].sum_summon; i++)
         {
-            GameObject go = GetObjectList(soliderHero, GameManager.Instance.checkCreat.position + arrplaceACNCR[i] + new Vector3(0.1f, -0.15f, 0));
+            GameObject go = GetObjectList(soliderHero, GameManager.Instance.checkCreat.position + summonOffsets[i] + new Vector3(0.1f, -0.15f, 0));
             if (go != null)
             {
                 go.SetActive(true);
@@ -590,7 +590,7 @@ public class Hero : ObjectPooling
         Invoke("InvokeAnim", 1f);
         for (int i = 0; i < NetWorkManager.Instance.list_model_item[(int)id].sum_summon; i++)
         {
-            GameObject go = GetObjectList(soliderHero, GameManager.Instance.checkCreat.position + arrplaceACNCR[i]);
+            GameObject go = GetObjectList(soliderHero, GameManager.Instance.checkCreat.position + summonOffsets[i]);
             if (go != null)
             {
                 go.SetActive(true);
