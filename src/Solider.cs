@@ -356,9 +356,9 @@ public class Solider : ObjectPooling
         if (type == 0)
         {
             Vector3 targetPos = Vector3.zero;
-            Vector2 shootVelocity = (Vector2)Vector3.zero;
+            Vector2 launchDir = Vector3.zero;
 
-            float distance = 0;
+            float launchSpeed = 0;
             Vector3 offset = targetAttack.GetComponent<Enemy>().iscanmove == false ? new Vector3(0.5f, 0, 0) : Vector3.zero;
 
 
@@ -366,44 +366,44 @@ public class Solider : ObjectPooling
             if (targetAttack.transform.position.y == checkDamage.position.y || targetAttack.transform.position.x == checkDamage.position.x)
             {
                 targetPos = targetAttack.transform.position - checkDamage.position - offset;
-                shootVelocity = Vector3.zero;
+                launchDir = Vector3.zero;
             }
             else
             {
                 targetPos = targetAttack.transform.position - checkDamage.position - offset;
-                shootVelocity = new Vector2(1, Mathf.Tan(AngleFire * Mathf.Deg2Rad)).normalized;
-                distance = Mathf.Sqrt(Mathf.Abs(Physics2D.gravity.y * targetPos.x * targetPos.x / ((targetPos.x * Mathf.Tan(AngleFire * Mathf.Deg2Rad) - targetPos.y) * 2 * Mathf.Cos(AngleFire * Mathf.Deg2Rad) * Mathf.Cos(AngleFire * Mathf.Deg2Rad)))); ;
+                launchDir = new Vector2(1, Mathf.Tan(AngleFire * Mathf.Deg2Rad)).normalized;
+                launchSpeed = Mathf.Sqrt(Mathf.Abs(Physics2D.gravity.y * targetPos.x * targetPos.x / ((targetPos.x * Mathf.Tan(AngleFire * Mathf.Deg2Rad) - targetPos.y) * 2 * Mathf.Cos(AngleFire * Mathf.Deg2Rad) * Mathf.Cos(AngleFire * Mathf.Deg2Rad)))); ;
 
             }
-            GameObject tmpObj = GetPooledObject();
-            if (tmpObj != null)
+            GameObject arrow = GetPooledObject();
+            if (arrow != null)
             {
-                tmpObj.GetComponent<rotateArrow>().damage = info.damage;
-                tmpObj.transform.position = checkDamage.position;
-                tmpObj.transform.eulerAngles = new Vector3(0, 0, 60);
-                tmpObj.SetActive(true);
-                tmpObj.GetComponent<BoxCollider2D>().enabled = true;
-                tmpObj.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
-                tmpObj.GetComponent<Rigidbody2D>().velocity = shootVelocity * distance;
-                tmpObj.GetComponent<rotateArrow>().posparent = targetAttack.transform.position;
+                arrow.GetComponent<rotateArrow>().damage = info.damage;
+                arrow.transform.position = checkDamage.position;
+                arrow.transform.eulerAngles = new Vector3(0, 0, 60);
+                arrow.SetActive(true);
+                arrow.GetComponent<BoxCollider2D>().enabled = true;
+                arrow.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
+                arrow.GetComponent<Rigidbody2D>().velocity = launchDir * launchSpeed;
+                arrow.GetComponent<rotateArrow>().posparent = targetAttack.transform.position;
             }
         }
         else
         {
             Vector3 pos = targetAttack.transform.GetChild(1).GetChild(0).position - checkDamage.position;
-            GameObject tmpObj = GetPooledObject();
-            if (tmpObj != null)
+            GameObject bullet = GetPooledObject();
+            if (bullet != null)
             {
-                tmpObj.GetComponent<Bullet>().damage = info.damage;
-                tmpObj.transform.position = checkDamage.position;
-                tmpObj.transform.eulerAngles = new Vector3(0, 0, 30);
-                tmpObj.SetActive(true);
-                tmpObj.GetComponent<BoxCollider2D>().enabled = true;
-                tmpObj.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
-                tmpObj.GetComponent<Bullet>().isattacked = false;
-                tmpObj.GetComponent<Rigidbody2D>().velocity = (Vector2)(pos.normalized * 25);
+                bullet.GetComponent<Bullet>().damage = info.damage;
+                bullet.transform.position = checkDamage.position;
+                bullet.transform.eulerAngles = new Vector3(0, 0, 30);
+                bullet.SetActive(true);
+                bullet.GetComponent<BoxCollider2D>().enabled = true;
+                bullet.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
+                bullet.GetComponent<Bullet>().isattacked = false;
+                bullet.GetComponent<Rigidbody2D>().velocity = (Vector2)(pos.normalized * 25);
                 if (targetAttack != null)
-                    tmpObj.GetComponent<Bullet>().posparent = targetAttack;
+                    bullet.GetComponent<Bullet>().posparent = targetAttack;
             }
         }
 
