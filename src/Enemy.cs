@@ -386,17 +386,17 @@ public class Enemy : ObjectPooling
         Vector3 pos = transform.position;
         if (Mathf.Abs(pos.x - tower.transform.position.x) <= info.rangeAttack)
         {
-            Vector3 rel = checkshoot.position - tower.transform.position;
-            Vector2 vt0 = Vector2.zero;
-            float v0 = 0;
+            Vector3 offset = checkshoot.position - tower.transform.position;
+            Vector2 launchDir = Vector2.zero;
+            float launchSpeed = 0;
             
             if (midpoint == 0)
             {
-                vt0 = new Vector2(-1, Mathf.Tan(AngleFire * Mathf.Deg2Rad)).normalized;
+                launchDir = new Vector2(-1, Mathf.Tan(AngleFire * Mathf.Deg2Rad)).normalized;
 
-                Vector2 vt = Physics2D.gravity;
+                Vector2 gravity = Physics2D.gravity;
 
-                v0 = Mathf.Sqrt(Mathf.Abs((-vt.y * rel.x * rel.x) / ((rel.x * Mathf.Tan(AngleFire * Mathf.Deg2Rad) - rel.y) * 2 * Mathf.Cos(AngleFire * Mathf.Deg2Rad) * Mathf.Cos(AngleFire * Mathf.Deg2Rad))));
+                launchSpeed = Mathf.Sqrt(Mathf.Abs((-gravity.y * offset.x * offset.x) / ((offset.x * Mathf.Tan(AngleFire * Mathf.Deg2Rad) - offset.y) * 2 * Mathf.Cos(AngleFire * Mathf.Deg2Rad) * Mathf.Cos(AngleFire * Mathf.Deg2Rad))));
             }
 
             GameObject go = GetPooledObject();
@@ -410,7 +410,7 @@ public class Enemy : ObjectPooling
                 go.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
                 if (midpoint == 0)
                 {
-                    go.GetComponent<Rigidbody2D>().velocity = (vt0) * 18;
+                    go.GetComponent<Rigidbody2D>().velocity = (launchDir) * 18;
                 }
                 else
                 {
