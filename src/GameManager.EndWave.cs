@@ -170,17 +170,17 @@ public partial class GameManager : MonoBehaviour
         NextWave();
     }
 
-    void EffectSkillPoint(bool istrans)
+    void EffectSkillPoint(bool fadeIn)
     {
-        float a = 1;
-        if (!istrans)
+        float alpha = 1;
+        if (!fadeIn)
         {
-            a = 0.2f;
+            alpha = 0.2f;
         }
         DOTween.ToAlpha(() => this.obj_skill_point.GetComponent<Image>().color,
-                X => this.obj_skill_point.GetComponent<Image>().color = X, a, 0.25f).SetTarget(obj_skill_point).OnComplete(() =>
+                X => this.obj_skill_point.GetComponent<Image>().color = X, alpha, 0.25f).SetTarget(obj_skill_point).OnComplete(() =>
                 {
-                    this.EffectSkillPoint(!istrans);
+                    this.EffectSkillPoint(!fadeIn);
                 });
     }
 
