@@ -1514,9 +1514,9 @@ public class Hero : ObjectPooling
             else
             {
                 targetAttackLightningTower = null;
-                Transform pos = bulletLightningTower.transform.GetChild(0);
+                Transform boltStart = bulletLightningTower.transform.GetChild(0);
                 bulletLightningTower.transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-                pos.localPosition = new Vector3(0, 0, 0);
+                boltStart.localPosition = new Vector3(0, 0, 0);
             }
         }
         else
@@ -1549,9 +1549,9 @@ public class Hero : ObjectPooling
                     onsoundtower = 0;
                 }
                 onsoundtower++;
-                Transform pos = bulletLightningTower.transform.GetChild(0);
+                Transform boltStart = bulletLightningTower.transform.GetChild(0);
                 bulletLightningTower.transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-                pos.localPosition = new Vector3(0, 0, 0);
+                boltStart.localPosition = new Vector3(0, 0, 0);
                 float take_dame = UnityEngine.Random.Range(1f, damage);
                 StartCoroutine(Skill_Bullet_LightningTower(targetAttackLightningTower, take_dame));
                 Invoke("InvokeAnim", 0.5f);
@@ -1752,9 +1752,9 @@ public class Hero : ObjectPooling
                 }
 
                 bulletLightningTower.transform.GetChild(0).position = bulletLightningTower.transform.GetChild(1).position;
-                Transform pos = bulletLightningTower.transform.GetChild(0);
+                Transform boltStart = bulletLightningTower.transform.GetChild(0);
                 bulletLightningTower.transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-                pos.localPosition = new Vector3(0, 0, 0);
+                boltStart.localPosition = new Vector3(0, 0, 0);
             }
         }
 
@@ -2648,9 +2648,9 @@ public class Hero : ObjectPooling
                 timeAttack = 6;
             if (name_Hero == NAME_HERO.LIGHTNINGTOWER)
             {
-                Transform pos = bulletLightningTower.transform.GetChild(0);
+                Transform boltStart = bulletLightningTower.transform.GetChild(0);
                 bulletLightningTower.transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-                pos.localPosition = new Vector3(0, 0, 0);
+                boltStart.localPosition = new Vector3(0, 0, 0);
             }
             if (onsoundtower != 5)
             {
