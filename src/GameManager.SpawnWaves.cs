@@ -208,7 +208,7 @@ public partial class GameManager : MonoBehaviour
         // groups; slots 1, 2, 3, 6, 7, 11 and 12 size minion groups; slots 4, 8 and 10 size flying
         // groups; and slot 13 sizes the miniboss group. A fresh array is built on every call, so
         // the growth applied after each round never carries over into the next wave.
-        int[] numbercurrent = new int[14];
+        int[] groupSizes = new int[14];
         // start wave=1
         if (wavecurrent.waveindex <= 1)
         {
@@ -292,7 +292,7 @@ public partial class GameManager : MonoBehaviour
         }
         // Holds the size of the step just released in the wave 26 to 50 schedule; it decides
         // whether spawnWait2 follows that step.
-        int SumCurrent = 0;
+        int stepSize = 0;
 
 
         // Total of the four non-boss quotas. In waves 2 to 25, spawn indices below it draw from
@@ -302,10 +302,10 @@ public partial class GameManager : MonoBehaviour
         // Starting group sizes for round one. Each round offers 11 majors (3 + 4 + 4), 35 minions
         // (5 + 5 + 5 + 5 + 4 + 5 + 6), 12 flying (4 + 3 + 5) and 1 miniboss, each group cut to
         // what is left of its quota.
-        numbercurrent[0] = numbercurrent[8] = 3;
-        numbercurrent[1] = numbercurrent[2] = numbercurrent[3] = numbercurrent[6] = numbercurrent[10] = numbercurrent[11] = 5;
-        numbercurrent[4] = numbercurrent[5] = numbercurrent[7] = numbercurrent[9] = 4;
-        numbercurrent[12] = 6; numbercurrent[13] = 1;
+        groupSizes[0] = groupSizes[8] = 3;
+        groupSizes[1] = groupSizes[2] = groupSizes[3] = groupSizes[6] = groupSizes[10] = groupSizes[11] = 5;
+        groupSizes[4] = groupSizes[5] = groupSizes[7] = groupSizes[9] = 4;
+        groupSizes[12] = 6; groupSizes[13] = 1;
         // The release counters are cleared so this call measures only its own releases against
         // wavecurrent's quotas; the class-level boss counter is cleared along with them.
         minion = major = fly = miniboss = boss = 0;
@@ -622,10 +622,10 @@ public partial class GameManager : MonoBehaviour
 
                         if (i == 0)
                         {
-                            // Step 0 releases a major group of numbercurrent[0], cut to the quota
+                            // Step 0 releases a major group of groupSizes[0], cut to the quota
                             // left. For example, with major 20, round one releases 3, 4 and 4;
                             // round two releases 4 and 5, and its step-7 group is cut to 0.
-                            int sizemajor = numbercurrent[0];
+                            int sizemajor = groupSizes[0];
                             if (wavecurrent.major - major < sizemajor)
                             {
                                 sizemajor = wavecurrent.major - major;
@@ -662,14 +662,14 @@ public partial class GameManager : MonoBehaviour
 
                             // Only this step's count is kept, so the spawnWait2 check below
                             // reflects this step alone.
-                            SumCurrent = sizemajor;
+                            stepSize = sizemajor;
                         }
 
                         if (i == 1)
                         {
                             // Step 1 releases minions from slot 1, starting at 5 and cut to what
                             // is left of the minion quota in the same way.
-                            int sizeminion = numbercurrent[1];
+                            int sizeminion = groupSizes[1];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -694,14 +694,14 @@ public partial class GameManager : MonoBehaviour
 
                             }
 
-                            SumCurrent = sizeminion;
+                            stepSize = sizeminion;
                         }
 
                         if (i == 2)
                         {
                             // Step 2 releases a second minion group from slot 2, which also starts
                             // at 5.
-                            int sizeminion = numbercurrent[2];
+                            int sizeminion = groupSizes[2];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -724,14 +724,14 @@ public partial class GameManager : MonoBehaviour
 
                             }
 
-                            SumCurrent = sizeminion;
+                            stepSize = sizeminion;
                         }
 
                         if (i == 3)
                         {
                             // Step 3 releases two groups in sequence: minions from slot 3, then
                             // flying enemies from slot 4, with no spawnWait2 between the two.
-                            int sizeminion = numbercurrent[3];
+                            int sizeminion = groupSizes[3];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -758,7 +758,7 @@ public partial class GameManager : MonoBehaviour
                             // The flying group comes from slot 4, starting at 4. For example, fly
                             // 6 in round one gives 4 here, step 6's group of 3 is cut to 2, and
                             // step 7's group of 5 is cut to 0.
-                            int sizefly = numbercurrent[4];
+                            int sizefly = groupSizes[4];
                             if (wavecurrent.fly - fly < sizefly)
                             {
                                 sizefly = wavecurrent.fly - fly;
@@ -786,13 +786,13 @@ public partial class GameManager : MonoBehaviour
                             }
                             // Both group sizes are added, so spawnWait2 follows if either group
                             // released anything.
-                            SumCurrent = sizeminion + sizefly;
+                            stepSize = sizeminion + sizefly;
                         }
 
                         if (i == 4)
                         {
                             // Step 4 releases the second major group, from slot 5, starting at 4.
-                            int sizemajor = numbercurrent[5];
+                            int sizemajor = groupSizes[5];
                             if (wavecurrent.major - major < sizemajor)
                             {
                                 sizemajor = wavecurrent.major - major;
@@ -817,12 +817,12 @@ public partial class GameManager : MonoBehaviour
 
                             }
 
-                            SumCurrent = sizemajor;
+                            stepSize = sizemajor;
                         }
                         if (i == 5)
                         {
                             // Step 5 releases minions from slot 6, starting at 5.
-                            int sizeminion = numbercurrent[6];
+                            int sizeminion = groupSizes[6];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -844,14 +844,14 @@ public partial class GameManager : MonoBehaviour
                                 }
                             }
 
-                            SumCurrent = sizeminion;
+                            stepSize = sizeminion;
                         }
 
                         if (i == 6)
                         {
                             // Step 6 releases minions from slot 7 (starting at 4), then flying
                             // enemies from slot 8 (starting at 3).
-                            int sizeminion = numbercurrent[7];
+                            int sizeminion = groupSizes[7];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -877,7 +877,7 @@ public partial class GameManager : MonoBehaviour
 
                             // The slot-8 flying group is cut to what remains after step 3's flying
                             // group this round.
-                            int sizefly = numbercurrent[8];
+                            int sizefly = groupSizes[8];
                             if (wavecurrent.fly - fly < sizefly)
                             {
                                 sizefly = wavecurrent.fly - fly;
@@ -898,7 +898,7 @@ public partial class GameManager : MonoBehaviour
                                     addtime = 0;
                                 }
                             }
-                            SumCurrent = sizeminion + sizefly;
+                            stepSize = sizeminion + sizefly;
                         }
 
                         if (i == 7)
@@ -906,7 +906,7 @@ public partial class GameManager : MonoBehaviour
                             // Step 7 releases majors from slot 9 (starting at 4), then flying
                             // enemies from slot 10 (starting at 5), the largest flying group of
                             // the round.
-                            int sizemajor = numbercurrent[9];
+                            int sizemajor = groupSizes[9];
                             if (wavecurrent.major - major < sizemajor)
                             {
                                 sizemajor = wavecurrent.major - major;
@@ -931,7 +931,7 @@ public partial class GameManager : MonoBehaviour
                             }
                             // The slot-10 flying group is cut to the quota left after steps 3 and
                             // 6.
-                            int sizefly = numbercurrent[10];
+                            int sizefly = groupSizes[10];
                             if (wavecurrent.fly - fly < sizefly)
                             {
                                 sizefly = wavecurrent.fly - fly;
@@ -954,13 +954,13 @@ public partial class GameManager : MonoBehaviour
                             }
                             // Major and flying counts are added here, so spawnWait2 follows if
                             // either group released anything.
-                            SumCurrent = sizemajor + sizefly;
+                            stepSize = sizemajor + sizefly;
                         }
 
                         if (i == 8)
                         {
                             // Step 8 releases minions from slot 11, starting at 5.
-                            int sizeminion = numbercurrent[11];
+                            int sizeminion = groupSizes[11];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -985,7 +985,7 @@ public partial class GameManager : MonoBehaviour
                             }
 
 
-                            SumCurrent = sizeminion;
+                            stepSize = sizeminion;
                         }
 
                         if (i == 9)
@@ -993,7 +993,7 @@ public partial class GameManager : MonoBehaviour
                             // Step 9 releases the largest minion group, from slot 12 starting at
                             // 6, then the miniboss group from slot 13 starting at 1, so round k
                             // (counting from 0) offers up to k + 1 minibosses.
-                            int sizeminion = numbercurrent[12];
+                            int sizeminion = groupSizes[12];
                             if (wavecurrent.minion - minion < sizeminion)
                             {
                                 sizeminion = wavecurrent.minion - minion;
@@ -1018,7 +1018,7 @@ public partial class GameManager : MonoBehaviour
                             // Miniboss example: with miniboss 3, round one releases 1 and round
                             // two releases 2, after which this group is cut to 0 for the remaining
                             // rounds.
-                            int sizeminiboss = numbercurrent[13];
+                            int sizeminiboss = groupSizes[13];
                             if (wavecurrent.miniboss - miniboss < sizeminiboss)
                             {
                                 sizeminiboss = wavecurrent.miniboss - miniboss;
@@ -1042,12 +1042,12 @@ public partial class GameManager : MonoBehaviour
                                     addtime = 0;
                                 }
                             }
-                            SumCurrent = sizeminion + sizeminiboss;
+                            stepSize = sizeminion + sizeminiboss;
                         }
 
                         // A step that released nothing adds no delay; otherwise spawnWait2
                         // separates it from the next step.
-                        if (SumCurrent > 0)
+                        if (stepSize > 0)
                         {
                             yield return new WaitForSeconds(spawnWait2);
                         }
@@ -1056,9 +1056,9 @@ public partial class GameManager : MonoBehaviour
                 // All fourteen sizes grow by one after each round, even rounds that released
                 // nothing, so the seventh round starts the first major group at 9, the first
                 // minion group at 11 and the miniboss group at 7.
-                for (int j = 0; j < numbercurrent.Length; j++)
+                for (int j = 0; j < groupSizes.Length; j++)
                 {
-                    numbercurrent[j]++;
+                    groupSizes[j]++;
                 }
             }
             // After all seven rounds, a single boss is released at ground height whenever
