@@ -43,8 +43,8 @@ public class rotateArrow : MonoBehaviour
         {
             if (isbulletghost) { } else
             {
-                Vector2 v2 = rb.velocity;
-                float angle = Mathf.Atan2(v2.y, v2.x) * Mathf.Rad2Deg;
+                Vector2 velocity = rb.velocity;
+                float angle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
                 // Atan2 gives the travel angle, so velocity (1, 1) yields 45°.
                 transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, angle);
             }          
