@@ -37,10 +37,10 @@ public class InventoryHandler : MonoBehaviour
         {
             var obj = Instantiate(item, grid);            
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.ancient_book_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Ancient Book 1");
-            ttt.detail = obj_detail;
-            ttt.id = 0;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Ancient Book 1");
+            itemHandler.detail = obj_detail;
+            itemHandler.id = 0;
         }
 
         if (NetWorkManager.Instance.archery_book_1 > 0)
@@ -48,100 +48,100 @@ public class InventoryHandler : MonoBehaviour
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.archery_book_1 + "";
             
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Archery Book 1");
-            ttt.id = 1;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Archery Book 1");
+            itemHandler.id = 1;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.control_book_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.control_book_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Control Book 1");
-            ttt.id = 2;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Control Book 1");
+            itemHandler.id = 2;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.guardian_book_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.guardian_book_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Guardian Book 1");
-            ttt.id = 3;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Guardian Book 1");
+            itemHandler.id = 3;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.sealed_book_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.sealed_book_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Sealed Book 1");
-            ttt.id = 4;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Sealed Book 1");
+            itemHandler.id = 4;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.opal_ore_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.opal_ore_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Opal Ore 1");
-            ttt.id = 5;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Opal Ore 1");
+            itemHandler.id = 5;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.garnet_ore_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.garnet_ore_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Garnet Ore 1");
-            ttt.id = 6;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Garnet Ore 1");
+            itemHandler.id = 6;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.emerald_ore_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.emerald_ore_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Emerald Ore 1");
-            ttt.id = 7;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Emerald Ore 1");
+            itemHandler.id = 7;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.saphire_ore_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.saphire_ore_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Saphire Ore 1");
-            ttt.id = 8;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Saphire Ore 1");
+            itemHandler.id = 8;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.topaz_ore_1 > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.topaz_ore_1 + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Topaz Ore 1");
-            ttt.id = 9;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Upgrade_Skill/Topaz Ore 1");
+            itemHandler.id = 9;
+            itemHandler.detail = obj_detail;
         }
 
         if (NetWorkManager.Instance.hyperloop > 0)
         {
             var obj = Instantiate(item, grid);
             obj.transform.GetChild(1).GetComponent<Text>().text = NetWorkManager.Instance.hyperloop + "";
-            var ttt = obj.GetComponent<ItemInventoryHandler>();
-            ttt.img_icon.sprite = Resources.Load<Sprite>("Icon_Shop/hyperloop");
-            ttt.id = 10;
-            ttt.detail = obj_detail;
+            var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+            itemHandler.img_icon.sprite = Resources.Load<Sprite>("Icon_Shop/hyperloop");
+            itemHandler.id = 10;
+            itemHandler.detail = obj_detail;
         }
         
         
@@ -169,10 +169,10 @@ public class InventoryHandler : MonoBehaviour
             {
                 var obj = Instantiate(item, grid);            
                 obj.transform.GetChild(1).GetComponent<Text>().text =""  ;
-                var ttt = obj.GetComponent<ItemInventoryHandler>();
-                ttt.img_icon.sprite = Resources.Load<Sprite>("BackGround/" + NetWorkManager.Instance.list_nameBG[i]);
+                var itemHandler = obj.GetComponent<ItemInventoryHandler>();
+                itemHandler.img_icon.sprite = Resources.Load<Sprite>("BackGround/" + NetWorkManager.Instance.list_nameBG[i]);
 
-                ttt.img_icon.transform.position = ttt.img_icon.transform.parent.transform.position;
+                itemHandler.img_icon.transform.position = itemHandler.img_icon.transform.parent.transform.position;
                 var index = 11;
                 for (int j = 0; j < NetWorkManager.Instance.list_model_inv.Count; j++)
                 {
@@ -182,8 +182,8 @@ public class InventoryHandler : MonoBehaviour
                     }
                 }
                 
-                ttt.id =index ;
-                ttt.detail = obj_detail;
+                itemHandler.id =index ;
+                itemHandler.detail = obj_detail;
             }
         }
         
