@@ -30,31 +30,31 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
             .Send(response => {
                 if (!response.HasErrors)
                 {
-                    List<string> listAttach = response.ScriptData.GetStringList("list_top");
+                    List<string> listTop = response.ScriptData.GetStringList("list_top");
 
-                    for (int i = 0; i < listAttach.Count; i++)
+                    for (int i = 0; i < listTop.Count; i++)
                     {
-                        if (listAttach[i] == "wave")
+                        if (listTop[i] == "wave")
                         {
                             TabWave.SetActive(true);
                         }
 
-                        if (listAttach[i] == "level")
+                        if (listTop[i] == "level")
                         {
                             TabLevel.SetActive(true);
                         }
 
-                        if (listAttach[i] == "gold")
+                        if (listTop[i] == "gold")
                         {
                             TabFammer.SetActive(true);
                         }
 
-                        if (listAttach[i] == "goldiap")
+                        if (listTop[i] == "goldiap")
                         {
                             TabGoldIap.SetActive(true);
                         }
 
-                        if (listAttach[i] == "gemiap")
+                        if (listTop[i] == "gemiap")
                         {
                             TabGemIap.SetActive(true);
                         }
@@ -135,11 +135,11 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                 {
                     Destroy(TowerMain.Instance.icon_loading);
                     TowerMain.Instance.list_item.Clear();
-                    List<GSData> listAttach = response.ScriptData.GetGSDataList("list_top");
+                    List<GSData> listTop = response.ScriptData.GetGSDataList("list_top");
 
-                    for (int i = 0; i < listAttach.Count; i++)
+                    for (int i = 0; i < listTop.Count; i++)
                     {
-                        JSONObject item = new JSONObject(listAttach[i].JSON);
+                        JSONObject item = new JSONObject(listTop[i].JSON);
                         ItemLeaderboard model = new ItemLeaderboard();
                         model.ParseData(item);
                         TowerMain.Instance.list_item.Add(model);
@@ -150,7 +150,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                     scrollLeaderboard.Delegate = this;
                     scrollLeaderboard.ReloadData();
 
-                    if (listAttach.Count == 0)
+                    if (listTop.Count == 0)
                     {
                         Destroy(gameObject);
                         NetWorkManager.Instance.ShowTextHint("No event available now.");
@@ -184,11 +184,11 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                  {
                      Destroy(TowerMain.Instance.icon_loading);
                      TowerMain.Instance.list_item.Clear();
-                     List<GSData> listAttach = response.ScriptData.GetGSDataList("list_top");
+                     List<GSData> listTop = response.ScriptData.GetGSDataList("list_top");
 
-                     for (int i = 0; i < listAttach.Count; i++)
+                     for (int i = 0; i < listTop.Count; i++)
                      {
-                         JSONObject item = new JSONObject(listAttach[i].JSON);
+                         JSONObject item = new JSONObject(listTop[i].JSON);
                          ItemLeaderboard model = new ItemLeaderboard();
                          model.ParseData(item);
                          TowerMain.Instance.list_item.Add(model);
@@ -199,7 +199,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                      scrollLeaderboard.Delegate = this;
                      scrollLeaderboard.ReloadData();
 
-                     if (listAttach.Count == 0)
+                     if (listTop.Count == 0)
                      {
                          Destroy(gameObject);
                          NetWorkManager.Instance.ShowTextHint("No event available now.");
@@ -233,11 +233,11 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                 {
                     Destroy(TowerMain.Instance.icon_loading);
                     TowerMain.Instance.list_item.Clear();
-                    List<GSData> listAttach = response.ScriptData.GetGSDataList("list_top");
+                    List<GSData> listTop = response.ScriptData.GetGSDataList("list_top");
 
-                    for (int i = 0; i < listAttach.Count; i++)
+                    for (int i = 0; i < listTop.Count; i++)
                     {
-                        JSONObject item = new JSONObject(listAttach[i].JSON);
+                        JSONObject item = new JSONObject(listTop[i].JSON);
                         ItemLeaderboard model = new ItemLeaderboard();
                         model.ParseData(item);
                         TowerMain.Instance.list_item.Add(model);
@@ -247,7 +247,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                     scrollLeaderboard.Delegate = this;
                     scrollLeaderboard.ReloadData();
 
-                    if (listAttach.Count == 0)
+                    if (listTop.Count == 0)
                     {
                         Destroy(gameObject);
                         NetWorkManager.Instance.ShowTextHint("No event available now.");
@@ -281,11 +281,11 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                 {
                     Destroy(TowerMain.Instance.icon_loading);
                     TowerMain.Instance.list_item.Clear();
-                    List<GSData> listAttach = response.ScriptData.GetGSDataList("list_top");
+                    List<GSData> listTop = response.ScriptData.GetGSDataList("list_top");
 
-                    for (int i = 0; i < listAttach.Count; i++)
+                    for (int i = 0; i < listTop.Count; i++)
                     {
-                        JSONObject item = new JSONObject(listAttach[i].JSON);
+                        JSONObject item = new JSONObject(listTop[i].JSON);
                         ItemLeaderboard model = new ItemLeaderboard();
                         model.ParseData(item);
                         TowerMain.Instance.list_item.Add(model);
@@ -295,7 +295,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                     scrollLeaderboard.Delegate = this;
                     scrollLeaderboard.ReloadData();
 
-                    if (listAttach.Count == 0)
+                    if (listTop.Count == 0)
                     {
                         Destroy(gameObject);
                         NetWorkManager.Instance.ShowTextHint("No event available now.");
@@ -330,11 +330,11 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                 {
                     Destroy(TowerMain.Instance.icon_loading);
                     TowerMain.Instance.list_item.Clear();
-                    List<GSData> listAttach = response.ScriptData.GetGSDataList("list_top");
+                    List<GSData> listTop = response.ScriptData.GetGSDataList("list_top");
 
-                    for (int i = 0; i < listAttach.Count; i++)
+                    for (int i = 0; i < listTop.Count; i++)
                     {
-                        JSONObject item = new JSONObject(listAttach[i].JSON);
+                        JSONObject item = new JSONObject(listTop[i].JSON);
                         ItemLeaderboard model = new ItemLeaderboard();
                         model.ParseData(item);
                         TowerMain.Instance.list_item.Add(model);
@@ -344,7 +344,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                     scrollLeaderboard.Delegate = this;
                     scrollLeaderboard.ReloadData();
 
-                    if (listAttach.Count == 0)
+                    if (listTop.Count == 0)
                     {
                         Destroy(gameObject);
                         NetWorkManager.Instance.ShowTextHint("No event available now.");
@@ -378,11 +378,11 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                 {
                     Destroy(TowerMain.Instance.icon_loading);
                     TowerMain.Instance.list_item.Clear();
-                    List<GSData> listAttach = response.ScriptData.GetGSDataList("list_top");
+                    List<GSData> listTop = response.ScriptData.GetGSDataList("list_top");
 
-                    for (int i = 0; i < listAttach.Count; i++)
+                    for (int i = 0; i < listTop.Count; i++)
                     {
-                        JSONObject item = new JSONObject(listAttach[i].JSON);
+                        JSONObject item = new JSONObject(listTop[i].JSON);
                         ItemLeaderboard model = new ItemLeaderboard();
                         model.ParseData(item);
                         TowerMain.Instance.list_item.Add(model);
@@ -392,7 +392,7 @@ public class LeaderboardController : MonoBehaviour, IEnhancedScrollerDelegate
                     scrollLeaderboard.Delegate = this;
                     scrollLeaderboard.ReloadData();
 
-                    if (listAttach.Count == 0)
+                    if (listTop.Count == 0)
                     {
                         Destroy(gameObject);
                         NetWorkManager.Instance.ShowTextHint("No event available now.");
