@@ -206,14 +206,14 @@ public class SkilController : MonoBehaviour
         TowerMain.Instance.obj_tutorial.transform.GetChild(2).localScale = new Vector3(-0.7f, 0.7f, 1);
     }
 
-    private void SeeretEffectClickBtn(bool istrans, int i)
+    private void PulseSkillButton(bool istrans, int index)
     {
-        float f = 1f;
+        float alpha = 1f;
         if (!istrans)
-            f = 0.5f;
+            alpha = 0.5f;
 
-        DOTween.ToAlpha(() => list_btn_skill[i].transform.GetChild(0).GetComponent<Image>().color, x => list_btn_skill[i].transform.GetChild(0).GetComponent<Image>().color = x, f, 0.25f).SetTarget(this)
-          .OnComplete(() => SeeretEffectClickBtn(!istrans, i));
+        DOTween.ToAlpha(() => list_btn_skill[index].transform.GetChild(0).GetComponent<Image>().color, x => list_btn_skill[index].transform.GetChild(0).GetComponent<Image>().color = x, alpha, 0.25f).SetTarget(this)
+          .OnComplete(() => PulseSkillButton(!istrans, index));
     }
 
     public void Btn_Skill_Click(int id)
@@ -231,7 +231,7 @@ public class SkilController : MonoBehaviour
         {
             if (i == id)
             {
-                SeeretEffectClickBtn(false, id);
+                PulseSkillButton(false, id);
                 list_btn_skill[i].transform.GetChild(0).gameObject.SetActive(true);
             }
             else
@@ -573,7 +573,7 @@ public class SkilController : MonoBehaviour
         {
             if (!response.HasErrors)
             {
-                NetWorkManager.Instance.skill_point = (ObscuredInt)response.ScriptData.GetInt("skill_point").Value;
+                NetWorkManager.Instance.skill_point = response.ScriptData.GetInt("skill_point").Value;
                 txt_point_skill.text = NetWorkManager.Instance.skill_point + "";
             }
         });
