@@ -14,7 +14,7 @@ public class ModelSkillHandler
    {
       mana = (int) json.GetField("mana").i;
       cooldown = (int) json.GetField("cooldown").i;
-      stat = (float) json.GetField("stat").f;
+      stat = json.GetField("stat").f;
       gem = (int) json.GetField("gem").i;
       material = (int) json.GetField("material").i;
       price = (int) json.GetField("price").i;
