@@ -10,16 +10,16 @@ public class Mine_Library : MonoBehaviour
     }
     public void SetBar()
     {
-        Vector3 a = trans_time.localScale;
+        Vector3 scale = trans_time.localScale;
         if (id == 0)
         {
-            a.x = (int)NetWorkManager.Instance.countBook / 5f;
+            scale.x = (int)NetWorkManager.Instance.countBook / 5f;
         }
         else
         {
-            a.x = (int)NetWorkManager.Instance.countOre / 5f;
+            scale.x = (int)NetWorkManager.Instance.countOre / 5f;
         }
-        trans_time.localScale = a;
+        trans_time.localScale = scale;
     }
     private void OnEnable()
     {
