@@ -157,8 +157,7 @@ public class PopupMiningHandler : MonoBehaviour
                 minutes = (int)(NetWorkManager.Instance.timeOre / 60f) % 60;
 
             }
-            string curText = string.Format("{0:00}:{1:00}", minutes, seconds);
-            txt_time.text = curText;
+            txt_time.text = string.Format("{0:00}:{1:00}", minutes, seconds);
         }
         else
         {
@@ -269,12 +268,12 @@ public class PopupMiningHandler : MonoBehaviour
             {
                 btn_collect.interactable = false;
                 GSData data = response.ScriptData;
-                GSData d_list = data.GetGSData("list_material");
-                List<GSData> l_book = d_list.GetGSDataList("book");
-                for (int j = 0; j < l_book.Count; j++)
+                GSData materials = data.GetGSData("list_material");
+                List<GSData> books = materials.GetGSDataList("book");
+                for (int j = 0; j < books.Count; j++)
                 {
 
-                    JSONObject j_model = new JSONObject(l_book[j].JSON);
+                    JSONObject j_model = new JSONObject(books[j].JSON);
                     NetWorkManager.Instance.ancient_book_1 = (int)j_model.GetField("ancient").i;
                     NetWorkManager.Instance.archery_book_1 = (int)j_model.GetField("archery").i;
                     NetWorkManager.Instance.control_book_1 = (int)j_model.GetField("control").i;
@@ -282,10 +281,10 @@ public class PopupMiningHandler : MonoBehaviour
                     NetWorkManager.Instance.sealed_book_1 = (int)j_model.GetField("sealed").i;
 
                 }
-                List<GSData> l_ore = d_list.GetGSDataList("ore");
-                for (int j = 0; j < l_ore.Count; j++)
+                List<GSData> ores = materials.GetGSDataList("ore");
+                for (int j = 0; j < ores.Count; j++)
                 {
-                    JSONObject j_model = new JSONObject(l_ore[j].JSON);
+                    JSONObject j_model = new JSONObject(ores[j].JSON);
 
                     NetWorkManager.Instance.opal_ore_1 = (int)j_model.GetField("opal").i;
                     NetWorkManager.Instance.emerald_ore_1 = (int)j_model.GetField("emerald").i;
