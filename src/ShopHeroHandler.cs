@@ -118,7 +118,7 @@ public class ShopHeroHandler : MonoBehaviour
                 TowerMain.Instance.list_slot[i].GetComponent<BoxCollider2D>().enabled = true;
             }
         }
-        if (GameManager.Instance.check_tutorial == 1)
+        if (GameManager.Instance.check_tutorial == CheckTutorial.AfterTutorial)
         {
             TowerMain.Instance.obj_tutorial.transform.GetChild(4).SetParent(this.transform.GetChild(0));
             TowerMain.Instance.Tutorial(new Vector3(474, -193, 0), new Vector3(1, 1, 1), new Vector3(-50, -29, 0), new Vector3(-300, 150, 0), new Vector3(180, 0, 135), TowerMain.Instance.obj_tokingdom, "You can get materials to skill up here");

@@ -58,7 +58,7 @@ public class SlotController : MonoBehaviour {
     /// it can't be tapped mid-step.
     /// </summary>
     void InvokeShowTutorial () {
-        if (NetWorkManager.Instance.isTutorial || GameManager.Instance.check_tutorial == 1) {
+        if (NetWorkManager.Instance.isTutorial || GameManager.Instance.check_tutorial == CheckTutorial.AfterTutorial) {
             TowerMain.Instance.list_slot[0].GetComponent<SpriteRenderer>().sortingLayerName = "Character";
             TowerMain.Instance.Tutorial (new Vector3 (-460f, -240f, 0f), new Vector3 (-1f, 1f, 1), new Vector3(50, -50, 0f), new Vector3(80f, -270f, 0f), new Vector3 (0f, 0f, -90f), TowerMain.Instance.ShopListHero.transform.GetChild (0).GetChild (0).GetChild (0).GetChild (17).gameObject, "Select the mighty Swordsman");
             TowerMain.Instance.obj_tutorial.transform.GetChild (4).transform.localPosition = new Vector3 (400f, -270f, 0f);
@@ -81,7 +81,7 @@ public class SlotController : MonoBehaviour {
         ) {
             return;
         }
-        if (!NetWorkManager.Instance.isTutorial && type != TYPE_SLOT.MINE && GameManager.Instance.check_tutorial != 1) {
+        if (!NetWorkManager.Instance.isTutorial && type != TYPE_SLOT.MINE && GameManager.Instance.check_tutorial != CheckTutorial.AfterTutorial) {
             for (int i = 0; i < TowerMain.Instance.list_slot.Length; i++) {
                 TowerMain.Instance.list_slot[i].GetComponent<SpriteRenderer>().sortingLayerName = "Tutorial";
             }
@@ -107,7 +107,7 @@ public class SlotController : MonoBehaviour {
                 if (NetWorkManager.Instance.isTutorial) {
                     TowerMain.Instance.list_slot[0].GetComponent<BoxCollider2D> ().enabled = false;
                 }
-                if (GameManager.Instance.check_tutorial == 1) {
+                if (GameManager.Instance.check_tutorial == CheckTutorial.AfterTutorial) {
                     TowerMain.Instance.list_slot[0].GetComponent<BoxCollider2D> ().enabled = false;
                 }
                 TowerMain.Instance.type_shop = TYPE_SHOP.HERO;
@@ -155,13 +155,13 @@ public class SlotController : MonoBehaviour {
                 // A mine slot with a child shows a spinning loading icon and the mining popup; an
                 // empty mine slot opens the mine shop instead.
                 if (transform.childCount > 0) {
-                    TowerMain.Instance.icon_loading = (GameObject)Instantiate (TowerMain.Instance.prb_icon_loading, TowerMain.Instance.main_canvas.transform);
+                    TowerMain.Instance.icon_loading = Instantiate (TowerMain.Instance.prb_icon_loading, TowerMain.Instance.main_canvas.transform);
                     // The icon's first child turns 180° per second, and the -1 loop count makes it
                     // repeat with no end.
                     TowerMain.Instance.icon_loading.transform.GetChild (0).DORotate (new Vector3 (0, 0, 180), 1, RotateMode.FastBeyond360).SetLoops (-1, LoopType.Incremental);
                     // Assigning obj_slot_mine makes the guard at the top of OnMouseDown reject
                     // further taps while the popup exists.
-                    TowerMain.Instance.obj_slot_mine = (GameObject) Instantiate(Resources.Load<GameObject>("SpawnEffect/Popup_Mining"), TowerMain.Instance.main_canvas);
+                    TowerMain.Instance.obj_slot_mine = Instantiate(Resources.Load<GameObject>("SpawnEffect/Popup_Mining"), TowerMain.Instance.main_canvas);
                     PopupMiningHandler script_slot_mine = TowerMain.Instance.obj_slot_mine.GetComponent<PopupMiningHandler>();
                     script_slot_mine.id = id;
                     // Only ids 20 and 21 load data and set the label; any other mine id gets just
@@ -173,7 +173,7 @@ public class SlotController : MonoBehaviour {
                         // Ends the tutorial: removes the overlay, clears check_tutorial, returns
                         // list_slot[19] to the Character layer, and re-enables every slot's
                         // collider, including the ones disabled during the hero step.
-                        if (GameManager.Instance.check_tutorial == 1) {
+                        if (GameManager.Instance.check_tutorial == CheckTutorial.AfterTutorial) {
                             Destroy(TowerMain.Instance.obj_tutorial);
                             GameManager.Instance.check_tutorial = 0;
                             TowerMain.Instance.list_slot[19].GetComponent<SpriteRenderer>().sortingLayerName = "Character";
@@ -189,7 +189,7 @@ public class SlotController : MonoBehaviour {
                 } else {
                     // Setting obj_shop_mine likewise blocks taps through the guard until the mine
                     // shop is gone.
-                    TowerMain.Instance.obj_shop_mine = (GameObject) Instantiate(TowerMain.Instance.prb_shop_mine,TowerMain.Instance.main_canvas);
+                    TowerMain.Instance.obj_shop_mine = Instantiate(TowerMain.Instance.prb_shop_mine,TowerMain.Instance.main_canvas);
                     ShopMineController script = TowerMain.Instance.obj_shop_mine.GetComponent<ShopMineController>();
                     script.id = id;
                 }
