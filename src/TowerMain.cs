@@ -341,36 +341,36 @@ public class TowerMain : MonoBehaviour
 
     public static event EvenMine UpdateOre;
 
-    public IEnumerator ErrorConnection(string s)
+    public IEnumerator ErrorConnection(string message)
     {
         if (obj_txt_hint == null)
         {
             if (icon_loading != null) Destroy(icon_loading);
 
             obj_txt_hint = Instantiate(prb_error, main_canvas);
-            obj_txt_hint.transform.GetChild(0).GetComponent<Text>().text = s;
+            obj_txt_hint.transform.GetChild(0).GetComponent<Text>().text = message;
             obj_txt_hint.transform.DOScale(new Vector3(1.3f, 1.3f, 1f), 0.25f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(2f);
             Destroy(obj_txt_hint);
         }
     }
 
-    public void CreatArcherStart(int lg)
+    public void CreatArcherStart(int archerCount)
     {
-        for (int i = 1; i < lg; i++)
+        for (int i = 1; i < archerCount; i++)
             if (i % 5 != 0)
             {
                 checkp += new Vector3(0.6f, 0, 0);
-                var go1 = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)), parentArcher);
-                go1.GetComponent<ArCher>().id = lsarcher.Count;
-                lsarcher.Add(go1);
+                var newArcher = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)), parentArcher);
+                newArcher.GetComponent<ArCher>().id = lsarcher.Count;
+                lsarcher.Add(newArcher);
             }
             else
             {
                 checkp = new Vector3(archerFrist.transform.position.x, checkp.y - 0.7f, 0f);
-                var go1 = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)), parentArcher);
-                go1.GetComponent<ArCher>().id = lsarcher.Count;
-                lsarcher.Add(go1);
+                var newArcher = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)), parentArcher);
+                newArcher.GetComponent<ArCher>().id = lsarcher.Count;
+                lsarcher.Add(newArcher);
             }
     }
 
@@ -444,7 +444,6 @@ public class TowerMain : MonoBehaviour
 
     public void TowerBuilding(GameObject go)
     {
-        var hero = go.GetComponent<Hero>();
         if (go.transform.parent.GetComponent<SlotController>().id == 13 ||
             go.transform.parent.GetComponent<SlotController>().id == 15)
         {
@@ -868,9 +867,9 @@ public class TowerMain : MonoBehaviour
         json.AddField("select", select);
         json.AddField("src", src);
         json.AddField("platform", "ANDROID");
-        var req = new LogEventRequest().SetEventKey("LOG_CLICK")
-            .SetEventAttribute("JSON_LOG", json.ToString());
-        req.Send((response) => { if (!response.HasErrors) {}});
+        new LogEventRequest().SetEventKey("LOG_CLICK")
+            .SetEventAttribute("JSON_LOG", json.ToString())
+            .Send((response) => { if (!response.HasErrors) {}});
     }
 
     //show popup click notify chung chung
@@ -1114,8 +1113,7 @@ public class TowerMain : MonoBehaviour
             {
                 if (!response.HasErrors)
                 {
-                    var gsdata = response.ScriptData;
-                    StartCoroutine(EffectDaily(gsdata));
+                    StartCoroutine(EffectDaily(response.ScriptData));
                 }
             });
     }
@@ -1860,20 +1858,20 @@ public class TowerMain : MonoBehaviour
                         checkp += new Vector3(0.6f, 0, 0);
                         var goEffectUp = Instantiate(effectUpArcher, checkp, Quaternion.identity);
 
-                        var go1 = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)),
+                        var newArcher = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)),
                             parentArcher);
-                        go1.GetComponent<ArCher>().id = lsarcher.Count;
-                        lsarcher.Add(go1);
+                        newArcher.GetComponent<ArCher>().id = lsarcher.Count;
+                        lsarcher.Add(newArcher);
                         Destroy(goEffectUp, 0.5f);
                     }
                     else
                     {
                         checkp = new Vector3(archerFrist.transform.position.x, checkp.y - 0.7f);
                         var goEffectUp = Instantiate(effectUpArcher, checkp, Quaternion.identity);
-                        var go1 = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)),
+                        var newArcher = Instantiate(archer, checkp, Quaternion.Euler(new Vector3(0, 180, 0)),
                             parentArcher);
-                        go1.GetComponent<ArCher>().id = lsarcher.Count;
-                        lsarcher.Add(go1);
+                        newArcher.GetComponent<ArCher>().id = lsarcher.Count;
+                        lsarcher.Add(newArcher);
                         Destroy(goEffectUp, 0.5f);
                     }
                 }
@@ -2163,20 +2161,20 @@ public class TowerMain : MonoBehaviour
     }
 
     public void Tutorial(Vector3 vec_onggia, Vector3 scale_onggia, Vector3 vec_popup, Vector3 vec_hand,
-        Vector3 rotation_hand, GameObject target, string s)
+        Vector3 rotation_hand, GameObject target, string message)
     {
         if (obj_tutorial != null) Destroy(obj_tutorial);
         obj_tutorial = Instantiate(prb_tutorial, main_canvas);
         obj_tutorial.transform.GetChild(0).localPosition = vec_onggia;
         obj_tutorial.transform.GetChild(0).localScale = scale_onggia;
         obj_tutorial.transform.GetChild(1).localPosition = vec_popup;
-        if (s == string.Empty)
+        if (message == string.Empty)
         {
             obj_tutorial.transform.GetChild(1).gameObject.SetActive(false);
         }
         else
         {
-            obj_tutorial.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = s;
+            obj_tutorial.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = message;
         }
         obj_tutorial.transform.GetChild(2).localPosition = vec_hand;
         obj_tutorial.transform.GetChild(2).localRotation = Quaternion.Euler(rotation_hand);
@@ -2307,10 +2305,10 @@ public class TowerMain : MonoBehaviour
             UI_Menu.transform.GetChild(2).gameObject.SetActive(false);
             obj_tokingdom.transform.GetChild(0).GetComponent<Text>().text = "TO FRONTIER";
             //tut
-            if (GameManager.Instance.check_tutorial == 1 ||
+            if (GameManager.Instance.check_tutorial == CheckTutorial.AfterTutorial ||
                 NetWorkManager.Instance.list_state_mine[0].state == -1 && NetWorkManager.Instance.gem >= 10)
             {
-                GameManager.Instance.check_tutorial = 1;
+                GameManager.Instance.check_tutorial = CheckTutorial.AfterTutorial;
                 obj_tokingdom.transform.SetParent(parentKingdom);
                 Tutorial(new Vector3(-474f, -193f, 0), new Vector3(-1f, 1f, 1f), new Vector3(-50f, -29f, 0f),
                     new Vector3(300f, 150f, 0f), new Vector3(0, 0, 180), null, "Build Library to collect books");
