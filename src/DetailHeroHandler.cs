@@ -199,13 +199,13 @@ public class DetailHeroHandler : MonoBehaviour {
                 TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].GetChild(0).GetComponent<Hero>().RemoveHero();
             }
 
-            GameObject _obj = Instantiate(Resources.Load<GameObject>("Heros/" + NetWorkManager.Instance.list_model_item[id_detail].name), TowerMain.Instance.list_slot[TowerMain.Instance.slot_id]);
+            GameObject hero = Instantiate(Resources.Load<GameObject>("Heros/" + NetWorkManager.Instance.list_model_item[id_detail].name), TowerMain.Instance.list_slot[TowerMain.Instance.slot_id]);
             if (TowerMain.Instance.slot_id == 12 || TowerMain.Instance.slot_id == 14)
             {
-                _obj.transform.position = TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].transform.position - new Vector3(0, 0.5f, 0);
+                hero.transform.position = TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].transform.position - new Vector3(0, 0.5f, 0);
             }
             SoundManager.Instance.PlaySound(NetWorkManager.Instance.list_model_item[id_detail].name, "SoundHero/" + NetWorkManager.Instance.list_model_item[id_detail].name.ToLower() + "_unit");
-            TowerMain.Instance.TowerBuilding(_obj);
+            TowerMain.Instance.TowerBuilding(hero);
             NetWorkManager.Instance.list_model_state[id_detail].state = TowerMain.Instance.slot_id;
             PlayerPrefs.SetInt("hero" + id_detail, id_detail);
             TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].GetComponent<SlotController>().id_hero = id_detail;
@@ -272,13 +272,13 @@ public class DetailHeroHandler : MonoBehaviour {
                 TowerMain.Instance.list_slot[i].GetComponent<SlotController>().id_hero = -1;
             }
         }
-        GameObject _obj = Instantiate(Resources.Load<GameObject>("Heros/" + NetWorkManager.Instance.list_model_item[id_detail].name), TowerMain.Instance.list_slot[TowerMain.Instance.slot_id]);
+        GameObject hero = Instantiate(Resources.Load<GameObject>("Heros/" + NetWorkManager.Instance.list_model_item[id_detail].name), TowerMain.Instance.list_slot[TowerMain.Instance.slot_id]);
         if (TowerMain.Instance.slot_id == 12 || TowerMain.Instance.slot_id == 14)
         {
-            _obj.transform.position = TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].transform.position - new Vector3(0, 0.5f, 0);
+            hero.transform.position = TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].transform.position - new Vector3(0, 0.5f, 0);
         }
         SoundManager.Instance.PlaySound(NetWorkManager.Instance.list_model_item[id_detail].name, "SoundHero/" + NetWorkManager.Instance.list_model_item[id_detail].name.ToLower() + "_unit");
-        TowerMain.Instance.TowerBuilding(_obj);
+        TowerMain.Instance.TowerBuilding(hero);
         NetWorkManager.Instance.list_model_state[id_detail].state = TowerMain.Instance.slot_id;
         PlayerPrefs.SetInt("hero" + id_detail, id_detail);
         TowerMain.Instance.list_slot[TowerMain.Instance.slot_id].GetComponent<SlotController>().id_hero = id_detail;
@@ -364,9 +364,9 @@ public class DetailHeroHandler : MonoBehaviour {
     public void SkillUp()
     {
         SoundManager.Instance.PlaySound("Event", "SoundEvent/click");
-        GameObject _obj = Instantiate(prb_skill_up, TowerMain.Instance.main_canvas);
-        UpgradeSkillHandler _obj_controller = _obj.GetComponent<UpgradeSkillHandler>();
-        _obj_controller.LoadData(NetWorkManager.Instance.list_model_state[id_detail], NetWorkManager.Instance.list_model_item[id_detail]);
-        _obj_controller.id = id_detail;
+        GameObject popup = Instantiate(prb_skill_up, TowerMain.Instance.main_canvas);
+        UpgradeSkillHandler upgradeSkill = popup.GetComponent<UpgradeSkillHandler>();
+        upgradeSkill.LoadData(NetWorkManager.Instance.list_model_state[id_detail], NetWorkManager.Instance.list_model_item[id_detail]);
+        upgradeSkill.id = id_detail;
     }
 }
