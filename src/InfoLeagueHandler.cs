@@ -15,14 +15,13 @@ public class InfoLeagueHandler : MonoBehaviour {
     {
         for (int i=pvpHandler.list_league.Length-1; i>-1; i--)
         {
-            GameObject _obj = Instantiate(prb_item, grid);
-            _obj.GetComponent<Text>().text = pvpHandler.list_league[i];
+            GameObject item = Instantiate(prb_item, grid);
+            item.GetComponent<Text>().text = pvpHandler.list_league[i];
             if (NetWorkManager.Instance.league == i)
             {
-                _obj.GetComponent<Text>().color=new Color32(255,255,255,255);
-                _obj.transform.GetChild(0).gameObject.SetActive(true);
-                Image _img = _obj.transform.GetChild(0).GetComponent<Image>();
-                _img.sprite = Resources.Load<Sprite>("PvP/" + i);
+                item.GetComponent<Text>().color=new Color32(255,255,255,255);
+                item.transform.GetChild(0).gameObject.SetActive(true);
+                item.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("PvP/" + i);
             }
         }
     }
