@@ -40,46 +40,40 @@ public class SoundManager : MonoBehaviour
             audioSound s = GetSound(namesound);
             if (!string.IsNullOrEmpty(s.name))
             {
-                audioSound a = GetSound(namesound);
-                if (!a.isEnemy)
+                if (!s.isEnemy)
                 {
-                    audioSound b = GetSound(namesound);
-                    b.audio.PlayOneShot(clip);
+                    s.audio.PlayOneShot(clip);
                 }
                 else
                 {
-                    audioSound m = GetSound(namesound);
-                    if (m.audio.isPlaying)
+                    if (s.audio.isPlaying)
                     {
-                        audioSound n = GetSound(namesound);
-                        if (n.audio.time >= .15f)
+                        if (s.audio.time >= .15f)
                         {
-                            audioSound o = GetSound(namesound);
-                            o.audio.PlayOneShot(clip);
+                            s.audio.PlayOneShot(clip);
                         }
                     }
                     else
                     {
-                        audioSound c = GetSound(namesound);
-                        c.audio.PlayOneShot(clip);
+                        s.audio.PlayOneShot(clip);
                     }
                 }
 
             }
         }
     }
-    private void AddThuCong()
+    private void AddFixedSounds()
     {
         audioSound soundArcher = new audioSound();
         soundArcher.name = "Archer";
         soundArcher.audio = gameObject.AddComponent<AudioSource>();
         soundArcher.audio.playOnAwake = false;
         audioSourceSounds.Add(soundArcher);
-        audioSound soundchilcheman = new audioSound();
-        soundchilcheman.name = "Achemist_Child";
-        soundchilcheman.audio = gameObject.AddComponent<AudioSource>();
-        soundchilcheman.audio.playOnAwake = false;
-        audioSourceSounds.Add(soundchilcheman);
+        audioSound soundchilalchemist = new audioSound();
+        soundchilalchemist.name = "Achemist_Child";
+        soundchilalchemist.audio = gameObject.AddComponent<AudioSource>();
+        soundchilalchemist.audio.playOnAwake = false;
+        audioSourceSounds.Add(soundchilalchemist);
         audioSound soundchilswordman = new audioSound();
         soundchilswordman.name = "Swordsman_Child";
         soundchilswordman.audio = gameObject.AddComponent<AudioSource>();
@@ -103,17 +97,17 @@ public class SoundManager : MonoBehaviour
         IceWizardSound.audio.playOnAwake = false;
         audioSourceSounds.Add(IceWizardSound);
 
-        audioSound StormWaiuardSound = new audioSound();
-        StormWaiuardSound.name = "Storm Wizard_skill";
-        StormWaiuardSound.audio = gameObject.AddComponent<AudioSource>();
-        StormWaiuardSound.audio.playOnAwake = false;
-        audioSourceSounds.Add(StormWaiuardSound);
+        audioSound StormWizardSound = new audioSound();
+        StormWizardSound.name = "Storm Wizard_skill";
+        StormWizardSound.audio = gameObject.AddComponent<AudioSource>();
+        StormWizardSound.audio.playOnAwake = false;
+        audioSourceSounds.Add(StormWizardSound);
 
-        audioSound baseszombieSound = new audioSound();
-        baseszombieSound.name = "Witch Doctor_skill";
-        baseszombieSound.audio = gameObject.AddComponent<AudioSource>();
-        baseszombieSound.audio.playOnAwake = false;
-        audioSourceSounds.Add(baseszombieSound);
+        audioSound WitchDoctorSound = new audioSound();
+        WitchDoctorSound.name = "Witch Doctor_skill";
+        WitchDoctorSound.audio = gameObject.AddComponent<AudioSource>();
+        WitchDoctorSound.audio.playOnAwake = false;
+        audioSourceSounds.Add(WitchDoctorSound);
 
         audioSound FireWizardSound = new audioSound();
         FireWizardSound.name = "Fire Wizard_skill";
@@ -139,17 +133,17 @@ public class SoundManager : MonoBehaviour
         MagicianNecromancerSound.audio.playOnAwake = false;
         audioSourceSounds.Add(MagicianNecromancerSound);
 
-        audioSound elficonSound = new audioSound();
-        elficonSound.name = "Elf_Child";
-        elficonSound.audio = gameObject.AddComponent<AudioSource>();
-        elficonSound.audio.playOnAwake = false;
-        audioSourceSounds.Add(elficonSound);
+        audioSound ElfSound = new audioSound();
+        ElfSound.name = "Elf_Child";
+        ElfSound.audio = gameObject.AddComponent<AudioSource>();
+        ElfSound.audio.playOnAwake = false;
+        audioSourceSounds.Add(ElfSound);
 
-        audioSound druidiconSound = new audioSound();
-        druidiconSound.name = "Druid_Child";
-        druidiconSound.audio = gameObject.AddComponent<AudioSource>();
-        druidiconSound.audio.playOnAwake = false;
-        audioSourceSounds.Add(druidiconSound);
+        audioSound DruidSound = new audioSound();
+        DruidSound.name = "Druid_Child";
+        DruidSound.audio = gameObject.AddComponent<AudioSource>();
+        DruidSound.audio.playOnAwake = false;
+        audioSourceSounds.Add(DruidSound);
 
     }
     IEnumerator Start()
@@ -167,12 +161,12 @@ public class SoundManager : MonoBehaviour
         //play sound background
         PlayMusic(0);
 
-        AddThuCong();
+        AddFixedSounds();
 
         for (int i = 0; i < NetWorkManager.Instance.list_model_item.Count; i++)
         {
             audioSound s = new audioSound();
-            s.name = (string)NetWorkManager.Instance.list_model_item[i].name;
+            s.name = NetWorkManager.Instance.list_model_item[i].name;
             s.audio = gameObject.AddComponent<AudioSource>();
             s.audio.playOnAwake = false;
             audioSourceSounds.Add(s);
