@@ -24,7 +24,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public GameObject[] list_icon_hero;
     public GameObject obj_txt_gold;
     public GameObject icon_bg;
-    List<int> list_temp = new List<int>();
+    List<int> list_locked_hero = new List<int>();
     bool isPack;
     public GameObject obj_effect_pack;
     private GameObject effect_pack;
@@ -41,11 +41,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
     // Start is called before the first frame update
     IEnumerator Start()
     {
-        yield return new WaitUntil(() =>
-        {
-            bool t = true;
-            return NetWorkManager.Instance.isLoadData == t;
-        });
+        yield return new WaitUntil(() => NetWorkManager.Instance.isLoadData == true);
 
         if (m_StoreController == null)
         {
@@ -89,7 +85,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         return m_StoreController != null && m_StoreExtensionProvider != null;
     }
 
-    public void BuyAmmo(int id)
+    public void BuyShopItem(int id)
     {
         if(id == 17)
         {
@@ -361,18 +357,18 @@ public class IAPManager : MonoBehaviour, IStoreListener
             }
             if (id_item_shop != 15 && id_item_shop != 17 && id_item_shop != 18)
             {
-                list_temp.Clear();
+                list_locked_hero.Clear();
                 #region spawn
 
                 for (int i = 0; i < NetWorkManager.Instance.list_model_item.Count; i++)
                 {
                     if (NetWorkManager.Instance.list_model_item[i].type == 1 && i != 18 && NetWorkManager.Instance.list_model_state[i].state == -2)
                     {
-                        list_temp.Add(i);
+                        list_locked_hero.Add(i);
                     }
                 }
 
-                if (list_temp.Count > 0)
+                if (list_locked_hero.Count > 0)
                 {
                     obj_panel_pack = Instantiate(prb_panel_pack, TowerMain.Instance.main_canvas);
                     effect_pack = Instantiate(obj_effect_pack, TowerMain.Instance.main_canvas);
@@ -380,16 +376,16 @@ public class IAPManager : MonoBehaviour, IStoreListener
                     yield return new WaitForSeconds(2.0f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
                     int index = 0;
-                    int counList = list_temp.Count;
-                    for (int i = 0; i < counList; i++)
+                    int count_locked_hero = list_locked_hero.Count;
+                    for (int i = 0; i < count_locked_hero; i++)
                     {
                         index++;
 
-                        int rand = UnityEngine.Random.Range(0, list_temp.Count);
-                        NetWorkManager.Instance.list_model_state[list_temp[rand]].state = -1;
+                        int rand = UnityEngine.Random.Range(0, list_locked_hero.Count);
+                        NetWorkManager.Instance.list_model_state[list_locked_hero[rand]].state = -1;
                         NetWorkManager.Instance.EventBuyHero();
-                        InitHeroBuyPack(list_temp[rand], i);
-                        list_temp.RemoveAt(rand);
+                        InitHeroBuyPack(list_locked_hero[rand], i);
+                        list_locked_hero.RemoveAt(rand);
                         if (id_item_shop == 1)
                         {
                             if (index > 2)
@@ -529,15 +525,15 @@ public class IAPManager : MonoBehaviour, IStoreListener
         GameManager.Instance.LogPurchased(TowerMain.Instance.list_item_shop[id_item_shop].package);
     }
 
-    public void InitHeroBuyPack(int id, int count)
+    public void InitHeroBuyPack(int id, int index)
     {
         Vector3 vec = Camera.main.gameObject.transform.position + new Vector3(0, 0, 10);
         GameObject ob = Instantiate(img_hero_pack, effect_pack.transform);
         ob.GetComponent<Image>().sprite = Resources.Load<Sprite>("Hero_Icon/" + NetWorkManager.Instance.list_model_item[id].avatar);
-        if (count == 2) count = -1;
-        else if (count == 3) count = 2;
-        else if (count == 4) count = -2;
-        ob.transform.DOMove(new Vector3(vec.x + 1.7f * count, 2.5f), 0.25f);
+        if (index == 2) index = -1;
+        else if (index == 3) index = 2;
+        else if (index == 4) index = -2;
+        ob.transform.DOMove(new Vector3(vec.x + 1.7f * index, 2.5f), 0.25f);
         ob.transform.DOScale(new Vector3(1.3f, 1.3f, 1), 0.25f).SetEase(Ease.OutBack);
     }
 
@@ -620,7 +616,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         obj_effect_buy.SetActive(false);
     }
 
-    public IEnumerator SetEffetVipGoldGem()
+    public IEnumerator SetEffectVipGoldGem()
     {
         SoundManager.Instance.PlaySound("Event", "SoundEvent/gold_add");
         anim_buy_gold.state.SetAnimation(0, ("gold" + 2), false);

@@ -301,6 +301,6 @@ public class ItemShopHandler : MonoBehaviour
     public void BuyIap()
     {
         Destroy(go_iap);
-        IAPManager.Instance.BuyAmmo(id);
+        IAPManager.Instance.BuyShopItem(id);
     }
 }

@@ -109,7 +109,7 @@ public class ItemShopVipHandler : MonoBehaviour
     public void BuyIap()
     {
         Destroy(go);
-        IAPManager.Instance.BuyAmmo(id);
+        IAPManager.Instance.BuyShopItem(id);
     }
 
     void EventAddDay()

@@ -1588,7 +1588,7 @@ public class NetWorkManager : MonoBehaviour
 				{
 					UnityEngine.Object.Destroy(TowerMain.Instance.icon_loading);
 				}
-				IAPManager.Instance.StartCoroutine("SetEffetVipGoldGem");
+				IAPManager.Instance.StartCoroutine("SetEffectVipGoldGem");
 				isShogun = 0;
 				this.money = (long)response.ScriptData.GetLong("money");
 				TowerMain.Instance.txt_money.text = TowerMain.Instance.SubstringNumber((long)this.money);
