@@ -321,9 +321,7 @@ public class CashInHandler : MonoBehaviour
         {
             if (!response.HasErrors)
             {
-                var res = response.ScriptData;
-
-                StartCoroutine(Effect_Cashin(res));
+                StartCoroutine(Effect_Cashin(response.ScriptData));
                 obj_collect.SetActive(false);
                 obj_collected.SetActive(true);
                 GetComponent<Button>().interactable = false;
@@ -345,9 +343,7 @@ public class CashInHandler : MonoBehaviour
         {
             if (!response.HasErrors)
             {
-                var res = response.ScriptData;
-
-                StartCoroutine(Effect_Cashin(res));
+                StartCoroutine(Effect_Cashin(response.ScriptData));
                 obj_collect.SetActive(false);
                 obj_collected.SetActive(true);
                 GetComponent<Button>().interactable = false;
@@ -486,18 +482,18 @@ public class CashInHandler : MonoBehaviour
         }
     }
 
-    public void InitHeroBuyPack(int id, int count, GameObject panel)
+    public void InitHeroBuyPack(int id, int index, GameObject panel)
     {
         var pos = Camera.main.transform.position + new Vector3(0, 0, 10);
         var icon = Instantiate(Resources.Load<GameObject>("SpawnEffect/Img_Hero_Pack"), panel.transform);
         icon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Hero_Icon/" + NetWorkManager.Instance.list_model_item[id].avatar);
-        if (count > 5) count = 5;
-        if (count == 2)
-            count = -1;
-        else if (count == 3)
-            count = 2;
-        else if (count == 4) count = -2;
-        icon.transform.DOMove(new Vector3(pos.x + 2 * count, 2.5f), 0.25f);
+        if (index > 5) index = 5;
+        if (index == 2)
+            index = -1;
+        else if (index == 3)
+            index = 2;
+        else if (index == 4) index = -2;
+        icon.transform.DOMove(new Vector3(pos.x + 2 * index, 2.5f), 0.25f);
         icon.transform.DOScale(new Vector3(1.3f, 1.3f, 1f), 0.25f).SetEase(Ease.OutBack);
     }
 
