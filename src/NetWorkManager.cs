@@ -314,7 +314,7 @@ public class NetWorkManager : MonoBehaviour
 		{
 			new PushRegistrationRequest().SetDeviceOS("FCM").SetPushId(tokenFirebase).Send(delegate(PushRegistrationResponse response)
 			{
-				if ((bool)response.HasErrors)
+				if (response.HasErrors)
 				{
 					Debug.Log("Error Push ID: " + response.Errors.JSON);
 				}
@@ -711,7 +711,7 @@ public class NetWorkManager : MonoBehaviour
 		}
 		else
 		{
-			ConnectGameSparksToGameSparks();
+			ConnectFacebookToGameSparks();
 		}
 	}
 
@@ -762,16 +762,16 @@ public class NetWorkManager : MonoBehaviour
 		if (!FB.IsInitialized)
 		{
 			Debug.Log("Initializing Facebook...");
-			FB.Init(ConnectGameSparksToGameSparks);
+			FB.Init(ConnectFacebookToGameSparks);
 		}
 		else
 		{
 			FB.ActivateApp();
-			ConnectGameSparksToGameSparks();
+			ConnectFacebookToGameSparks();
 		}
 	}
 
-	private void ConnectGameSparksToGameSparks()
+	private void ConnectFacebookToGameSparks()
 	{
 		GSRequestData version = new GSRequestData();
 		version.AddNumber("check_force", VERSION);
