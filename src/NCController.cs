@@ -395,8 +395,7 @@ public class NCController : MonoBehaviour
         WWW www = new WWW(downloadUrl);
         yield return www;
         www.LoadImageIntoTexture(tex);
-        Sprite sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        img.sprite = sprite;
+        img.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
     }
 
@@ -423,16 +422,16 @@ public class NCController : MonoBehaviour
                 itemrewardtopdetail.txtRemaining.text = "EVENT TOP " + nametype.ToUpper();
                 itemrewardtopdetail.txtdaystart.text = "+ Start : " + ConvertDateTime((long)data.GetLong("startday"));
                 itemrewardtopdetail.txtdayend.text = "+ End : " + ConvertDateTime((long)data.GetLong("endday"));
-                itemrewardtopdetail.btncollect.interactable = data.GetInt("checkselect") == 1 ? true : false;
+                itemrewardtopdetail.btncollect.interactable = data.GetInt("checkselect") == 1;
                 list_top = new List<ModelTopItem>();
 
                 List<GSData> ls_top_json = data.GetGSDataList("listjson");
                 for (int i = 0; i < ls_top_json.Count; i++)
                 {
                     JSONObject json = new JSONObject(ls_top_json[i].JSON);
-                    ModelTopItem toppack = new ModelTopItem();
-                    toppack.ParseData(json);
-                    list_top.Add(toppack);
+                    ModelTopItem top_item = new ModelTopItem();
+                    top_item.ParseData(json);
+                    list_top.Add(top_item);
                 }
 
                 //ranking score
