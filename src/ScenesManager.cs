@@ -31,10 +31,10 @@ public class ScenesManager : MonoBehaviour
     }
     IEnumerator Start()
     {
-        GameObject PanelLD = PanelLoading = Instantiate(ObjLoading, transform);
+        PanelLoading = Instantiate(ObjLoading, transform);
           
         PanelLoading.GetComponent<Canvas>().worldCamera = Camera.main;
-        yield return PanelLD;
+        yield return PanelLoading;
         PanelLoading.transform.GetChild(2).gameObject.SetActive(false);
         SetScaleTimeStart(95, 5);
 
