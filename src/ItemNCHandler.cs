@@ -9,7 +9,7 @@ public class ItemNCHandler : MonoBehaviour
     public Text txt_title;
     public int id;
     public GameObject prb_detail_item;
-    private ModelItemDetailNews modelindex;
+    private ModelItemDetailNews model_news;
     public Text txt_start_time;
     public Text txt_end_time;
     public float end_time;
@@ -25,7 +25,7 @@ public class ItemNCHandler : MonoBehaviour
     int version;
     public void LoadData(ModelItemDetailNews model)
     {
-        modelindex = model;
+        model_news = model;
         id = model._id;
         txt_title.text = model.title;
         end_time = model.time_event / 1000;
@@ -39,14 +39,14 @@ public class ItemNCHandler : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         Texture2D tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
-        WWW www1 = new WWW(downloadUrl);
-        yield return www1;
-        www1.LoadImageIntoTexture(tex);
+        WWW www = new WWW(downloadUrl);
+        yield return www;
+        www.LoadImageIntoTexture(tex);
         img.texture = tex;
     }
     public void Btn_Item_Click()
     {
-        NCController.Instance.Btn_Item_Click(modelindex, img_item);
+        NCController.Instance.Btn_Item_Click(model_news, img_item);
         GameManager.Instance.Event_News_Click(1);
     }
     void Update()

@@ -23,10 +23,10 @@ public class ModelCashIn
             JSONObject list_item = new JSONObject(json.GetField("list").ToString(), -2, false, false);
             for (int i = 0; i < list_item.Count; i++)
             {
-                Item model_shop = new Item();
-                model_shop.key = list_item[i].GetField("key").str;
-                model_shop.value = (int)list_item[i].GetField("value").i;
-                list_model_casin.Add(model_shop);
+                Item model_item = new Item();
+                model_item.key = list_item[i].GetField("key").str;
+                model_item.value = (int)list_item[i].GetField("value").i;
+                list_model_casin.Add(model_item);
             }
         }
     }

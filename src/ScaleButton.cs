@@ -2,19 +2,19 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 public class ScaleButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
-    private float x;
-    private float y;
+    private float start_scale_x;
+    private float start_scale_y;
     // Start is called before the first frame update
     void Start()
     {
-        x = transform.localScale.x;
-        y = transform.localScale.y;
+        start_scale_x = transform.localScale.x;
+        start_scale_y = transform.localScale.y;
     }
     public void PointerEnter(){
-        transform.localScale = new Vector3(x + 0.1f, y + 0.1f, 1);
+        transform.localScale = new Vector3(start_scale_x + 0.1f, start_scale_y + 0.1f, 1);
     }
     public void PointerExit(){
-        transform.localScale = new Vector3(x , y , 1);
+        transform.localScale = new Vector3(start_scale_x , start_scale_y , 1);
     }
     public void OnPointerExit(PointerEventData eventData)
     {
