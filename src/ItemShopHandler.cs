@@ -45,7 +45,7 @@ public class ItemShopHandler : MonoBehaviour
     public GameObject txt_hyperloop;
 
 
-    private GameObject go;
+    private GameObject popup_confirm;
 
     public GameObject img_bonus;
     public Text txt_bonus;
@@ -203,21 +203,21 @@ public class ItemShopHandler : MonoBehaviour
 
     public void InitPopupComfirm(ModelItemShop model)
     {
-        if (go != null)
+        if (popup_confirm != null)
         {
-            Destroy(go);
+            Destroy(popup_confirm);
         }
-        go = Instantiate(TowerMain.Instance.prb_popup_comfirm, TowerMain.Instance.main_canvas);
-        go.transform.GetChild(0).DOScale(Vector3.one, .25f).SetEase(Ease.OutBack);
-        go.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Are you sure to buy <color=#00FFFF>" + model.name_item + "</color> with <color=#CC00FF>" + model.price_buy + "</color> *";
-        go.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() => ClickCancelBuyGem());
-        go.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() => Btn_Buy_Gold(model));
+        popup_confirm = Instantiate(TowerMain.Instance.prb_popup_comfirm, TowerMain.Instance.main_canvas);
+        popup_confirm.transform.GetChild(0).DOScale(Vector3.one, .25f).SetEase(Ease.OutBack);
+        popup_confirm.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Are you sure to buy <color=#00FFFF>" + model.name_item + "</color> with <color=#CC00FF>" + model.price_buy + "</color> *";
+        popup_confirm.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() => ClickCancelBuyGem());
+        popup_confirm.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() => Btn_Buy_Gold(model));
     }
     void BuyGem()
     {
-        if (go != null)
+        if (popup_confirm != null)
         {
-            Destroy(go);
+            Destroy(popup_confirm);
         }
         NetWorkManager.Instance.AddGoldToSever((GameManager.Instance.wavecurrent.waveindex + 1) * TowerMain.Instance.list_item_shop[id].gold, 0);
         IAPManager.Instance.StartCoroutine("SetEffectGold");
@@ -225,33 +225,33 @@ public class ItemShopHandler : MonoBehaviour
 
     public void InitPopupBuyGem()
     {
-        if (go != null)
+        if (popup_confirm != null)
         {
-            Destroy(go);
+            Destroy(popup_confirm);
         }
-        go = Instantiate(TowerMain.Instance.prb_popup_comfirm, TowerMain.Instance.main_canvas);
-        go.transform.GetChild(0).DOScale(Vector3.one, .25f).SetEase(Ease.OutBack);
-        go.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "You don't have enough Gem, do you want to buy more?";
-        go.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() => ClickCancelBuyGem());
-        go.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() => GoToShopGem());
+        popup_confirm = Instantiate(TowerMain.Instance.prb_popup_comfirm, TowerMain.Instance.main_canvas);
+        popup_confirm.transform.GetChild(0).DOScale(Vector3.one, .25f).SetEase(Ease.OutBack);
+        popup_confirm.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "You don't have enough Gem, do you want to buy more?";
+        popup_confirm.transform.GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() => ClickCancelBuyGem());
+        popup_confirm.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() => GoToShopGem());
     }
 
 
     void ClickCancelBuyGem()
     {
-        go.transform.GetChild(0).GetChild(1).GetComponent<Button>().interactable = false;
-        Destroy(go);
+        popup_confirm.transform.GetChild(0).GetChild(1).GetComponent<Button>().interactable = false;
+        Destroy(popup_confirm);
     }
     void GoToShopGem()
     {
-        go.transform.GetChild(0).GetChild(2).GetComponent<Button>().interactable = false;
-        Destroy(go);
+        popup_confirm.transform.GetChild(0).GetChild(2).GetComponent<Button>().interactable = false;
+        Destroy(popup_confirm);
         SoundManager.Instance.PlaySound("Event", "SoundEvent/click");
         TowerMain.Instance.Btn_GoToShop_Click(3);
     }
     public void Btn_Buy_Gold(ModelItemShop model)
     {
-        go.transform.GetChild(0).GetChild(2).GetComponent<Button>().interactable = false;
+        popup_confirm.transform.GetChild(0).GetChild(2).GetComponent<Button>().interactable = false;
         btn_buy_iap.interactable = false;
         SoundManager.Instance.PlaySound("Event", "SoundEvent/click");
         IAPManager.Instance.id_item_shop = id;
