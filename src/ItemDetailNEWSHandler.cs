@@ -154,12 +154,12 @@ public class ItemDetailNewsHandler : MonoBehaviour
         if (auto > 0)
         {
             var go = Instantiate(Resources.Load<GameObject>("SpawnEffect/EffectAuto"), Vector3.zero, Quaternion.identity);
-            var go_ = Instantiate(IAPManager.Instance.obj_txt_gold, new Vector3(0, -3, 0), Quaternion.identity);
-            go_.GetComponent<TextMesh>().text = "+ " + auto;
-            go_.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
+            var txt = Instantiate(IAPManager.Instance.obj_txt_gold, new Vector3(0, -3, 0), Quaternion.identity);
+            txt.GetComponent<TextMesh>().text = "+ " + auto;
+            txt.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(1.2f);
             Destroy(go);
-            Destroy(go_);
+            Destroy(txt);
         }
         
         
@@ -168,12 +168,12 @@ public class ItemDetailNewsHandler : MonoBehaviour
             var go = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Hyperloop"),TowerMain.Instance.main_canvas);
             go.GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState.SetAnimation(0, "hyperloop", false);
             go.transform.localPosition = Vector3.zero;
-            var go_ = Instantiate(IAPManager.Instance.obj_txt_gold, new Vector3(0, -3, 0), Quaternion.identity);
-            go_.GetComponent<TextMesh>().text = "+ " + hyperloop;
-            go_.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
+            var txt = Instantiate(IAPManager.Instance.obj_txt_gold, new Vector3(0, -3, 0), Quaternion.identity);
+            txt.GetComponent<TextMesh>().text = "+ " + hyperloop;
+            txt.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(1.2f);
             Destroy(go);
-            Destroy(go_);
+            Destroy(txt);
         }
         Destroy(TowerMain.Instance.obj_nc);
 
