@@ -465,20 +465,20 @@ public class CashInHandler : MonoBehaviour
         if (response.ContainsKey("list_hero_gift"))
         {
             List<int> list_hero = response.GetIntList("list_hero_gift");
-            GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-            GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+            GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+            GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
             SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
             yield return new WaitForSeconds(2f);
             SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
             for (int i = 0; i < list_hero.Count; i++)
             {
-                InitHeroBuyPack(list_hero[i], i, go_pack);
+                InitHeroBuyPack(list_hero[i], i, panel_pack);
                 NetWorkManager.Instance.list_model_state[list_hero[i]].state = -1;
             }
 
             yield return new WaitForSeconds(1f);
-            Destroy(go_pack);
-            Destroy(go_hero);
+            Destroy(panel_pack);
+            Destroy(effect_pack);
         }
     }
 
@@ -505,30 +505,30 @@ public class CashInHandler : MonoBehaviour
             case 0:
                 if (rand_hero != -1)
                 {
-                    GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-                    GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+                    GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+                    GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
                     yield return new WaitForSeconds(2f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
-                    InitHeroBuyPack(rand_hero, 0, go_pack);
+                    InitHeroBuyPack(rand_hero, 0, panel_pack);
                     yield return new WaitForSeconds(1f);
-                    Destroy(go_pack);
-                    Destroy(go_hero);
+                    Destroy(panel_pack);
+                    Destroy(effect_pack);
                 }
 
                 break;
             case 1:
                 if (rand_tower != -1)
                 {
-                    GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-                    GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+                    GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+                    GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
                     yield return new WaitForSeconds(2f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
-                    InitHeroBuyPack(rand_tower, 0, go_pack);
+                    InitHeroBuyPack(rand_tower, 0, panel_pack);
                     yield return new WaitForSeconds(1f);
-                    Destroy(go_pack);
-                    Destroy(go_hero);
+                    Destroy(panel_pack);
+                    Destroy(effect_pack);
                 }
 
                 break;
@@ -536,24 +536,24 @@ public class CashInHandler : MonoBehaviour
             {
                 if (rand_hero != -1 || rand_tower != -1)
                 {
-                    GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-                    GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+                    GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+                    GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
                     yield return new WaitForSeconds(2f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
                     if (rand_hero != -1)
                     {
-                        InitHeroBuyPack(rand_hero, 1, go_pack);
+                        InitHeroBuyPack(rand_hero, 1, panel_pack);
                     }
 
                     if (rand_tower != -1)
                     {
-                        InitHeroBuyPack(rand_tower, 1, go_pack);
+                        InitHeroBuyPack(rand_tower, 1, panel_pack);
                     }
 
                     yield return new WaitForSeconds(1f);
-                    Destroy(go_pack);
-                    Destroy(go_hero);
+                    Destroy(panel_pack);
+                    Destroy(effect_pack);
                 }
 
                 break;
