@@ -342,11 +342,11 @@ public class IAPManager : MonoBehaviour, IStoreListener
             {
                 SoundManager.Instance.PlaySound("Event", "SoundEvent/gold_add");
                 GameObject effect_auto = Instantiate(Resources.Load<GameObject>("SpawnEffect/EffectAuto"), Vector3.zero, Quaternion.identity);
-                GameObject auto = Instantiate(obj_txt_gold, new Vector3(0, -3, 0), Quaternion.identity);
-                auto.GetComponent<TextMesh>().text = "+ " + TowerMain.Instance.SubstringNumber(TowerMain.Instance.list_item_shop[id_item_shop].auto) + " Auto Waves";
-                auto.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
+                GameObject txt_auto = Instantiate(obj_txt_gold, new Vector3(0, -3, 0), Quaternion.identity);
+                txt_auto.GetComponent<TextMesh>().text = "+ " + TowerMain.Instance.SubstringNumber(TowerMain.Instance.list_item_shop[id_item_shop].auto) + " Auto Waves";
+                txt_auto.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
                 Destroy(effect_auto, 1.2f);
-                Destroy(auto, 1.2f);
+                Destroy(txt_auto, 1.2f);
                 yield return new WaitForSeconds(1.2f);
 
                 SoundManager.Instance.PlaySound("Event", "SoundEvent/gold_add");
@@ -528,13 +528,13 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public void InitHeroBuyPack(int id, int index)
     {
         Vector3 vec = Camera.main.gameObject.transform.position + new Vector3(0, 0, 10);
-        GameObject ob = Instantiate(img_hero_pack, effect_pack.transform);
-        ob.GetComponent<Image>().sprite = Resources.Load<Sprite>("Hero_Icon/" + NetWorkManager.Instance.list_model_item[id].avatar);
+        GameObject icon = Instantiate(img_hero_pack, effect_pack.transform);
+        icon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Hero_Icon/" + NetWorkManager.Instance.list_model_item[id].avatar);
         if (index == 2) index = -1;
         else if (index == 3) index = 2;
         else if (index == 4) index = -2;
-        ob.transform.DOMove(new Vector3(vec.x + 1.7f * index, 2.5f), 0.25f);
-        ob.transform.DOScale(new Vector3(1.3f, 1.3f, 1), 0.25f).SetEase(Ease.OutBack);
+        icon.transform.DOMove(new Vector3(vec.x + 1.7f * index, 2.5f), 0.25f);
+        icon.transform.DOScale(new Vector3(1.3f, 1.3f, 1), 0.25f).SetEase(Ease.OutBack);
     }
 
     IEnumerator SetEffectGold()
