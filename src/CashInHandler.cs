@@ -321,9 +321,7 @@ public class CashInHandler : MonoBehaviour
         {
             if (!response.HasErrors)
             {
-                var res = response.ScriptData;
-
-                StartCoroutine(Effect_Cashin(res));
+                StartCoroutine(Effect_Cashin(response.ScriptData));
                 obj_collect.SetActive(false);
                 obj_collected.SetActive(true);
                 GetComponent<Button>().interactable = false;
@@ -345,9 +343,7 @@ public class CashInHandler : MonoBehaviour
         {
             if (!response.HasErrors)
             {
-                var res = response.ScriptData;
-
-                StartCoroutine(Effect_Cashin(res));
+                StartCoroutine(Effect_Cashin(response.ScriptData));
                 obj_collect.SetActive(false);
                 obj_collected.SetActive(true);
                 GetComponent<Button>().interactable = false;
@@ -469,35 +465,35 @@ public class CashInHandler : MonoBehaviour
         if (response.ContainsKey("list_hero_gift"))
         {
             List<int> list_hero = response.GetIntList("list_hero_gift");
-            GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-            GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+            GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+            GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
             SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
             yield return new WaitForSeconds(2f);
             SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
             for (int i = 0; i < list_hero.Count; i++)
             {
-                InitHeroBuyPack(list_hero[i], i, go_pack);
+                InitHeroBuyPack(list_hero[i], i, panel_pack);
                 NetWorkManager.Instance.list_model_state[list_hero[i]].state = -1;
             }
 
             yield return new WaitForSeconds(1f);
-            Destroy(go_pack);
-            Destroy(go_hero);
+            Destroy(panel_pack);
+            Destroy(effect_pack);
         }
     }
 
-    public void InitHeroBuyPack(int id, int count, GameObject panel)
+    public void InitHeroBuyPack(int id, int index, GameObject panel)
     {
         var pos = Camera.main.transform.position + new Vector3(0, 0, 10);
         var icon = Instantiate(Resources.Load<GameObject>("SpawnEffect/Img_Hero_Pack"), panel.transform);
         icon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Hero_Icon/" + NetWorkManager.Instance.list_model_item[id].avatar);
-        if (count > 5) count = 5;
-        if (count == 2)
-            count = -1;
-        else if (count == 3)
-            count = 2;
-        else if (count == 4) count = -2;
-        icon.transform.DOMove(new Vector3(pos.x + 2 * count, 2.5f), 0.25f);
+        if (index > 5) index = 5;
+        if (index == 2)
+            index = -1;
+        else if (index == 3)
+            index = 2;
+        else if (index == 4) index = -2;
+        icon.transform.DOMove(new Vector3(pos.x + 2 * index, 2.5f), 0.25f);
         icon.transform.DOScale(new Vector3(1.3f, 1.3f, 1f), 0.25f).SetEase(Ease.OutBack);
     }
 
@@ -509,30 +505,30 @@ public class CashInHandler : MonoBehaviour
             case 0:
                 if (rand_hero != -1)
                 {
-                    GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-                    GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+                    GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+                    GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
                     yield return new WaitForSeconds(2f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
-                    InitHeroBuyPack(rand_hero, 0, go_pack);
+                    InitHeroBuyPack(rand_hero, 0, panel_pack);
                     yield return new WaitForSeconds(1f);
-                    Destroy(go_pack);
-                    Destroy(go_hero);
+                    Destroy(panel_pack);
+                    Destroy(effect_pack);
                 }
 
                 break;
             case 1:
                 if (rand_tower != -1)
                 {
-                    GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-                    GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+                    GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+                    GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
                     yield return new WaitForSeconds(2f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
-                    InitHeroBuyPack(rand_tower, 0, go_pack);
+                    InitHeroBuyPack(rand_tower, 0, panel_pack);
                     yield return new WaitForSeconds(1f);
-                    Destroy(go_pack);
-                    Destroy(go_hero);
+                    Destroy(panel_pack);
+                    Destroy(effect_pack);
                 }
 
                 break;
@@ -540,24 +536,24 @@ public class CashInHandler : MonoBehaviour
             {
                 if (rand_hero != -1 || rand_tower != -1)
                 {
-                    GameObject go_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
-                    GameObject go_hero = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
+                    GameObject panel_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Panel_PackHero"), TowerMain.Instance.main_canvas);
+                    GameObject effect_pack = Instantiate(Resources.Load<GameObject>("SpawnEffect/Effect_Pack"), TowerMain.Instance.main_canvas);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_open");
                     yield return new WaitForSeconds(2f);
                     SoundManager.Instance.PlaySound("Event", "SoundEvent/chest_fly");
                     if (rand_hero != -1)
                     {
-                        InitHeroBuyPack(rand_hero, 1, go_pack);
+                        InitHeroBuyPack(rand_hero, 1, panel_pack);
                     }
 
                     if (rand_tower != -1)
                     {
-                        InitHeroBuyPack(rand_tower, 1, go_pack);
+                        InitHeroBuyPack(rand_tower, 1, panel_pack);
                     }
 
                     yield return new WaitForSeconds(1f);
-                    Destroy(go_pack);
-                    Destroy(go_hero);
+                    Destroy(panel_pack);
+                    Destroy(effect_pack);
                 }
 
                 break;

@@ -314,7 +314,7 @@ public class NetWorkManager : MonoBehaviour
 		{
 			new PushRegistrationRequest().SetDeviceOS("FCM").SetPushId(tokenFirebase).Send(delegate(PushRegistrationResponse response)
 			{
-				if ((bool)response.HasErrors)
+				if (response.HasErrors)
 				{
 					Debug.Log("Error Push ID: " + response.Errors.JSON);
 				}
@@ -711,7 +711,7 @@ public class NetWorkManager : MonoBehaviour
 		}
 		else
 		{
-			ConnectGameSparksToGameSparks();
+			ConnectFacebookToGameSparks();
 		}
 	}
 
@@ -762,16 +762,16 @@ public class NetWorkManager : MonoBehaviour
 		if (!FB.IsInitialized)
 		{
 			Debug.Log("Initializing Facebook...");
-			FB.Init(ConnectGameSparksToGameSparks);
+			FB.Init(ConnectFacebookToGameSparks);
 		}
 		else
 		{
 			FB.ActivateApp();
-			ConnectGameSparksToGameSparks();
+			ConnectFacebookToGameSparks();
 		}
 	}
 
-	private void ConnectGameSparksToGameSparks()
+	private void ConnectFacebookToGameSparks()
 	{
 		GSRequestData version = new GSRequestData();
 		version.AddNumber("check_force", VERSION);
@@ -1588,7 +1588,7 @@ public class NetWorkManager : MonoBehaviour
 				{
 					UnityEngine.Object.Destroy(TowerMain.Instance.icon_loading);
 				}
-				IAPManager.Instance.StartCoroutine("SetEffetVipGoldGem");
+				IAPManager.Instance.StartCoroutine("SetEffectVipGoldGem");
 				isShogun = 0;
 				this.money = (long)response.ScriptData.GetLong("money");
 				TowerMain.Instance.txt_money.text = TowerMain.Instance.SubstringNumber((long)this.money);
